@@ -1,0 +1,36 @@
+using Bridge.Lib;
+using Microsoft.AspNetCore.SignalR;
+using Newtonsoft.Json;
+using RenmeBex.Com.Lib;
+using RenmeBex.KeyLink.Entity.Lib;
+using RenmeBex.Log.Lib;
+using Extension = RenmeBex.Com.Lib.Extension;
+using RenmeBex.Framework.Core.Lib;
+
+namespace RenmeBex;
+
+public class HandleEvent
+{
+    public static IHubClients<IClientProxy> StartClient;
+    public static bool bConnect { get; set; }
+
+    public void RegisterEvent()
+    {
+        EventSystem.Register(EVT_Def.EVT_Com.OnNotification, OnNotification);
+        EventSystem.Register(EVT_Def.EVT_Com.OnProfileChange, (eventType, param) => { SystemOper.SwitchProfile(param); });
+    }
+
+
+
+    private void OnNotification(int eventType, object param)
+    {
+        var paramStr = param.IsNull() ? "" : param.JsonSerialize();
+        if (paramStr.Length > 1024)
+            ZLog.Debug($"OnNotification connection={bConnect} eventType={eventType} param='The parameter exceeds the print limit'");
+        else
+            ZLog.Debug($"OnNotification connection={bConnect} eventType={eventType} param={paramStr}");
+
+        var startClient = StartClient;
+        startClient?.All.SendAsync("Notification", paramStr);
+    }
+}

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace RenmeBex.Com.Lib
+{
+    public enum JsonIgnoreExType
+    {
+        None, IgnoreProfile, IgnoreUI
+    }
+}

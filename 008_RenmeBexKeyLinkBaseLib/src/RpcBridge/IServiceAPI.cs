@@ -1,0 +1,23 @@
+using System.IO.Pipes;
+using Message.Data;
+using RenmeBex.Com.Lib;
+using RenmeBex.Com.Lib.Pipe;
+using RenmeBex.KeyLink.Entity.Lib;
+using RenmeBex.KeyLink.Entity.Lib.Define;
+using RenmeBex.KeyLink.Entity.Lib.Net;
+using RenmeBex.KeyLink.Entity.Lib.Net.ThreeSocket;
+using RenmeBex.KeyLink.Entity.Lib.Profile.Global;
+using RenmeBex.Log.Lib;
+
+namespace RenmeBex.KeyLink.Base.Lib.RpcBridge
+{
+    /// <summary>
+    /// Service-side process control. Each call reports success as a bool.
+    /// </summary>
+    public interface IServiceAPI
+    {
+        bool Program_Start(string exePath, string daemonPath);
+        bool Program_Exit(string exePath);
+
+    }
+}

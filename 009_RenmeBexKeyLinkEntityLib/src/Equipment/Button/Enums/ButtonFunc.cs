@@ -1,0 +1,1380 @@
+using System;
+using System.ComponentModel;
+using RenmeBex.Com.Lib;
+using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Attributes;
+using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Gesture.Attributes;
+
+namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
+{
+    /// <summary>
+    /// Button功能枚举码
+    /// </summary>
+    public enum ButtonFunc
+    {
+        #region 其他
+        /// <summary>
+        /// NULL
+        /// </summary>
+        [Description("NULL")]
+        [UnbindEnumExtended]
+        NULL = -1,
+        #endregion
+
+        #region 键盘映射
+        /// <summary>
+        /// 0
+        /// </summary>
+        [Description("0")]
+        [KeyboardFunc]
+        D0 = 48,
+
+        /// <summary>
+        /// 1
+        /// </summary>
+        [Description("1")]
+        [KeyboardFunc]
+        D1 = 49,
+
+        /// <summary>
+        /// 2
+        /// </summary>
+        [Description("2")]
+        [KeyboardFunc]
+        D2 = 50,
+
+        /// <summary>
+        /// 3
+        /// </summary>
+        [Description("3")]
+        [KeyboardFunc]
+        D3 = 51,
+
+        /// <summary>
+        /// 4
+        /// </summary>
+        [Description("4")]
+        [KeyboardFunc]
+        D4 = 52,
+
+        /// <summary>
+        /// 5
+        /// </summary>
+        [Description("5")]
+        [KeyboardFunc]
+        D5 = 53,
+
+        /// <summary>
+        /// 6
+        /// </summary>
+        [Description("6")]
+        [KeyboardFunc]
+        D6 = 54,
+
+        /// <summary>
+        /// 7
+        /// </summary>
+        [Description("7")]
+        [KeyboardFunc]
+        D7 = 55,
+
+        /// <summary>
+        /// 8
+        /// </summary>
+        [Description("8")]
+        [KeyboardFunc]
+        D8 = 56,
+
+        /// <summary>
+        /// 9
+        /// </summary>
+        [Description("9")]
+        [KeyboardFunc]
+        D9 = 57,
+
+        /// <summary>
+        /// A
+        /// </summary>
+        [Description("A")]
+        [KeyboardFunc]
+        A = 65,
+
+        /// <summary>
+        /// B
+        /// </summary>
+        [Description("B")]
+        [KeyboardFunc]
+        B = 66,
+
+        /// <summary>
+        /// C
+        /// </summary>
+        [Description("C")]
+        [KeyboardFunc]
+        C = 67,
+
+        /// <summary>
+        /// D
+        /// </summary>
+        [Description("D")]
+        [KeyboardFunc]
+        D = 68,
+
+        /// <summary>
+        /// E
+        /// </summary>
+        [Description("E")]
+        [KeyboardFunc]
+        E = 69,
+
+        /// <summary>
+        /// F
+        /// </summary>
+        [Description("F")]
+        [KeyboardFunc]
+        F = 70,
+
+        /// <summary>
+        /// G
+        /// </summary>
+        [Description("G")]
+        [KeyboardFunc]
+        G = 71,
+
+        /// <summary>
+        /// H
+        /// </summary>
+        [Description("H")]
+        [KeyboardFunc]
+        H = 72,
+
+        /// <summary>
+        /// I
+        /// </summary>
+        [Description("I")]
+        [KeyboardFunc]
+        I = 73,
+
+        /// <summary>
+        /// J
+        /// </summary>
+        [Description("J")]
+        [KeyboardFunc]
+        J = 74,
+
+        /// <summary>
+        /// K
+        /// </summary>
+        [Description("K")]
+        [KeyboardFunc]
+        K = 75,
+
+        /// <summary>
+        /// L
+        /// </summary>
+        [Description("L")]
+        [KeyboardFunc]
+        L = 76,
+
+        /// <summary>
+        /// M
+        /// </summary>
+        [Description("M")]
+        [KeyboardFunc]
+        M = 77,
+
+        /// <summary>
+        /// N
+        /// </summary>
+        [Description("N")]
+        [KeyboardFunc]
+        N = 78,
+
+        /// <summary>
+        /// O
+        /// </summary>
+        [Description("O")]
+        [KeyboardFunc]
+        O = 79,
+
+        /// <summary>
+        /// P
+        /// </summary>
+        [Description("P")]
+        [KeyboardFunc]
+        P = 80,
+
+        /// <summary>
+        /// Q
+        /// </summary>
+        [Description("Q")]
+        [KeyboardFunc]
+        Q = 81,
+
+        /// <summary>
+        /// R
+        /// </summary>
+        [Description("R")]
+        [KeyboardFunc]
+        R = 82,
+
+        /// <summary>
+        /// S
+        /// </summary>
+        [Description("S")]
+        [KeyboardFunc]
+        S = 83,
+
+        /// <summary>
+        /// T
+        /// </summary>
+        [Description("T")]
+        [KeyboardFunc]
+        T = 84,
+
+        /// <summary>
+        /// U
+        /// </summary>
+        [Description("U")]
+        [KeyboardFunc]
+        U = 85,
+
+        /// <summary>
+        /// V
+        /// </summary>
+        [Description("V")]
+        [KeyboardFunc]
+        V = 86,
+
+        /// <summary>
+        /// W
+        /// </summary>
+        [Description("W")]
+        [KeyboardFunc]
+        W = 87,
+
+        /// <summary>
+        /// X
+        /// </summary>
+        [Description("X")]
+        [KeyboardFunc]
+        X = 88,
+
+        /// <summary>
+        /// Y
+        /// </summary>
+        [Description("Y")]
+        [KeyboardFunc]
+        Y = 89,
+
+        /// <summary>
+        /// Z
+        /// </summary>
+        [Description("Z")]
+        [KeyboardFunc]
+        Z = 90,
+
+        /// <summary>
+        /// Backspace
+        /// </summary>
+        [Description("Backspace")]
+        [KeyboardFunc]
+        Back = 8,
+
+        /// <summary>
+        /// Tab
+        /// </summary>
+        [Description("Tab")]
+        [KeyboardFunc]
+        Tab = 9,
+
+        /// <summary>
+        /// Enter
+        /// </summary>
+        [Description("Enter")]
+        [KeyboardFunc]
+        Enter = 13,
+
+        /// <summary>
+        /// Return
+        /// </summary>
+        [Description("Return")]
+        [KeyboardFunc]
+        Return = 14,
+
+        /// <summary>
+        /// Esc
+        /// </summary>
+        [Description("Esc")]
+        [KeyboardFunc]
+        Escape = 27,
+
+        /// <summary>
+        /// Space
+        /// </summary>
+        [Description("Space")]
+        [KeyboardFunc]
+        Space = 32,
+
+        /// <summary>
+        /// Delete
+        /// </summary>
+        [Description("Delete")]
+        [KeyboardFunc]
+        Delete = 46,
+
+        /// <summary>
+        /// Insert
+        /// </summary>
+        [Description("Insert")]
+        [KeyboardFunc]
+        Insert = 45,
+
+        /// <summary>
+        /// Home
+        /// </summary>
+        [Description("Home")]
+        [KeyboardFunc]
+        Home = 36,
+
+        /// <summary>
+        /// End
+        /// </summary>
+        [Description("End")]
+        [KeyboardFunc]
+        End = 35,
+
+        /// <summary>
+        /// PageUp
+        /// </summary>
+        [Description("PageUp")]
+        [KeyboardFunc]
+        PageUp = 33,
+
+        /// <summary>
+        /// PageDown
+        /// </summary>
+        [Description("PageDown")]
+        [KeyboardFunc]
+        PageDown = 34,
+
+        /// <summary>
+        /// PrintScreen
+        /// </summary>
+        [Description("PrintScreen")]
+        [KeyboardFunc]
+        PrintScreen = 44,
+
+        /// <summary>
+        /// Pause
+        /// </summary>
+        [Description("Pause")]
+        [KeyboardFunc]
+        Pause = 19,
+
+        /// <summary>
+        /// Application
+        /// </summary>
+        [Description("Application")]
+        [KeyboardFunc]
+        Apps = 93,
+
+        /// <summary>
+        /// Shift
+        /// </summary>
+        [Description("Shift")]
+        [KeyboardFunc]
+        ShiftKey = 16,
+
+        /// <summary>
+        /// Ctrl
+        /// </summary>
+        [Description("Ctrl")]
+        [KeyboardFunc]
+        ControlKey = 17,
+
+        /// <summary>
+        /// Alt
+        /// </summary>
+        [Description("Alt")]
+        [KeyboardFunc]
+        Menu = 18,
+
+        /// <summary>
+        /// CapsLock
+        /// </summary>
+        [Description("CapsLock")]
+        [KeyboardFunc]
+        CapsLock = 20,
+
+        /// <summary>
+        /// NumLock
+        /// </summary>
+        [Description("NumLock")]
+        [KeyboardFunc]
+        NumLock = 144,
+
+        /// <summary>
+        /// ScrollLock
+        /// </summary>
+        [Description("ScrollLock")]
+        [KeyboardFunc]
+        ScrollLock = 145,
+
+        /// <summary>
+        /// Left Shift
+        /// </summary>
+        [Description("Left Shift")]
+        [KeyboardFunc]
+        LShiftKey = 160,
+
+        /// <summary>
+        /// Right Shift
+        /// </summary>
+        [Description("Right Shift")]
+        [KeyboardFunc]
+        RShiftKey = 161,
+
+        /// <summary>
+        /// Left Ctrl
+        /// </summary>
+        [Description("Left Ctrl")]
+        [KeyboardFunc]
+        LControlKey = 162,
+
+        /// <summary>
+        /// Right Ctrl
+        /// </summary>
+        [Description("Right Ctrl")]
+        [KeyboardFunc]
+        RControlKey = 163,
+
+        /// <summary>
+        /// Left Alt
+        /// </summary>
+        [Description("Left Alt")]
+        [KeyboardFunc]
+        LMenu = 164,
+
+        /// <summary>
+        /// Right Alt
+        /// </summary>
+        [Description("Right Alt")]
+        [KeyboardFunc]
+        RMenu = 165,
+
+        /// <summary>
+        /// Left Win
+        /// </summary>
+        [Description("Left Win")]
+        [KeyboardFunc]
+        LWin = 91,
+
+        /// <summary>
+        /// Right Win
+        /// </summary>
+        [Description("Right Win")]
+        [KeyboardFunc]
+        RWin = 92,
+
+        /// <summary>
+        /// F1
+        /// </summary>
+        [Description("F1")]
+        [KeyboardFunc]
+        F1 = 112,
+
+        /// <summary>
+        /// F2
+        /// </summary>
+        [Description("F2")]
+        [KeyboardFunc]
+        F2 = 113,
+
+        /// <summary>
+        /// F3
+        /// </summary>
+        [Description("F3")]
+        [KeyboardFunc]
+        F3 = 114,
+
+        /// <summary>
+        /// F4
+        /// </summary>
+        [Description("F4")]
+        [KeyboardFunc]
+        F4 = 115,
+
+        /// <summary>
+        /// F5
+        /// </summary>
+        [Description("F5")]
+        [KeyboardFunc]
+        F5 = 116,
+
+        /// <summary>
+        /// F6
+        /// </summary>
+        [Description("F6")]
+        [KeyboardFunc]
+        F6 = 117,
+
+        /// <summary>
+        /// F7
+        /// </summary>
+        [Description("F7")]
+        [KeyboardFunc]
+        F7 = 118,
+
+        /// <summary>
+        /// F8
+        /// </summary>
+        [Description("F8")]
+        [KeyboardFunc]
+        F8 = 119,
+
+        /// <summary>
+        /// F9
+        /// </summary>
+        [Description("F9")]
+        [KeyboardFunc]
+        F9 = 120,
+
+        /// <summary>
+        /// F10
+        /// </summary>
+        [Description("F10")]
+        [KeyboardFunc]
+        F10 = 121,
+
+        /// <summary>
+        /// F11
+        /// </summary>
+        [Description("F11")]
+        [KeyboardFunc]
+        F11 = 122,
+
+        /// <summary>
+        /// F12
+        /// </summary>
+        [Description("F12")]
+        [KeyboardFunc]
+        F12 = 123,
+
+        /// <summary>
+        /// F13
+        /// </summary>
+        [Description("F13")]
+        [KeyboardFunc]
+        F13 = 124,
+
+        /// <summary>
+        /// F14
+        /// </summary>
+        [Description("F14")]
+        [KeyboardFunc]
+        F14 = 125,
+
+        /// <summary>
+        /// F15
+        /// </summary>
+        [Description("F15")]
+        [KeyboardFunc]
+        F15 = 126,
+
+        /// <summary>
+        /// F16
+        /// </summary>
+        [Description("F16")]
+        [KeyboardFunc]
+        F16 = 127,
+
+        /// <summary>
+        /// F17
+        /// </summary>
+        [Description("F17")]
+        [KeyboardFunc]
+        F17 = 128,
+
+        /// <summary>
+        /// F18
+        /// </summary>
+        [Description("F18")]
+        [KeyboardFunc]
+        F18 = 129,
+
+        /// <summary>
+        /// F19
+        /// </summary>
+        [Description("F19")]
+        [KeyboardFunc]
+        F19 = 130,
+
+        /// <summary>
+        /// F20
+        /// </summary>
+        [Description("F20")]
+        [KeyboardFunc]
+        F20 = 131,
+
+        /// <summary>
+        /// F21
+        /// </summary>
+        [Description("F21")]
+        [KeyboardFunc]
+        F21 = 132,
+
+        /// <summary>
+        /// F22
+        /// </summary>
+        [Description("F22")]
+        [KeyboardFunc]
+        F22 = 133,
+
+        /// <summary>
+        /// F23
+        /// </summary>
+        [Description("F23")]
+        [KeyboardFunc]
+        F23 = 134,
+
+        /// <summary>
+        /// F24
+        /// </summary>
+        [Description("F24")]
+        [KeyboardFunc]
+        F24 = 135,
+
+        /// <summary>
+        /// NumPad0
+        /// </summary>
+        [Description("NumPad0")]
+        [KeyboardFunc]
+        NumPad0 = 96,
+
+        /// <summary>
+        /// NumPad1
+        /// </summary>
+        [Description("NumPad1")]
+        [KeyboardFunc]
+        NumPad1 = 97,
+
+        /// <summary>
+        /// NumPad2
+        /// </summary>
+        [Description("NumPad2")]
+        [KeyboardFunc]
+        NumPad2 = 98,
+
+        /// <summary>
+        /// NumPad3
+        /// </summary>
+        [Description("NumPad3")]
+        [KeyboardFunc]
+        NumPad3 = 99,
+
+        /// <summary>
+        /// NumPad4
+        /// </summary>
+        [Description("NumPad4")]
+        [KeyboardFunc]
+        NumPad4 = 100,
+
+        /// <summary>
+        /// NumPad5
+        /// </summary>
+        [Description("NumPad5")]
+        [KeyboardFunc]
+        NumPad5 = 101,
+
+        /// <summary>
+        /// NumPad6
+        /// </summary>
+        [Description("NumPad6")]
+        [KeyboardFunc]
+        NumPad6 = 102,
+
+        /// <summary>
+        /// NumPad7
+        /// </summary>
+        [Description("NumPad7")]
+        [KeyboardFunc]
+        NumPad7 = 103,
+
+        /// <summary>
+        /// NumPad8
+        /// </summary>
+        [Description("NumPad8")]
+        [KeyboardFunc]
+        NumPad8 = 104,
+
+        /// <summary>
+        /// NumPad9
+        /// </summary>
+        [Description("NumPad9")]
+        [KeyboardFunc]
+        NumPad9 = 105,
+
+        /// <summary>
+        /// Multiply
+        /// </summary>
+        [Description("Multiply")]
+        [KeyboardFunc]
+        Multiply = 106,
+
+        /// <summary>
+        /// Add
+        /// </summary>
+        [Description("Add")]
+        [KeyboardFunc]
+        Add = 107,
+
+        /// <summary>
+        /// Subtract
+        /// </summary>
+        [Description("Subtract")]
+        [KeyboardFunc]
+        Subtract = 109,
+
+        /// <summary>
+        /// Decimal
+        /// </summary>
+        [Description("Decimal")]
+        [KeyboardFunc]
+        Decimal = 110,
+
+        /// <summary>
+        /// Divide
+        /// </summary>
+        [Description("Divide")]
+        [KeyboardFunc]
+        Divide = 111,
+
+        /// <summary>
+        /// ;
+        /// </summary>
+        [Description(";")]
+        [KeyboardFunc]
+        OemSemicolon = 186,
+
+        /// <summary>
+        /// =
+        /// </summary>
+        [Description("=")]
+        [KeyboardFunc]
+        OemPlus = 187,
+
+        /// <summary>
+        /// ,
+        /// </summary>
+        [Description(",")]
+        [KeyboardFunc]
+        OemComma = 188,
+
+        /// <summary>
+        /// -
+        /// </summary>
+        [Description("-")]
+        [KeyboardFunc]
+        OemMinus = 189,
+
+        /// <summary>
+        /// .
+        /// </summary>
+        [Description(".")]
+        [KeyboardFunc]
+        OemPeriod = 190,
+
+        /// <summary>
+        /// /
+        /// </summary>
+        [Description("/")]
+        [KeyboardFunc]
+        OemQuestion = 191,
+
+        /// <summary>
+        /// `
+        /// </summary>
+        [Description("`")]
+        [KeyboardFunc]
+        OemTilde = 192,
+
+        /// <summary>
+        /// [
+        /// </summary>
+        [Description("[")]
+        [KeyboardFunc]
+        OemOpenBrackets = 219,
+
+        /// <summary>
+        /// ]
+        /// </summary>
+        [Description("]")]
+        [KeyboardFunc]
+        OemCloseBrackets = 221,
+
+        /// <summary>
+        /// \
+        /// </summary>
+        [Description("\\")]
+        [KeyboardFunc]
+        OemBackslash = 220,
+
+        /// <summary>
+        /// '
+        /// </summary>
+        [Description("'")]
+        [KeyboardFunc]
+        OemQuotes = 222,
+
+        /// <summary>
+        /// |
+        /// </summary>
+        [Description("|")]
+        [KeyboardFunc]
+        OemPipe = 220,    // 同 \
+
+        /// <summary>
+        /// Left
+        /// </summary>
+        [Description("Left")]
+        [KeyboardFunc]
+        Left = 0x25,
+
+        /// <summary>
+        /// Up
+        /// </summary>
+        [Description("Up")]
+        [KeyboardFunc]
+        Up = 0x26,
+
+        /// <summary>
+        /// Right
+        /// </summary>
+        [Description("Right")]
+        [KeyboardFunc]
+        Right = 39,
+
+        /// <summary>
+        /// Down
+        /// </summary>
+        [Description("Down")]
+        [KeyboardFunc]
+        Down = 40,
+        #endregion
+
+        #region 鼠标映射
+        /// <summary>
+        /// 双击
+        /// </summary>
+        [Description("双击")]
+        Mouse_DoubleClick = 301,
+
+        /// <summary>
+        /// 三击
+        /// </summary>
+        [Description("三击")]
+        Mouse_ThreeClick = 302,
+
+        /// <summary>
+        /// 左键
+        /// </summary>
+        [Description("左键")]
+        [MouseFunc]
+        Mouse_LeftClick = 303,
+
+        /// <summary>
+        /// 右键
+        /// </summary>
+        [Description("右键")]
+        [MouseFunc]
+        Mouse_RightClick = 304,
+
+        /// <summary>
+        /// 滚轮键
+        /// </summary>
+        [Description("滚轮键")]
+        [MouseFunc]
+        Mouse_ScrollClick = 305,
+
+        /// <summary>
+        /// 后退键
+        /// </summary>
+        [Description("后退键")]
+        [MouseFunc]
+        Mouse_Backward = 306,
+
+        /// <summary>
+        /// 前进键
+        /// </summary>
+        [Description("前进键")]
+        [MouseFunc]
+        Mouse_Forward = 307,
+
+        /// <summary>
+        /// 向上滚动
+        /// </summary>
+        [Description("向上滚动")]
+        Mouse_ScrollUp = 308,
+
+        /// <summary>
+        /// 向下滚动
+        /// </summary>
+        [Description("向下滚动")]
+        Mouse_ScrollDown = 309,
+
+        /// <summary>
+        /// 向左滚动
+        /// </summary>
+        [Description("向左滚动")]
+        Mouse_ScrollLeft = 310,
+
+        /// <summary>
+        /// 向右滚动
+        /// </summary>
+        [Description("向右滚动")]
+        Mouse_ScrollRight = 311,
+
+        /// <summary>
+        /// 高级点击
+        /// </summary>
+        [Description("高级点击")]
+        AdvancedClick = 312,
+        #endregion
+
+        #region 功能键
+        /// <summary>
+        /// 重置
+        /// </summary>
+        [Description("重置")]
+        Preset = 351,
+
+        /// <summary>
+        /// 无动作
+        /// </summary>
+        [Description("无动作")]
+        NoAction = 352,
+
+        /// <summary>
+        /// 高效动作
+        /// </summary>
+        [Description("高效动作")]
+        EfficientAction = 353,
+        #endregion
+
+        #region 多媒体映射
+        /// <summary>
+        /// 扬声器静音
+        /// </summary>
+        [Description("扬声器静音")]
+        Media_Mute = 401,
+
+        /// <summary>
+        /// 音量减少
+        /// </summary>
+        [Description("音量减少")]
+        Media_VolumeDown = 402,
+
+        /// <summary>
+        /// 音量增大
+        /// </summary>
+        [Description("音量增大")]
+        Media_VolumeUp = 403,
+
+        /// <summary>
+        /// 上一曲
+        /// </summary>
+        [Description("上一曲")]
+        Media_PreviousTrack = 404,
+
+        /// <summary>
+        /// 下一曲
+        /// </summary>
+        [Description("下一曲")]
+        Media_NextTrack = 405,
+
+        /// <summary>
+        /// 播放/暂停
+        /// </summary>
+        [Description("播放/暂停")]
+        Media_PlayOrPause = 406,
+
+        /// <summary>
+        /// 停止
+        /// </summary>
+        [Description("停止")]
+        Media_Stop = 407,
+
+        /// <summary>
+        /// 麦克风静音
+        /// </summary>
+        [Description("麦克风静音")]
+        Media_MicrophoneMute = 408,
+        #endregion
+
+        #region Windows
+        #region 高效动作
+
+        /// <summary>
+        /// 手势
+        /// </summary>
+        [Description("手势")]
+        Gesture = 451,
+        #endregion
+
+        #region 一键操作
+        /// <summary>
+        /// 切换应用程序
+        /// </summary>
+        [Description("切换应用程序")]
+        SwitchApp = 452,
+
+        /// <summary>
+        /// 向左切换应用程序
+        /// </summary>
+        [Description("向左切换应用程序")]
+        SwitchAppLeft = 453,
+
+        /// <summary>
+        /// 向右切换应用程序
+        /// </summary>
+        [Description("向右切换应用程序")]
+        SwitchAppRight = 454,
+
+        /// <summary>
+        /// 关闭窗口
+        /// </summary>
+        [Description("关闭窗口")]
+        CloseWindow = 455,
+
+        /// <summary>
+        /// 最大化窗口
+        /// </summary>
+        [Description("最大化窗口")]
+        [GestureOnceFunc]
+        MaximizeWindow = 456,
+
+        /// <summary>
+        /// 最小化窗口
+        /// </summary>
+        [Description("最小化窗口")]
+        [GestureOnceFunc]
+        MinimizedWindow = 457,
+
+        /// <summary>
+        /// 新标签页
+        /// </summary>
+        [Description("新标签页")]
+        NewTabPage = 458,
+
+        /// <summary>
+        /// 打开应用程序
+        /// </summary>
+        [Description("打开应用程序")]
+        OpenApp = 459,
+
+        /// <summary>
+        /// 打开文件
+        /// </summary>
+        [Description("打开文件")]
+        OpenFile = 460,
+
+        /// <summary>
+        /// 打开文件夹
+        /// </summary>
+        [Description("打开文件夹")]
+        OpenFolder = 461,
+
+        /// <summary>
+        /// 剪切
+        /// </summary>
+        [Description("剪切")]
+        Cut = 462,
+
+        /// <summary>
+        /// 复制
+        /// </summary>
+        [Description("复制")]
+        Copy = 463,
+
+        /// <summary>
+        /// 粘贴
+        /// </summary>
+        [Description("粘贴")]
+        Paste = 464,
+
+        /// <summary>
+        /// 撤销
+        /// </summary>
+        [Description("撤销")]
+        Undo = 465,
+
+        /// <summary>
+        /// 重做
+        /// </summary>
+        [Description("重做")]
+        Redo = 466,
+
+        /// <summary>
+        /// 放大
+        /// </summary>
+        [Description("放大")]
+        Magnify = 467,
+
+        /// <summary>
+        /// 缩小
+        /// </summary>
+        [Description("缩小")]
+        Lessen = 468,
+
+        /// <summary>
+        /// 此PC
+        /// </summary>
+        [Description("此PC")]
+        ThisPc = 469,
+
+        /// <summary>
+        /// 计算器
+        /// </summary>
+        [Description("计算器")]
+        Calculator = 470,
+
+        /// <summary>
+        /// 文本
+        /// </summary>
+        [Description("文本")]
+        Text = 471,
+
+        /// <summary>
+        /// 关闭标签页
+        /// </summary>
+        [Description("关闭标签页")]
+        CloseTabPage = 472,
+
+        /// <summary>
+        /// 首页
+        /// </summary>
+        [Description("首页")]
+        OpenHomePage = 473,
+        #endregion
+
+        #region 系统操作
+        /// <summary>
+        /// 亮度升高
+        /// </summary>
+        [Description("亮度升高")]
+        TurnUpBrightness = 501,
+
+        /// <summary>
+        /// 亮度降低
+        /// </summary>
+        [Description("亮度降低")]
+        TurnDownBrightness = 502,
+
+        /// <summary>
+        /// 右Ctrl
+        /// </summary>
+        [Description("右Ctrl")]
+        RightCtrl = 503,
+
+        /// <summary>
+        /// 听写
+        /// </summary>
+        [Description("听写")]
+        Dictation = 504,
+
+        /// <summary>
+        /// 屏幕截图
+        /// </summary>
+        [Description("屏幕截图")]
+        SystemPrintScreen = 505,
+
+        /// <summary>
+        /// 语音输入
+        /// </summary>
+        [Description("语音输入")]
+        VoiceInput = 506,
+
+        /// <summary>
+        /// 操作中心
+        /// </summary>
+        [Description("操作中心")]
+        OperationCenter = 507,
+
+        /// <summary>
+        /// 桌面向右
+        /// </summary>
+        [Description("桌面向右")]
+        DesktopFacesRight = 508,
+
+        /// <summary>
+        /// 桌面向左
+        /// </summary>
+        [Description("桌面向左")]
+        DesktopFacesLeft = 509,
+
+        /// <summary>
+        /// 表情符号
+        /// </summary>
+        [Description("表情符号")]
+        Emoji = 510,
+
+        /// <summary>
+        /// 输入语言
+        /// </summary>
+        [Description("输入语言")]
+        InputLanguage = 511,
+
+        /// <summary>
+        /// 锁定
+        /// </summary>
+        [Description("锁定")]
+        Lock = 512,
+
+        /// <summary>
+        /// 开始菜单
+        /// </summary>
+        [Description("开始菜单")]
+        [GestureOnceFunc]
+        StartMenu = 513,
+
+        /// <summary>
+        /// 显示Or隐藏桌面
+        /// </summary>
+        [Description("显示Or隐藏桌面")]
+        [GestureOnceFunc]
+        ShowDesktop = 514,
+
+        /// <summary>
+        /// 任务视图
+        /// </summary>
+        [Description("任务视图")]
+        [GestureOnceFunc]
+        TaskView = 515,
+
+        /// <summary>
+        /// 向左贴靠
+        /// </summary>
+        [Description("向左贴靠")]
+        LeanLeft = 516,
+
+        /// <summary>
+        /// 向右贴靠
+        /// </summary>
+        [Description("向右贴靠")]
+        LeanRight = 517,
+
+        /// <summary>
+        /// 左旋转
+        /// </summary>
+        [Description("左旋转")]
+        RotateLeft = 518,
+
+        /// <summary>
+        /// 右旋转
+        /// </summary>
+        [Description("右旋转")]
+        RotateRight = 519,
+
+        /// <summary>
+        /// 缩放重置
+        /// </summary>
+        [Description("缩放重置")]
+        ZoomReset = 520,
+
+        /// <summary>
+        /// 键盘按键
+        /// </summary>
+        [Description("键盘按键")]
+        Keyboard = 521,
+
+        /// <summary>
+        /// WindowsCopilot
+        /// </summary>
+        [Description("WindowsCopilot")]
+        WindowsCopilot = 522,
+
+        /// <summary>
+        /// 应用程式菜单
+        /// </summary>
+        [Description("应用程式菜单")]
+        ApplicationMenu = 523,
+
+        /// <summary>
+        /// 设置
+        /// </summary>
+        [Description("设置")]
+        Setting = 524,
+
+        /// <summary>
+        /// 关机
+        /// </summary>
+        [Description("关机")]
+        ShutDown = 525,
+
+        /// <summary>
+        /// 睡眠
+        /// </summary>
+        [Description("睡眠")]
+        Sleep = 526,
+
+        /// <summary>
+        /// 刷新
+        /// </summary>
+        [Description("刷新")]
+        Refresh = 527,
+
+        /// <summary>
+        /// 打印
+        /// </summary>
+        [Description("打印")]
+        Print = 528,
+
+        /// <summary>
+        /// 搜索
+        /// </summary>
+        [Description("搜索")]
+        Search = 529,
+
+        /// <summary>
+        /// Windows高对比度
+        /// </summary>
+        [Description("Windows高对比度")]
+        WindowsHighContrast = 530,
+        #endregion
+        #endregion
+
+        #region MacOS
+        #region 高效动作
+        /// <summary>
+        /// 启动台
+        /// </summary>
+        [Description("启动台")]
+        Launchpad = 531,
+
+        /// <summary>
+        /// 调度中心
+        /// </summary>
+        [Description("调度中心")]
+        MissionControl = 532,
+
+        /// <summary>
+        /// AppExposé
+        /// </summary>
+        [Description("AppExposé")]
+        AppExpose = 533,
+
+        /// <summary>
+        /// 智能缩放
+        /// </summary>
+        [Description("智能缩放")]
+        SmartZoom = 534,
+
+        /// <summary>
+        /// 勿扰模式
+        /// </summary>
+        [Description("勿扰模式")]
+        DoNotDisturb = 535,
+        #endregion
+        #endregion
+    }
+}

@@ -1,0 +1,66 @@
+using System.ComponentModel;
+using RenmeBex.Com.Lib;
+
+namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
+{
+    /// <summary>
+    /// Button功能目录码
+    /// </summary>
+    public enum ButtonMenu
+    {
+        /// <summary>
+        /// NULL
+        /// </summary>
+        [Description("NULL")]
+        [UnbindEnumExtended]
+        NULL = -1,
+
+        /// <summary>
+        /// 预设
+        /// </summary>
+        [Description("预设")]
+        Preset = 0,
+
+        /// <summary>
+        /// 高效动作
+        /// </summary>
+        [Description("高效动作")]
+        EfficientAction = 1,
+
+        /// <summary>
+        /// 多媒体
+        /// </summary>
+        [Description("多媒体")]
+        Media = 2,
+
+        /// <summary>
+        /// 滑鼠功能
+        /// </summary>
+        [Description("滑鼠功能")]
+        MouseFunc = 3,
+
+        /// <summary>
+        /// 键盘功能
+        /// </summary>
+        [Description("键盘功能")]
+        KeyboardFunc = 4,
+
+        /// <summary>
+        /// Application
+        /// </summary>
+        [Description("Application")]
+        Application = 5,
+
+        /// <summary>
+        /// System
+        /// </summary>
+        [Description("System")]
+        System = 6,
+
+        /// <summary>
+        /// Recommend
+        /// </summary>
+        [Description("Recommend")]
+        Recommend = 7,
+    }
+}

@@ -1,0 +1,231 @@
+using System.Runtime.InteropServices;
+
+namespace Zalmenia.MacOTA.Lib.Helper;
+
+public class IOKitMonitorDeviceData
+{
+    public IntPtr ppDeviceInstance;
+    public ushort vid;
+    public ushort pid;
+    public ushort version;
+
+    public IOKitMonitorDeviceData() { }
+}
+
+public class IOKitHelper
+{
+    public static List<IOKitMonitorDeviceData> IOKit_Devices => _devices;
+
+    #region Private variables
+
+    private static uint _preventSleepAssertionID = 0;
+
+    private static readonly IntPtr kIOPMAssertionTypeNoDisplaySleep = IOKitAPI.CFStringCreateWithCString(IntPtr.Zero, "NoDisplaySleepAssertion", 0);
+    private static readonly IntPtr assertionName = IOKitAPI.CFStringCreateWithCString(IntPtr.Zero, "C# Prevent Sleep", 0);
+
+    private static List<IOKitMonitorDeviceData> _devices = new List<IOKitMonitorDeviceData>();
+
+    #endregion
+
+    /// <summary>
+    /// Resets Device-Interfaces back to a cleared state
+    /// </summary>
+    private static void IOKit_ResetDeviceInterfaces()
+    {
+        // Release all device instances for iteration start
+        if (_devices == null)
+        {
+            _devices = new List<IOKitMonitorDeviceData>();
+        }
+        else
+        {
+            int count = _devices.Count();
+
+            for (int i = 0; i < count; i++)
+            {
+                IOKitAPI.IOObjectRelease(_devices[i].ppDeviceInstance);
+            }
+
+            _devices.Clear();
+        }
+    }
+
+    public static void IOKit_ResetDevice(IntPtr ppDeviceInterface)
+    {
+        IOKitAPI.DI_Delegate_Operate? _myOperatoin;
+
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).ResetDevice);
+
+        _myOperatoin(ppDeviceInterface);
+    }
+
+    public static bool IOKit_OpenDevice(IntPtr ppDeviceInterface)
+    {
+        /* Open the device interface */
+        IOKitAPI.DI_Delegate_Operate? _myOperatoin;
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).USBDeviceOpen);
+        int err = _myOperatoin(ppDeviceInterface);
+        if (err != 0)
+        {
+            Logger.Debug($"[IOKit] USBDeviceOpen Error=0x{err:X}");
+
+            return false;
+        }
+
+        return true;
+    }
+
+    public static bool IOKit_CloseDevice(IntPtr ppDeviceInterface)
+    {
+        /* Close the device interface */
+        IOKitAPI.DI_Delegate_Operate? _myOperatoin;
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).USBDeviceClose);
+        int err = _myOperatoin(ppDeviceInterface);
+        if (err != 0)
+        {
+            Logger.Debug($"[IOKit] USBDeviceClose Error=0x{err:X}");
+
+            return false;
+        }
+
+        return true;
+    }
+
+    private static ushort IOKit_GetVID(IntPtr ppDeviceInterface)
+    {
+        IOKitAPI.DI_Delegate_GetShortValue? _myOperatoin;
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceVendor);
+        _myOperatoin(ppDeviceInterface, out ushort vid);
+
+        return vid;
+    }
+
+    private static ushort IOKit_GetPID(IntPtr ppDeviceInterface)
+    {
+        IOKitAPI.DI_Delegate_GetShortValue? _myOperatoin;
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceProduct);
+        _myOperatoin(ppDeviceInterface, out ushort pid);
+
+        return pid;
+    }
+
+    private static ushort IOKit_GetVersion(IntPtr ppDeviceInterface)
+    {
+        IOKitAPI.DI_Delegate_GetShortValue? _myOperatoin;
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceReleaseNumber);
+        _myOperatoin(ppDeviceInterface, out ushort version);
+
+        return version;
+    }
+
+    public static byte IOKit_GetHubProtocol(IntPtr ppDeviceInterface)
+    {
+        var deviceInterface = Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface));
+
+        IOKitAPI.DI_Delegate_GetByteValue? _myOperatoin;
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetByteValue>(deviceInterface.GetDeviceClass);
+        _myOperatoin(ppDeviceInterface, out byte deviceClass);
+
+        if ((IOKitAPI.USBDeviceClass)Enum.ToObject(typeof(IOKitAPI.USBDeviceClass), deviceClass) == IOKitAPI.USBDeviceClass.Hub)
+        {
+            _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetByteValue>(deviceInterface.GetDeviceProtocol);
+            _myOperatoin(ppDeviceInterface, out byte protocol);
+
+            return protocol;
+        }
+        else
+        {
+            return 0;
+        }
+    }
+
+    /// <summary>
+    /// 发送DDCCI数据
+    /// </summary>
+    /// <param name="bRequest">I2C写地址</param>
+    /// <param name="usLength">数据长度</param>
+    /// <param name="pData">数据</param>
+    /// <returns>操作结果(= 0操作成功,!= 0发送失败)</returns>
+    public static int IOKit_I2CWrite(IntPtr ppDeviceInterface, byte bRequest, ushort usLength, byte[] pData)
+    {
+        IOKitAPI.IOUSBDevRequest myRequest = new IOKitAPI.IOUSBDevRequest();
+        IOKitAPI.DI_Delegate_Request? _myOperatoin;
+
+        myRequest.bmRequestType = 0x40; //发送
+        myRequest.bRequest = bRequest;
+        myRequest.wValue = 0x00;
+        myRequest.wIndex = 0x00;
+        myRequest.wLength = usLength;
+        myRequest.pData = Marshal.AllocHGlobal(usLength);
+        Marshal.Copy(pData, 0, myRequest.pData, usLength);
+
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Request>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).DeviceRequest);
+        int result = _myOperatoin(ppDeviceInterface, ref myRequest);
+
+        Marshal.FreeHGlobal(myRequest.pData);
+
+        return result;
+    }
+
+    /// <summary>
+    /// 接收DDCCI数据
+    /// </summary>
+    /// <param name="bRequest">I2C写地址</param>
+    /// <param name="SlaveAdr">I2C读地址</param>
+    /// <param name="usLength">数据长度</param>
+    /// <param name="pData">读取的数据</param>
+    /// <returns>操作结果(= 0操作成功,!= 0发送失败)</returns>
+    public static int IOKit_I2CRead(IntPtr ppDeviceInterface, byte bRequest, byte SlaveAdr, ushort usLength, ref byte[] pData)
+    {
+        IOKitAPI.IOUSBDevRequest myRequest = new IOKitAPI.IOUSBDevRequest();
+        IOKitAPI.DI_Delegate_Request? _myOperatoin;
+
+        myRequest.bmRequestType = 0xc0; //读取
+        myRequest.bRequest = bRequest;
+        myRequest.wValue = 0x00;
+        myRequest.wIndex = SlaveAdr;
+        myRequest.wLength = usLength;
+        myRequest.pData = Marshal.AllocHGlobal(usLength);
+
+        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Request>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).DeviceRequest);
+        int value = _myOperatoin(ppDeviceInterface, ref myRequest);
+        Marshal.Copy(myRequest.pData, pData, 0, usLength);
+
+        Marshal.FreeHGlobal(myRequest.pData);
+
+        return value;
+    }
+    
+    /// <summary>
+    /// Prevents or allow system to sleep
+    /// </summary>
+    /// <param name="prevent">true to prevent sleep, false to allow sleep</param>
+    public static void IOKit_PreventSleep(bool prevent)
+    {
+        if (prevent)
+        {
+            if (_preventSleepAssertionID == 0)
+            {
+                uint result = IOKitAPI.IOPMAssertionCreateWithName(
+                    kIOPMAssertionTypeNoDisplaySleep,
+                    IOKitAPI.kIOPMAssertionLevelOn,
+                    assertionName,
+                    out _preventSleepAssertionID);
+
+                if (result != 0)
+                {
+                    _preventSleepAssertionID = 0;
+                    Logger.Debug($"Assertion Create Failed: {result}");
+                }
+            }
+        }
+        else
+        {
+            if (_preventSleepAssertionID != 0)
+            {
+                IOKitAPI.IOPMAssertionRelease(_preventSleepAssertionID);
+                _preventSleepAssertionID = 0;
+            }
+        }
+    }
+}

@@ -734,7 +734,7 @@ namespace RenmeBex.Com.Lib
             }
         }
 
-        public static string JsonSerialize(this object value, JsonIgnoreExType ignoreExType,bool bIgnoreNullValue)
+        public static string JsonSerialize(this object value, JsonIgnoreExType ignoreExType,bool bIgnoreNullValue = false, bool useFormat = false)
         {
             try
             {
@@ -749,7 +749,7 @@ namespace RenmeBex.Com.Lib
                         NullValueHandling=bIgnoreNullValue? NullValueHandling.Ignore: NullValueHandling.Include
                     };
 
-                    return JsonConvert.SerializeObject(value, jsSet);
+                    return JsonConvert.SerializeObject(value, useFormat ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None, jsSet);
 
                 }
             }

@@ -80,7 +80,7 @@ namespace RenmeBex.Com.Lib
                 string destDir = Path.GetDirectoryName(destFilePath);
                 if (!string.IsNullOrEmpty(destDir))
                 {
-                    if (!DirectoryUtil.CreateFolder(destDir))
+                    if (!Extension.CreateFolder(destDir))
                     {
                         Logger.Error("CopyFile(): create folder, dest folder Not exists");
                         return false;
@@ -121,7 +121,7 @@ namespace RenmeBex.Com.Lib
                 string destDir = Path.GetDirectoryName(destFilePath);
                 if (!string.IsNullOrEmpty(destDir))
                 {
-                    if (!DirectoryUtil.CreateFolder(destDir))
+                    if (!Extension.CreateFolder(destDir))
                     {
                         Logger.Error("MoveFile(): create folder, dest folder Not exists");
                         return false;

@@ -9,7 +9,7 @@ namespace RenmeBex.Com.Lib
     {
         public JsonIgnoreExType IgnoreExType { get; }
 
-        public JsonIgnoreExAttribute(JsonIgnoreExType ignoreExType)
+        public JsonIgnoreExAttribute(JsonIgnoreExType ignoreExType = JsonIgnoreExType.Write)
         {
             IgnoreExType = ignoreExType;
         }

@@ -211,6 +211,32 @@ public static class IOKitApi
     }
 
     /// <summary>
+    /// Returns null if the key can't be made, the property is absent, or it isn't a string.
+    /// </summary>
+    public static string GetCFStringProperty(IntPtr device, string key)
+    {
+        var cfKey = CFStringCreate(key);
+
+        if (cfKey == IntPtr.Zero)
+        {
+            return null;
+        }
+
+        var cfString = IOHIDDeviceGetProperty(device, cfKey);
+        CFRelease(cfKey);
+
+        if (cfString == IntPtr.Zero || CFGetTypeID(cfString) != CFStringGetTypeID())
+        {
+            return null;
+        }
+
+        var buffer = new byte[1024];
+        return CFStringGetCString(cfString, buffer, buffer.Length, (uint)CFStringEncoding.kCFStringEncodingUTF8)
+            ? global::System.Text.Encoding.UTF8.GetString(buffer, 0, Array.IndexOf(buffer, (byte)0))
+            : null;
+    }
+
+    /// <summary>
     /// The caller owns the returned string and must CFRelease it.
     /// </summary>
     public static nint CFStringCreate(string s) => CFStringCreateWithCString(IntPtr.Zero, s, (uint)CFStringEncoding.kCFStringEncodingUTF8);
@@ -468,6 +494,15 @@ public static class IOKitApi
 
     public const ushort USB_ENDPOINT_IN = 0x80;
     public const ushort USB_ENDPOINT_OUT = 0x00;
+
+    /// <summary>
+    /// bmRequestType of the vendor requests sent to the device.
+    /// </summary>
+    public enum USBCMD : byte
+    {
+        VendorWrite = USB_ENDPOINT_OUT | USB_TYPE_VENDOR | USB_RECIP_DEVICE,
+        VendorRead = USB_ENDPOINT_IN | USB_TYPE_VENDOR | USB_RECIP_DEVICE,
+    }
 
     public const string kIOUSBDeviceClassName = "IOUSBDevice";
 }

@@ -1,6 +1,5 @@
 using RenmeBex.Com.Lib;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums;
-using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Gesture.Funcs;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Mouse.Enums;
 
 namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button;
@@ -48,6 +47,6 @@ public class GestureListInfo
             new(GestureType.Bottom, ButtonMenu.NULL, ButtonFunc.NoAction),
             new(GestureType.Click, ButtonMenu.NULL, ButtonFunc.NoAction)
         };
-        return new GestureListInfo(GestureMenuType.CustomGesture, custemlist);
+        return new GestureListInfo(GestureMenuType.Custom, custemlist);
     }
 }

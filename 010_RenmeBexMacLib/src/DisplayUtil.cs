@@ -14,6 +14,39 @@ namespace RenmeBex.Mac.Lib
         private static DateTime _lastGetScreenEdgeTime = DateTime.MinValue;
         private static readonly object _screenEdgeLock = new object();
         /// <summary>
+        /// Left, top, right and bottom of the desktop that all screens span, read again at most once a
+        /// second.
+        /// </summary>
+        public static (int left, int top, int right, int bottom) GetScreenEdge()
+        {
+            lock (_screenEdgeLock)
+            {
+                if ((DateTime.Now - _lastGetScreenEdgeTime).TotalSeconds < 1)
+                {
+                    return _lastScreenEdge;
+                }
+
+                IntPtr rects = IntPtr.Zero;
+                int count = AppKitApi.GetScreenRects(ref rects);
+                double left = 0, top = 0, right = 0, bottom = 0;
+                for (int i = 0; i < count; i++)
+                {
+                    // Each NSRect is x, y, width, height as doubles.
+                    var r = new double[4];
+                    Marshal.Copy(rects + i * 4 * sizeof(double), r, 0, 4);
+                    left = i == 0 ? r[0] : Math.Min(left, r[0]);
+                    top = i == 0 ? r[1] : Math.Min(top, r[1]);
+                    right = i == 0 ? r[0] + r[2] : Math.Max(right, r[0] + r[2]);
+                    bottom = i == 0 ? r[1] + r[3] : Math.Max(bottom, r[1] + r[3]);
+                }
+
+                _lastScreenEdge = ((int)left, (int)top, (int)right, (int)bottom);
+                _lastGetScreenEdgeTime = DateTime.Now;
+                return _lastScreenEdge;
+            }
+        }
+
+        /// <summary>
         /// Expects the same "WIDTHxHEIGHT-RATEHz" text produced by GetDisplayResolution, for
         /// example "1920x1080-60Hz".
         /// </summary>

@@ -27,4 +27,31 @@ void CFRelease(void *obj);
 const char *cf_string_text(const void *str);
 void *cf_string_make(const char *text);
 void *cf_number_make(int64_t value);
+
+/* ---- CGEvent (coregraphics.c). An event tap can make events with cg_event_new and fill type, flags,
+ * location and fields; CGEventGet* read any event the same way. ---- */
+typedef struct { double x, y; } CGPoint;
+#define CG_EVENT_FIELDS 256
+#define CG_EVENT_TEXT_MAX 64
+#define CG_FIELD_TYPE 55        /* kCGSEventTypeField: the event type seen as a field */
+typedef struct cg_event {
+    cf_obj base;
+    uint32_t type;              /* CGEventType */
+    uint64_t flags;             /* CGEventFlags */
+    CGPoint location;
+    int64_t ifield[CG_EVENT_FIELDS];   /* CGEventField values; set as integer or double, kept in both */
+    double dfield[CG_EVENT_FIELDS];
+    uint16_t text[CG_EVENT_TEXT_MAX];  /* CGEventKeyboardSetUnicodeString */
+    size_t text_len;
+} cg_event;
+
+cg_event *cg_event_new(uint32_t type, CGPoint location);
+/* the stand-in's cursor (starts at the centre of RBX_STUB_SCREEN, "WxH", default 1920x1080) */
+CGPoint cg_cursor_get(void);
+void cg_cursor_set(CGPoint p);
+/* called (when set) for every event the program posts, before it is logged */
+extern void (*cg_event_posted)(cg_event *e);
+/* appends one line to the output log: $RBX_STUB_OUTPUT, default $TMPDIR/rbx-stub-output.log (TMPDIR
+ * default /tmp) */
+void rbx_output(const char *fmt, ...);
 #endif

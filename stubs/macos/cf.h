@@ -46,7 +46,7 @@ typedef struct cg_event {
 } cg_event;
 
 cg_event *cg_event_new(uint32_t type, CGPoint location);
-/* the stand-in's cursor (starts at the centre of RBX_STUB_SCREEN, "WxH", default 1920x1080) */
+/* the stand-in's cursor (starts at the centre of the first screen of RBX_STUB_SCREENS) */
 CGPoint cg_cursor_get(void);
 void cg_cursor_set(CGPoint p);
 /* called (when set) for every event the program posts, before it is logged */

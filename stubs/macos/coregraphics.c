@@ -57,11 +57,12 @@ static CGPoint cursor;
 
 static void cursor_init(void)
 {
-    double w = 1920, h = 1080;
-    const char *s = getenv("RBX_STUB_SCREEN");
-    if (s) sscanf(s, "%lfx%lf", &w, &h);
-    cursor.x = w / 2;
-    cursor.y = h / 2;
+    /* the first screen of RBX_STUB_SCREENS ("x,y,width,height;..."), as the AppKit stand-in reads it */
+    double x = 0, y = 0, w = 1920, h = 1080;
+    const char *s = getenv("RBX_STUB_SCREENS");
+    if (s) sscanf(s, "%lf,%lf,%lf,%lf", &x, &y, &w, &h);
+    cursor.x = x + w / 2;
+    cursor.y = y + h / 2;
     cursor_set = true;
 }
 

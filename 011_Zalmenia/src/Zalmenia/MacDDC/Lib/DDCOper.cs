@@ -329,21 +329,21 @@ namespace Zalmenia.MacDDC.Lib
             }
 
             byte[] itemSN = new byte[WriteDataLength - 17];
-            itemSN[0] = (0x84);
+            itemSN[0] = (0x87);
             itemSN[1] = (0x01);
             itemSN[2] = (0xFE);
             itemSN[3] = (0xEF);
             itemSN[4] = (0x13);
-            // Bytes 5 and 6 stay zero and no checksum is computed; all 8 bytes are sent as they
-            // are.
+            // Bytes 5 and 6 stay zero; the checksum follows the seven data bytes.
             itemSN[7] = (0x20);
+            itemSN[8] = (CheckSum((DDC_7BIT_ADDRESS << 1) ^ DDC_DATA_ADDRESS, itemSN, 0, 8));
 
             byte[] reply = new byte[WriteDataLength];
             bool success = false;
             int dataLength;
             lock (Utils.MonitorLock)
             {
-                success = DDCWrapper.DDCRead(ref service, itemSN, 8, reply, WriteDataLength, out dataLength);
+                success = DDCWrapper.DDCRead(ref service, itemSN, 9, reply, WriteDataLength, out dataLength);
             }
             if (!success)
             {

@@ -138,7 +138,7 @@ namespace Zalmenia.MacOTA.Lib
                     // The 16-bit value is sent as a high byte then a low byte, so 0x0132 goes out
                     // as 0x01, 0x32.
                     var success = device.SetDDC(code, (byte)(value >> 8), (byte)value);
-                    return success ? Constant.ErrorCode.Success : Constant.ErrorCode.Fail_SetDDC;
+                    return success ? Constant.ErrorCode.Success : Constant.ErrorCode.Fail_SetDDC_SetStandardData;
                 }
                 catch (Exception ex)
                 {
@@ -193,7 +193,7 @@ namespace Zalmenia.MacOTA.Lib
                 try
                 {
                     var success = device.SetDDC(pre2, aCode01, ext, (byte)(value >> 8), (byte)value);
-                    return success ? Constant.ErrorCode.Success : Constant.ErrorCode.Fail_SetDDC;
+                    return success ? Constant.ErrorCode.Success : Constant.ErrorCode.Fail_SetDDC_SetStandardData;
                 }
                 catch (Exception ex)
                 {

@@ -132,7 +132,7 @@ namespace Zalmenia.MacOTA.Lib
                     var ret = GenesysAPI.DetectUsbHub(ref hubCount);
                     // The SDK is uninitialized on both failure paths but stays initialized after a
                     // successful list, because the Genesys devices created from it still use it.
-                    if (ret != Constant.ErrorCode.Success || hubCount == 0)
+                    if (ret != ERROR_CODE.ERROR_CODE_OK || hubCount == 0)
                     {
                         Logger.Debug("[GenesysAPI] No USB hubs detected.");
                         GenesysAPI.UninitializeSDK();
@@ -142,7 +142,7 @@ namespace Zalmenia.MacOTA.Lib
                         Logger.Debug($"[GenesysAPI] DetectedCount = {hubCount}");
                         var usbHubList = new UsbDeviceInfo[hubCount];
                         var ret2 = GenesysAPI.GetUsbHubList(usbHubList, hubCount);
-                        if (ret2 != Constant.ErrorCode.Success)
+                        if (ret2 != ERROR_CODE.ERROR_CODE_OK)
                         {
                             Logger.Debug("[GenesysAPI] Failed to retrieve USB hub list.");
                             GenesysAPI.UninitializeSDK();

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Text;
+using SharpCompress.Archives;
 using Zalmenia.MacOTA.Lib.Model;
 
 namespace Zalmenia.MacOTA.Lib.Helper;
@@ -48,7 +49,7 @@ public static class CommonHelper
         return _str;
     }
 
-    public static byte[] GetStandardContent(byte[] data)
+    public static byte[] GetStandardContent(this byte[] data)
     {
         byte[] _dataBody = new byte[data[1] - 0x80];
         int _startIndex = (data[5] == 0) ? 6 : 5;
@@ -79,7 +80,7 @@ public static class CommonHelper
         return builder.ToString();
     }
 
-    public static void PrintData(byte[] data, int printLength)
+    public static void PrintData(this byte[] data, int printLength)
     {
         if (printLength > data.Length)
         {

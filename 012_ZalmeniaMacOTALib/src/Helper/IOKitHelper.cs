@@ -50,6 +50,54 @@ public class IOKitHelper
         }
     }
 
+    /// <summary>
+    /// Lists every IOUSBDevice service and keeps one device interface per service, with its
+    /// VID, PID and release number
+    /// </summary>
+    public static void IOKit_GenerateAllDeviceInterfaces()
+    {
+        IOKit_ResetDeviceInterfaces();
+
+        IntPtr matching = IOKitAPI.IOServiceMatching(IOKitAPI.kIOUSBDeviceClassName);
+        if (IOKitAPI.IOServiceGetMatchingServices(IntPtr.Zero, matching, out IntPtr iterator) != 0)
+        {
+            Logger.Debug("[IOKit] IOServiceGetMatchingServices Failed");
+            return;
+        }
+
+        IntPtr service;
+        while ((service = IOKitAPI.IOIteratorNext(iterator)) != IntPtr.Zero)
+        {
+            int err = IOKitAPI.IOCreatePlugInInterfaceForService(service, IOKitAPI.kIOUSBDeviceUserClientTypeID, IOKitAPI.kIOCFPlugInInterfaceID, out IntPtr ppPlugInInterface, out _);
+            IOKitAPI.IOObjectRelease(service);
+            if (err != 0 || ppPlugInInterface == IntPtr.Zero)
+            {
+                Logger.Debug($"[IOKit] IOCreatePlugInInterfaceForService Error=0x{err:X}");
+                continue;
+            }
+
+            var plugIn = Marshal.PtrToStructure<IOKitAPI.IOCFPlugInInterface>(Marshal.ReadIntPtr(ppPlugInInterface));
+            var queryInterface = Marshal.GetDelegateForFunctionPointer<IOKitAPI.PII_Delegate_QueryInterface>(plugIn.QueryInterface);
+            err = queryInterface(ppPlugInInterface, IOKitAPI.kIOUSBDeviceInterfaceID, out IntPtr ppDeviceInterface);
+            Marshal.GetDelegateForFunctionPointer<IOKitAPI.PII_Delegate_Release>(plugIn.Release)(ppPlugInInterface);
+            if (err != 0 || ppDeviceInterface == IntPtr.Zero)
+            {
+                Logger.Debug($"[IOKit] QueryInterface Error=0x{err:X}");
+                continue;
+            }
+
+            _devices.Add(new IOKitMonitorDeviceData
+            {
+                ppDeviceInstance = ppDeviceInterface,
+                vid = IOKit_GetVID(ppDeviceInterface),
+                pid = IOKit_GetPID(ppDeviceInterface),
+                version = IOKit_GetVersion(ppDeviceInterface)
+            });
+        }
+
+        IOKitAPI.IOObjectRelease(iterator);
+    }
+
     public static void IOKit_ResetDevice(IntPtr ppDeviceInterface)
     {
         IOKitAPI.DI_Delegate_Operate? _myOperatoin;

@@ -43,7 +43,7 @@ public class GenesysHub : MonitorDeviceData, ICommand
         {
             var usbSetupPacket_3 = new UsbSetupPacket
             {
-                bmRequest = (byte)(Constant.USB_DIR_IN | Constant.USB_TYPE_VENDOR),
+                bmRequest = (byte)(IOKitAPI.USB_ENDPOINT_IN | IOKitAPI.USB_TYPE_VENDOR),
                 bRequest = 0xC1,
                 wValue = 0x0300,
                 wIndex = 0x0000,
@@ -52,7 +52,7 @@ public class GenesysHub : MonitorDeviceData, ICommand
 
             var error = GenesysAPI.SendControlPipe(_stDeviceInterface, usbSetupPacket_3, new byte[1]);
             Thread.Sleep(500);
-            return error == GenesysAPI.ERROR_CODE.ERROR_CODE_OK ? Constant.ErrorCode.Success : Constant.ErrorCode.Error;
+            return error == ERROR_CODE.ERROR_CODE_OK ? Constant.ErrorCode.Success : Constant.ErrorCode.Error;
         }
         catch (Exception e)
         {
@@ -82,7 +82,7 @@ public class GenesysHub : MonitorDeviceData, ICommand
             
             var usbSetupPacket = new UsbSetupPacket
             {
-                bmRequest = (byte)(Constant.USB_DIR_IN | Constant.USB_TYPE_VENDOR),
+                bmRequest = (byte)(IOKitAPI.USB_ENDPOINT_IN | IOKitAPI.USB_TYPE_VENDOR),
                 bRequest = 0x7F,
                 wValue = 0x0001,
                 wIndex = 0x0000,
@@ -91,7 +91,7 @@ public class GenesysHub : MonitorDeviceData, ICommand
 
             var error = GenesysAPI.SendControlPipe(_stDeviceInterface, usbSetupPacket, buffer);
 
-            if (error != GenesysAPI.ERROR_CODE.ERROR_CODE_OK)
+            if (error != ERROR_CODE.ERROR_CODE_OK)
             {
                 return false;
             }
@@ -120,7 +120,7 @@ public class GenesysHub : MonitorDeviceData, ICommand
         {
             var usbSetupPacket = new UsbSetupPacket
             {
-                bmRequest = (byte)(Constant.USB_DIR_OUT | Constant.USB_TYPE_VENDOR),
+                bmRequest = (byte)(IOKitAPI.USB_ENDPOINT_OUT | IOKitAPI.USB_TYPE_VENDOR),
                 bRequest = 0x7C,
                 wValue = 0x0000,
                 wIndex = 0x0000,
@@ -131,7 +131,7 @@ public class GenesysHub : MonitorDeviceData, ICommand
             // Each write waits 500 ms whatever the result, so many small writes through this hub
             // are slow.
             Thread.Sleep(500);
-            return error == GenesysAPI.ERROR_CODE.ERROR_CODE_OK;
+            return error == ERROR_CODE.ERROR_CODE_OK;
         }
         catch (Exception e)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Zalmenia.MacOTA.Lib.Data;
 using Zalmenia.MacOTA.Lib.Helper;
 
 namespace Zalmenia.MacOTA.Lib.Model.Scaler;

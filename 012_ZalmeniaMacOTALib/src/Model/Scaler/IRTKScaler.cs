@@ -3,7 +3,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Diagnostics;
 using System.Reflection.Metadata;
-using OTATool.Lib;
 
 namespace Zalmenia.MacOTA.Lib.Model.Scaler
 {

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using ErrorCode = Zalmenia.MacOTA.Lib.Constant.ErrorCode;
 using Zalmenia.MacOTA.Lib.Model.Hub;
 using Zalmenia.MacOTA.Lib.Model.Scaler;
 

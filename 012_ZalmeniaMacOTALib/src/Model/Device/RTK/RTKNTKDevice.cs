@@ -1,5 +1,6 @@
 using Zalmenia.MacOTA.Lib.Model.Hub;
 using Zalmenia.MacOTA.Lib.Model.Scaler;
+using ErrorCode = Zalmenia.MacOTA.Lib.Constant.ErrorCode;
 
 namespace Zalmenia.MacOTA.Lib.Model.Device.RTK;
 

@@ -159,15 +159,14 @@ namespace Zalmenia.MacOTA.Lib
                 {
                     if (!device.GetDDC(out var resultBytes, pre2, aCode01, ext))
                     {
-                        return Constant.ErrorCode.Fail_SetDDC_Exception;
+                        return Constant.ErrorCode.Fail_GetDDC_Exception;
                     }
 
-                    // This check accepts a length byte above 0x20 rather than above 0x80, so the
-                    // offset below can be negative and then throws, ending in the exception code.
+                    // Same reply rules as GetStandardDDC.
                     var valid = resultBytes != null
                         && (resultBytes.Length == 32 || resultBytes.Length == 64)
                         && resultBytes[0] == 0x6e
-                        && resultBytes[1] > 0x20 && resultBytes[1] - 0x80 <= 30;
+                        && resultBytes[1] > 0x80 && resultBytes[1] - 0x80 <= 30;
                     if (!valid)
                     {
                         return Constant.ErrorCode.Fail_GetDDC_InvalidData;

@@ -93,8 +93,8 @@ namespace Zalmenia.MacOTA.Lib
                 {
                     foreach (var item in IOKitHelper.IOKit_Devices)
                     {
-                        // Only devices with vendor ID 0x2119 are wrapped as VIA hubs here.
-                        if (item.vid != 0x2119)
+                        // Only devices with vendor ID 0x2109 are wrapped as VIA hubs here.
+                        if (item.vid != 0x2109)
                         {
                             continue;
                         }

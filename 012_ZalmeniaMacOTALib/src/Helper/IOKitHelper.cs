@@ -43,7 +43,8 @@ public class IOKitHelper
 
             for (int i = 0; i < count; i++)
             {
-                IOKitAPI.IOObjectRelease(_devices[i].ppDeviceInstance);
+                IntPtr ppDeviceInterface = _devices[i].ppDeviceInstance;
+                Marshal.GetDelegateForFunctionPointer<IOKitAPI.PII_Delegate_Release>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).Release)(ppDeviceInterface);
             }
 
             _devices.Clear();

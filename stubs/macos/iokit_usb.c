@@ -163,7 +163,7 @@ static int dev_reset(void *self) { usb_dev *d = dev_of(self); if (!d) return (in
 
 #define DEV_GETTER(fn, type, expr) \
     static int fn(void *self, type *value) { usb_dev *d = dev_of(self); zmon *m = d ? monitor_of(d) : NULL; \
-        if (!m || !value) return (int)kIOReturnNoDevice; *value = (expr); return 0; }
+        if (!m || !value) { return (int)kIOReturnNoDevice; } *value = (expr); return 0; }
 DEV_GETTER(dev_class, uint8_t, zm_class(m))
 DEV_GETTER(dev_protocol, uint8_t, zm_protocol(m))
 DEV_GETTER(dev_vendor, uint16_t, zm_vid(m))

@@ -100,7 +100,7 @@ namespace RenmeBex.KeyLink.Base.Lib
             // The action runs off the input thread so that sending synthetic events does not stall
             // mouse handling. Several gestures may therefore run at once and share the phase
             // flags.
-            System.Threading.Tasks.Task.Run(() =>
+            global::System.Threading.Tasks.Task.Run(() =>
             {
                 ExecutionGesture(info);
             });
@@ -152,7 +152,7 @@ namespace RenmeBex.KeyLink.Base.Lib
                 var info = _gestureListInfo!.List.FirstOrDefault(x => x.GestureType == GestureType.Click);
                 if (info.IsNotNull())
                 {
-                    System.Threading.Tasks.Task.Run(() =>
+                    global::System.Threading.Tasks.Task.Run(() =>
                     {
                         ExecutionGesture(info!);
                     });
@@ -427,7 +427,7 @@ namespace RenmeBex.KeyLink.Base.Lib
                     case ButtonFunc.OpenDirectory:
                         // Directories that do not exist are ignored silently. An existing one is
                         // opened through the shell.
-                        if (System.IO.Directory.Exists(extStr))
+                        if (global::System.IO.Directory.Exists(extStr))
                         {
                             Process.Start(new ProcessStartInfo()
                             {

@@ -9,8 +9,7 @@ using RenmeBex.KeyLink.Entity.Lib;
 using RenmeBex.KeyLink.Entity.Lib.Define;
 using RenmeBex.KeyLink.Entity.Lib.System;
 using RenmeBex.Mac.Lib;
-using RenmeBex.Mac.Lib.Accessibility;
-using RenmeBex.Mac.Lib.LoginItem;
+using EVT_Com = RenmeBex.KeyLink.Entity.Lib.EVT_Def.EVT_Com;
 
 namespace RenmeBex.KeyLink.Base.Lib.Application
 {
@@ -196,11 +195,11 @@ namespace RenmeBex.KeyLink.Base.Lib.Application
 
                 if (keyLinkList.Contains(item.Name))
                 {
-                    EventSystem.SendEvent(EVT_Def.EVT_Com.topAppGet, string.Empty);
+                    EventSystem.SendEvent(EVT_Com.topAppGet, string.Empty);
                 }
                 else
                 {
-                    EventSystem.SendEvent(EVT_Def.EVT_Com.topAppGet, item.BundleId);
+                    EventSystem.SendEvent(EVT_Com.topAppGet, item.BundleId);
                 }
             }
             catch(Exception e)

@@ -16,6 +16,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
     using RenmeBex.Com.Lib;
     using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums;
     using RenmeBex.KeyLink.Entity.Lib;
+    using EVT_Com = RenmeBex.KeyLink.Entity.Lib.EVT_Def.EVT_Com;
 
     /// <summary>
     /// Owns one RunMacro per trigger source, keyed by device and button, by hotkey, or the shared
@@ -34,7 +35,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
         protected override void Init()
         {
             base.Init();
-            EventSystem.Register(EVT_Def.EVT_Com.EVT_Close_Mgr, (_, _) =>
+            EventSystem.Register(EVT_Com.EVT_Close_Mgr, (_, _) =>
             {
                 lock (_lockObj)
                 {

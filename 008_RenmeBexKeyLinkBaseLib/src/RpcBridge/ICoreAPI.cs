@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using Message.Data;
 using RenmeBex.Com.Lib;
 using RenmeBex.KeyLink.Entity.Lib;
 using RenmeBex.KeyLink.Entity.Lib.Define;
-using RenmeBex.KeyLink.Entity.Lib.Net;
-using RenmeBex.KeyLink.Entity.Lib.Net.ThreeSocket;
 using RenmeBex.KeyLink.Entity.Lib.Profile.Global;
 using RenmeBex.Log.Lib;
 

@@ -1,5 +1,4 @@
 using RenmeBex.Com.Lib.PipeRpc;
-using RenmeBex.Com.Lib.Utils;
 using RenmeBex.KeyLink.Base.Lib.RpcBridge;
 
 namespace RenmeBex.KeyLink.Base.Lib.CoreProcess.Mac;

@@ -45,7 +45,7 @@ public class GlobalOper
             buttonFunMenu.Items[buttonType.ToString()] = buttonEnums;
 
             //常用组
-            ButtonMenuItem commonMenu = new(ButtonMenu.Common.GetItem());
+            ButtonMenuItem commonMenu = new(ButtonMenu.Recommend.GetItem());
             commonMenu.AddChildMenu(commonFunc);
             buttonEnums.Add(commonMenu);
 
@@ -305,23 +305,23 @@ public class GlobalOper
             //使用跨平台的右侧映射值
             switch (buttonType)
             {
-                case ButtonType.RightLeftCtrl: buttonType = ButtonType.RightCtrl; break;
-                case ButtonType.RightLeftAlt: buttonType = ButtonType.RightAlt; break;
-                case ButtonType.RightLeftCmd: buttonType = ButtonType.RightCmd; break;
+                case ButtonType.RightLeftCtrl: buttonType = ButtonType.RControlKey; break;
+                case ButtonType.RightLeftAlt: buttonType = ButtonType.RAlt; break;
+                case ButtonType.RightLeftCmd: buttonType = ButtonType.RCommand; break;
                 case ButtonType.RightLeftDmsMaster: buttonType = ButtonType.RightDMSMaster; break;
             }
    
             var argv = new JsonResult
             {
-                FunctionName = Notification_Func.Keyevent_UIKeyChanged.ToString(),
+                FunctionName = Notification_Func.ModifierKeyListener.ToString(),
                 Tag = new NotificationDataBase
                 {
-                    DeviceType = DeviceType.NoDevice,
+                    DeviceType = DeviceType.Unknown,
                     Data = new { ButtonType = buttonType.ToString(), IsDown = isDown }
                 }
             };
 
-            EventSystem.SendEvent(EVT_Com.Print, argv);
+            EventSystem.SendEvent(EVT_Com.Notification, argv);
 
             return true;
         }, 999);
@@ -332,11 +332,11 @@ public class GlobalOper
     /// </summary>
     private static readonly HashSet<ButtonType> ModifierKeyList = new()
     {
-        ButtonType.LeftControl, ButtonType.LeftAlt,
-        ButtonType.LeftDMSMaster, ButtonType.LeftWindows,
+        ButtonType.LControlKey, ButtonType.LAlt,
+        ButtonType.LeftDMSMaster, ButtonType.LWin,
         ButtonType.RightLeftCmd, ButtonType.RightLeftDmsMaster,
 
-        ButtonType.RightControl, ButtonType.RightMenu,
+        ButtonType.RControlKey, ButtonType.RAlt,
         ButtonType.RightLeftCtrl, ButtonType.RightLeftAlt,
         ButtonType.RightLeftCmd, ButtonType.RightLeftDmsMaster
     };

@@ -60,11 +60,11 @@ namespace RenmeBex.KeyLink.Base.Lib
             // MouseUp.
             if (Math.Abs(oldX) > Math.Abs(oldY))
             {
-                gestureType = oldX > 0 ? GestureType.MouseRight : GestureType.MouseLeft;
+                gestureType = oldX > 0 ? GestureType.Right : GestureType.Left;
             }
             else
             {
-                gestureType = oldY > 0 ? GestureType.MouseDown : GestureType.MouseUp;
+                gestureType = oldY > 0 ? GestureType.Bottom : GestureType.Top;
             }
 
             // Only the first entry configured for this direction is used. If the menu has no entry
@@ -193,8 +193,8 @@ namespace RenmeBex.KeyLink.Base.Lib
         /// </summary>
         private void ExecutionGesture(GestureInfo info)
         {
-            if (info.ButtonFunc == ButtonFunc.AppSwitchForward
-                || info.ButtonFunc == ButtonFunc.AppSwitchBackward)
+            if (info.ButtonFunc == ButtonFunc.SwitchAppRight
+                || info.ButtonFunc == ButtonFunc.SwitchAppLeft)
             {
                 // Cmd+Tab is sent with Command left down and no Command release, so the switcher
                 // stays visible. Later gestures then step through it with Command+arrow in
@@ -206,8 +206,8 @@ namespace RenmeBex.KeyLink.Base.Lib
                     InputUtil.SendShortcutKey(KeyCode.Tab, false, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                 }
             }
-            if (info.ButtonFunc == ButtonFunc.Magnification
-                || info.ButtonFunc == ButtonFunc.Reduce)
+            if (info.ButtonFunc == ButtonFunc.Magnify
+                || info.ButtonFunc == ButtonFunc.Lessen)
             {
                 // Begin is posted only for the first zoom gesture of a press. Because _zoomPhase
                 // is already true, Execution sends only Changed events. The End is posted in
@@ -245,27 +245,27 @@ namespace RenmeBex.KeyLink.Base.Lib
             {
                 // Mouse buttons are pressed and released at once, because a gesture has no
                 // matching key up.
-                case ButtonFunc.MouseLeft:
-                case ButtonFunc.MouseRight:
-                case ButtonFunc.MouseMiddle:
-                case ButtonFunc.Back:
-                case ButtonFunc.Forward:
-                    ExecutionMouse(info.ButtonFunc, ButtonAction.KeyDown);
-                    ExecutionMouse(info.ButtonFunc, ButtonAction.KeyUp);
+                case ButtonFunc.Mouse_LeftClick:
+                case ButtonFunc.Mouse_RightClick:
+                case ButtonFunc.Mouse_ScrollClick:
+                case ButtonFunc.Mouse_Backward:
+                case ButtonFunc.Mouse_Forward:
+                    ExecutionMouse(info.ButtonFunc, ButtonAction.Down);
+                    ExecutionMouse(info.ButtonFunc, ButtonAction.Up);
                     break;
                 case ButtonFunc.OpenApp:
                 case ButtonFunc.OpenUrl:
-                case ButtonFunc.OpenDirectory:
-                case ButtonFunc.InputText:
+                case ButtonFunc.OpenFolder:
+                case ButtonFunc.Text:
                     ButtonFuncOper.Instance.Execution(info.ButtonFunc, info.ExtStr!);
                     break;
-                case ButtonFunc.LockScreen:
+                case ButtonFunc.Lock:
                     // GestureUp runs first so that a held Command key and any open zoom or
                     // rotation phase are released before the lock shortcut is sent.
                     GestureUp();
                     ButtonFuncOper.Instance.Execution(info.ButtonFunc, info.ExtStr!);
                     break;
-                case ButtonFunc.Key:
+                case ButtonFunc.Keyboard:
                     ButtonFuncOper.Instance.Execution(info.ButtonFunc, info.ExtKeyInfo);
                     break;
                 default:
@@ -293,20 +293,20 @@ namespace RenmeBex.KeyLink.Base.Lib
                 }
                 else
                 {
-                    if (action == ButtonAction.KeyDown)
+                    if (action == ButtonAction.Down)
                     {
                         switch (buttonInfo.ButtonFunc)
                         {
                             // GestureMenu, HoldControl and AppSwitch act on key down because they
                             // hold state for as long as the button is held. Other functions fire
                             // once on key up.
-                            case ButtonFunc.GestureMenu:
+                            case ButtonFunc.Gesture:
                                 GestureDown(buttonInfo.GestureMenu, buttonInfo.CustomGestureInfo);
                                 break;
                             case ButtonFunc.HoldControl:
                                 InputUtil.SendKeyboardKey(KeyCode.Control, true, 1625342536L);
                                 break;
-                            case ButtonFunc.AppSwitch:
+                            case ButtonFunc.SwitchApp:
                                 // Cmd+Tab opens the app switcher. Command stays down until the
                                 // AppSwitch key up below releases it.
                                 InputUtil.SendShortcutKey(KeyCode.Tab, true, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
@@ -318,7 +318,7 @@ namespace RenmeBex.KeyLink.Base.Lib
                     {
                         switch (buttonInfo.ButtonFunc)
                         {
-                            case ButtonFunc.GestureMenu:
+                            case ButtonFunc.Gesture:
                                 GestureUp();
                                 break;
                             case ButtonFunc.HoldControl:
@@ -326,13 +326,13 @@ namespace RenmeBex.KeyLink.Base.Lib
                                 // down leaves Control held.
                                 InputUtil.SendKeyboardKey(KeyCode.Control, false, 1625342536L);
                                 break;
-                            case ButtonFunc.Key:
+                            case ButtonFunc.Keyboard:
                                 Execution(buttonInfo.ButtonFunc, buttonInfo.ExtKeyInfo);
                                 break;
                             case ButtonFunc.AdvancedClick:
                                 Execution(buttonInfo.ButtonFunc, buttonInfo.ExtAdvancedClick);
                                 break;
-                            case ButtonFunc.AppSwitch:
+                            case ButtonFunc.SwitchApp:
                                 // 按下command放行
                                 InputUtil.SendShortcutKey(KeyCode.Command, false, (MacInputApi.CGEventFlags)0);
                                 break;
@@ -355,48 +355,48 @@ namespace RenmeBex.KeyLink.Base.Lib
             {
                 switch (buttonFunc)
                 {
-                    case ButtonFunc.RemotePrevious:
+                    case ButtonFunc.Media_PreviousTrack:
                         InputUtil.SendSpecialKey(MacInputApi.MacSpecialKeyType.Previous);
                         break;
-                    case ButtonFunc.RemoteNext:
+                    case ButtonFunc.Media_NextTrack:
                         InputUtil.SendSpecialKey(MacInputApi.MacSpecialKeyType.Next);
                         break;
-                    case ButtonFunc.AppSwitchBackward:
+                    case ButtonFunc.SwitchAppLeft:
                         // While Command is held by an open app switcher, Command+Left and
                         // Command+Right move the selection.
                         InputUtil.SendShortcutKey(KeyCode.Left, true, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         InputUtil.SendShortcutKey(KeyCode.Left, false, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.AppSwitchForward:
+                    case ButtonFunc.SwitchAppRight:
                         InputUtil.SendShortcutKey(KeyCode.Right, true, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         InputUtil.SendShortcutKey(KeyCode.Right, false, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.InputText:
+                    case ButtonFunc.Text:
                         // Null or empty text sends nothing.
                         if (!extStr.IsNullOrEmpty())
                         {
                             InputUtil.SendUnicode(extStr);
                         }
                         break;
-                    case ButtonFunc.BrightnessUp:
+                    case ButtonFunc.TurnUpBrightness:
                         InputUtil.SendSpecialKey(MacInputApi.MacSpecialKeyType.BrightnessUp);
                         break;
-                    case ButtonFunc.BrightnessDown:
+                    case ButtonFunc.TurnDownBrightness:
                         InputUtil.SendSpecialKey(MacInputApi.MacSpecialKeyType.BrightnessDown);
                         break;
-                    case ButtonFunc.CloseTab:
+                    case ButtonFunc.CloseTabPage:
                         InputUtil.SendShortcutKey(KeyCode.W, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
                     case ButtonFunc.Cut:
                         InputUtil.SendShortcutKey(KeyCode.X, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.VoiceDictation:
+                    case ButtonFunc.Dictation:
                         InputUtil.SendShortcutKey(KeyCode.Dictation, MacInputApi.CGEventFlags.kCGEventFlagMaskSecondaryFn);
                         break;
                     case ButtonFunc.Copy:
                         InputUtil.SendShortcutKey(KeyCode.C, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.Screenshot:
+                    case ButtonFunc.SystemPrintScreen:
                         InputUtil.SendShortcutKey(KeyCode.Four, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand | MacInputApi.CGEventFlags.kCGEventFlagMaskShift);
                         break;
                     case ButtonFunc.OpenApp:
@@ -424,7 +424,7 @@ namespace RenmeBex.KeyLink.Base.Lib
                             Process.Start(psi);
                         }
                         break;
-                    case ButtonFunc.OpenDirectory:
+                    case ButtonFunc.OpenFolder:
                         // Directories that do not exist are ignored silently. An existing one is
                         // opened through the shell.
                         if (global::System.IO.Directory.Exists(extStr))
@@ -436,7 +436,7 @@ namespace RenmeBex.KeyLink.Base.Lib
                             });
                         }
                         break;
-                    case ButtonFunc.RemoteMute:
+                    case ButtonFunc.Media_Mute:
                         InputUtil.SendSpecialKey(MacInputApi.MacSpecialKeyType.Mute);
                         break;
                     case ButtonFunc.Undo:
@@ -445,28 +445,28 @@ namespace RenmeBex.KeyLink.Base.Lib
                     case ButtonFunc.Redo:
                         InputUtil.SendShortcutKey(KeyCode.Z, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand | MacInputApi.CGEventFlags.kCGEventFlagMaskShift);
                         break;
-                    case ButtonFunc.RemotePlayPause:
+                    case ButtonFunc.Media_PlayOrPause:
                         InputUtil.SendSpecialKey(MacInputApi.MacSpecialKeyType.Play);
                         break;
-                    case ButtonFunc.NewTab:
+                    case ButtonFunc.NewTabPage:
                         InputUtil.SendShortcutKey(KeyCode.T, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.Fullscreen:
+                    case ButtonFunc.MaximizeWindow:
                         InputUtil.SendShortcutKey(KeyCode.F, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand | MacInputApi.CGEventFlags.kCGEventFlagMaskControl);
                         break;
-                    case ButtonFunc.Minimize:
+                    case ButtonFunc.MinimizedWindow:
                         InputUtil.SendShortcutKey(KeyCode.M, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.NextDesktop:
+                    case ButtonFunc.DesktopFacesRight:
                         InputUtil.SendShortcutKey(KeyCode.Right, MacInputApi.CGEventFlags.kCGEventFlagMaskSecondaryFn | MacInputApi.CGEventFlags.kCGEventFlagMaskNumericPad | MacInputApi.CGEventFlags.kCGEventFlagMaskControl);
                         break;
-                    case ButtonFunc.PreviousDesktop:
+                    case ButtonFunc.DesktopFacesLeft:
                         InputUtil.SendShortcutKey(KeyCode.Left, MacInputApi.CGEventFlags.kCGEventFlagMaskSecondaryFn | MacInputApi.CGEventFlags.kCGEventFlagMaskNumericPad | MacInputApi.CGEventFlags.kCGEventFlagMaskControl);
                         break;
                     case ButtonFunc.Paste:
                         InputUtil.SendShortcutKey(KeyCode.V, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.Reduce:
+                    case ButtonFunc.Lessen:
                         // When pressed as a plain button, each press sends its own Begin followed
                         // by a Changed event of a tenth. No End is posted on this path.
                         if (!_zoomPhase)
@@ -477,14 +477,14 @@ namespace RenmeBex.KeyLink.Base.Lib
                         // uses +0.1.
                         InputUtil.PostMagnificationEventWithMagnification(MacInputApi.PhaseEventType.Changed, -0.1);
                         break;
-                    case ButtonFunc.Magnification:
+                    case ButtonFunc.Magnify:
                         if (!_zoomPhase)
                         {
                             InputUtil.PostMagnificationEventWithMagnification(MacInputApi.PhaseEventType.Begin, 0);
                         }
                         InputUtil.PostMagnificationEventWithMagnification(MacInputApi.PhaseEventType.Changed, 0.1);
                         break;
-                    case ButtonFunc.SmartScale:
+                    case ButtonFunc.SmartZoom:
                         InputUtil.PostSmartZoomEvent();
                         break;
                     case ButtonFunc.Emoji:
@@ -499,16 +499,16 @@ namespace RenmeBex.KeyLink.Base.Lib
                     case ButtonFunc.MissionControl:
                         SystemUtil.OpenMissionControl();
                         break;
-                    case ButtonFunc.SwitchInputMethod:
+                    case ButtonFunc.InputLanguage:
                         InputUtil.SendShortcutKey(KeyCode.Space, MacInputApi.CGEventFlags.kCGEventFlagMaskControl);
                         break;
-                    case ButtonFunc.LockScreen:
+                    case ButtonFunc.Lock:
                         InputUtil.SendShortcutKey(KeyCode.Q, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand | MacInputApi.CGEventFlags.kCGEventFlagMaskControl);
                         break;
-                    case ButtonFunc.RemoteVolumeAdd:
+                    case ButtonFunc.Media_VolumeUp:
                         InputUtil.SendSpecialKey(MacInputApi.MacSpecialKeyType.SoundUp);
                         break;
-                    case ButtonFunc.RemoteVolumeReduce:
+                    case ButtonFunc.Media_VolumeDown:
                         InputUtil.SendSpecialKey(MacInputApi.MacSpecialKeyType.SoundDown);
                         break;
                     case ButtonFunc.ShowDesktop:
@@ -529,38 +529,38 @@ namespace RenmeBex.KeyLink.Base.Lib
                         }
                         InputUtil.PostRotationEventWithRotation(MacInputApi.PhaseEventType.Changed, -1);
                         break;
-                    case ButtonFunc.ScrollUp:
+                    case ButtonFunc.Mouse_ScrollUp:
                         // Negative vertical values scroll up and positive values scroll down.
                         // Horizontal values use the second argument, with positive meaning right.
                         InputUtil.SendInputMouseWheelEvent(-10, 0);
                         break;
-                    case ButtonFunc.ScrollDown:
+                    case ButtonFunc.Mouse_ScrollDown:
                         InputUtil.SendInputMouseWheelEvent(10, 0);
                         break;
-                    case ButtonFunc.ScrollRight:
+                    case ButtonFunc.Mouse_ScrollRight:
                         InputUtil.SendInputMouseWheelEvent(0, 10);
                         break;
-                    case ButtonFunc.ScrollLeft:
+                    case ButtonFunc.Mouse_ScrollLeft:
                         InputUtil.SendInputMouseWheelEvent(0, -10);
                         break;
-                    case ButtonFunc.DoubleClickLeft:
+                    case ButtonFunc.Mouse_DoubleClick:
                         // Sends a left click with click count 2, so it is seen as a double click
                         // and not as two separate clicks.
                         InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Left, 2);
                         break;
-                    case ButtonFunc.TripleClickLeft:
+                    case ButtonFunc.Mouse_ThreeClick:
                         InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Left, 3);
                         break;
-                    case ButtonFunc.System:
+                    case ButtonFunc.Setting:
                         SystemUtil.OpenSystemSettings();
                         break;
                     case ButtonFunc.Sleep:
                         SystemUtil.Sleep();
                         break;
-                    case ButtonFunc.Spotlight:
+                    case ButtonFunc.Search:
                         InputUtil.SendShortcutKey(KeyCode.Space, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.Shutdown:
+                    case ButtonFunc.ShutDown:
                         SystemUtil.ShutDown();
                         break;
                     case ButtonFunc.Refresh:
@@ -572,13 +572,13 @@ namespace RenmeBex.KeyLink.Base.Lib
                     case ButtonFunc.CloseWindow:
                         InputUtil.SendShortcutKey(KeyCode.W, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                         break;
-                    case ButtonFunc.HomeFolder:
+                    case ButtonFunc.ThisPc:
                         InputUtil.SendShortcutKey(KeyCode.H, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand | MacInputApi.CGEventFlags.kCGEventFlagMaskShift);
                         break;
-                    case ButtonFunc.AppWindows:
+                    case ButtonFunc.AppExpose:
                         InputUtil.SendShortcutKey(KeyCode.Down, MacInputApi.CGEventFlags.kCGEventFlagMaskSecondaryFn | MacInputApi.CGEventFlags.kCGEventFlagMaskNumericPad | MacInputApi.CGEventFlags.kCGEventFlagMaskControl);
                         break;
-                    case ButtonFunc.NotificationSilent:
+                    case ButtonFunc.DoNotDisturb:
                         InputUtil.SendShortcutKey(KeyCode.DoNotDisturb, MacInputApi.CGEventFlags.kCGEventFlagMaskSecondaryFn);
                         break;
                 }
@@ -589,23 +589,23 @@ namespace RenmeBex.KeyLink.Base.Lib
         {
             switch (buttonFunc)
             {
-                case ButtonFunc.MouseLeft:
+                case ButtonFunc.Mouse_LeftClick:
                     // Down and up are separate events, so a held button becomes a held mouse
                     // button until the matching key up.
-                    InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Left, action == ButtonAction.KeyDown, 1625342536L);
+                    InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Left, action == ButtonAction.Down, 1625342536L);
                     break;
-                case ButtonFunc.MouseRight:
-                    InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Right, action == ButtonAction.KeyDown, 1625342536L);
+                case ButtonFunc.Mouse_RightClick:
+                    InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Right, action == ButtonAction.Down, 1625342536L);
                     break;
-                case ButtonFunc.MouseMiddle:
-                    InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Middle, action == ButtonAction.KeyDown, 1625342536L);
+                case ButtonFunc.Mouse_ScrollClick:
+                    InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Middle, action == ButtonAction.Down, 1625342536L);
                     break;
-                case ButtonFunc.Back:
+                case ButtonFunc.Mouse_Backward:
                     // Back and Forward are sent as Command+[ and Command+] on key down and on key
                     // up alike, so one button press navigates twice.
                     InputUtil.SendShortcutKey(KeyCode.LeftBracket, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                     break;
-                case ButtonFunc.Forward:
+                case ButtonFunc.Mouse_Forward:
                     InputUtil.SendShortcutKey(KeyCode.RightBracket, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                     break;
 
@@ -685,13 +685,13 @@ namespace RenmeBex.KeyLink.Base.Lib
                 // modifier presses and releases.
                 switch (extAdvancedClick.ButtonFunc)
                 {
-                    case ButtonFunc.MouseLeft:
-                    case ButtonFunc.MouseRight:
-                    case ButtonFunc.MouseMiddle:
-                    case ButtonFunc.Back:
-                    case ButtonFunc.Forward:
-                        ExecutionMouse(extAdvancedClick.ButtonFunc, ButtonAction.KeyDown);
-                        ExecutionMouse(extAdvancedClick.ButtonFunc, ButtonAction.KeyUp);
+                    case ButtonFunc.Mouse_LeftClick:
+                    case ButtonFunc.Mouse_RightClick:
+                    case ButtonFunc.Mouse_ScrollClick:
+                    case ButtonFunc.Mouse_Backward:
+                    case ButtonFunc.Mouse_Forward:
+                        ExecutionMouse(extAdvancedClick.ButtonFunc, ButtonAction.Down);
+                        ExecutionMouse(extAdvancedClick.ButtonFunc, ButtonAction.Up);
                         break;
                 }
                 // Modifiers are released in the order they were pressed, again 10 ms apart.
@@ -712,19 +712,19 @@ namespace RenmeBex.KeyLink.Base.Lib
             switch (buttonFunc)
             {
                 case ButtonFunc.Delete:
-                    InputUtil.SendKeyboardKey(KeyCode.Delete, action == ButtonAction.KeyDown, 1625342536L);
+                    InputUtil.SendKeyboardKey(KeyCode.Delete, action == ButtonAction.Down, 1625342536L);
                     break;
                 case ButtonFunc.Home:
-                    InputUtil.SendKeyboardKey(KeyCode.Home, action == ButtonAction.KeyDown, 1625342536L);
+                    InputUtil.SendKeyboardKey(KeyCode.Home, action == ButtonAction.Down, 1625342536L);
                     break;
                 case ButtonFunc.End:
-                    InputUtil.SendKeyboardKey(KeyCode.End, action == ButtonAction.KeyDown, 1625342536L);
+                    InputUtil.SendKeyboardKey(KeyCode.End, action == ButtonAction.Down, 1625342536L);
                     break;
                 case ButtonFunc.PageUp:
-                    InputUtil.SendKeyboardKey(KeyCode.PageUp, action == ButtonAction.KeyDown, 1625342536L);
+                    InputUtil.SendKeyboardKey(KeyCode.PageUp, action == ButtonAction.Down, 1625342536L);
                     break;
                 case ButtonFunc.PageDown:
-                    InputUtil.SendKeyboardKey(KeyCode.PageDown, action == ButtonAction.KeyDown, 1625342536L);
+                    InputUtil.SendKeyboardKey(KeyCode.PageDown, action == ButtonAction.Down, 1625342536L);
                     break;
             }
         }

@@ -195,11 +195,11 @@ namespace RenmeBex.KeyLink.Base.Lib.Application
 
                 if (keyLinkList.Contains(item.Name))
                 {
-                    EventSystem.SendEvent(EVT_Com.topAppGet, string.Empty);
+                    EventSystem.SendEvent(EVT_Com.SwitchProfile, string.Empty);
                 }
                 else
                 {
-                    EventSystem.SendEvent(EVT_Com.topAppGet, item.BundleId);
+                    EventSystem.SendEvent(EVT_Com.SwitchProfile, item.BundleId);
                 }
             }
             catch(Exception e)

@@ -35,47 +35,47 @@ public class GestureOper
         {
             new (GestureMenuType.MouseDecelerate,
                 [
-                    new GestureInfo(GestureType.Up, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncU), // 鼠标减速
-                    new GestureInfo(GestureType.Down, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncD), // 鼠标减速
+                    new GestureInfo(GestureType.Top, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncU), // 鼠标减速
+                    new GestureInfo(GestureType.Bottom, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncD), // 鼠标减速
                     new GestureInfo(GestureType.Left, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncL), // 鼠标减速
                     new GestureInfo(GestureType.Right, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncR), // 鼠标减速
-                    new GestureInfo(GestureType.LongPress, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncL) // 长按
+                    new GestureInfo(GestureType.Click, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncL) // 长按
                 ]
             ),
             new (GestureMenuType.AcceleratorKeys,
                 [
-                    new GestureInfo(GestureType.Up, ButtonMenu.AcceleratorKeys, ButtonFunc.AcceleratorKeysFuncU),
-                    new GestureInfo(GestureType.Down, ButtonMenu.AcceleratorKeys, ButtonFunc.AcceleratorKeysFuncD),
+                    new GestureInfo(GestureType.Top, ButtonMenu.AcceleratorKeys, ButtonFunc.AcceleratorKeysFuncU),
+                    new GestureInfo(GestureType.Bottom, ButtonMenu.AcceleratorKeys, ButtonFunc.AcceleratorKeysFuncD),
                     new GestureInfo(GestureType.Left, ButtonMenu.AcceleratorKeys, ButtonFunc.ScrollPagesHorizontallyFuncD),
                     new GestureInfo(GestureType.Right, ButtonMenu.AcceleratorKeys, ButtonFunc.ScrollPagesHorizontallyFuncU),
-                    new GestureInfo(GestureType.LongPress, ButtonMenu.AcceleratorKeys, ButtonFunc.AcceleratorKeysFuncL) // 长按
+                    new GestureInfo(GestureType.Click, ButtonMenu.AcceleratorKeys, ButtonFunc.AcceleratorKeysFuncL) // 长按
                 ]
             ),
             new (GestureMenuType.AdvanceClick,
                 [
-                    new GestureInfo(GestureType.Up, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMeKeyU),
-                    new GestureInfo(GestureType.Down, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMeKeyD),
+                    new GestureInfo(GestureType.Top, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMeKeyU),
+                    new GestureInfo(GestureType.Bottom, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMeKeyD),
                     new GestureInfo(GestureType.Left, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncL),
                     new GestureInfo(GestureType.Right, ButtonMenu.MouseDecelerate, ButtonFunc.MouseDecelerateFuncR),
-                    new GestureInfo(GestureType.LongPress, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMeKeyL)
+                    new GestureInfo(GestureType.Click, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMeKeyL)
                 ]
             ),
             new (GestureMenuType.NoClick,
                 [
-                    new GestureInfo(GestureType.Up, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMagnetismU),
-                    new GestureInfo(GestureType.Down, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMagnetismL),
+                    new GestureInfo(GestureType.Top, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMagnetismU),
+                    new GestureInfo(GestureType.Bottom, ButtonMenu.MouseDecelerate, ButtonFunc.MouseMagnetismL),
                     new GestureInfo(GestureType.Left, ButtonMenu.MouseDecelerate, ButtonFunc.VerticalScrollUpKeyF),
                     new GestureInfo(GestureType.Right, ButtonMenu.MouseDecelerate, ButtonFunc.VerticalScrollDnKeyF),
-                    new GestureInfo(GestureType.LongPress, ButtonMenu.MouseDecelerate, ButtonFunc.LongPressL)
+                    new GestureInfo(GestureType.Click, ButtonMenu.MouseDecelerate, ButtonFunc.LongPressL)
                 ]
             ),
             new (GestureMenuType.AdvanceKey,
                 [
-                    new GestureInfo(GestureType.Up, ButtonMenu.MouseMagnetism, ButtonFunc.LowSpeedFuncU),
-                    new GestureInfo(GestureType.Down, ButtonMenu.MouseMagnetism, ButtonFunc.LowSpeedFuncD),
+                    new GestureInfo(GestureType.Top, ButtonMenu.MouseMagnetism, ButtonFunc.LowSpeedFuncU),
+                    new GestureInfo(GestureType.Bottom, ButtonMenu.MouseMagnetism, ButtonFunc.LowSpeedFuncD),
                     new GestureInfo(GestureType.Left, ButtonMenu.MouseMagnetism, ButtonFunc.LowSpeedFuncL),
                     new GestureInfo(GestureType.Right, ButtonMenu.MouseMagnetism, ButtonFunc.LowSpeedFuncR),
-                    new GestureInfo(GestureType.LongPress, ButtonMenu.MouseMagnetism, ButtonFunc.LongPressL)
+                    new GestureInfo(GestureType.Click, ButtonMenu.MouseMagnetism, ButtonFunc.LongPressL)
                 ]
             )
         };

@@ -35,7 +35,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
         protected override void Init()
         {
             base.Init();
-            EventSystem.Register(EVT_Com.EVT_Close_Mgr, (_, _) =>
+            EventSystem.Register(EVT_Com.StopSoftMacro, (_, _) =>
             {
                 lock (_lockObj)
                 {
@@ -329,7 +329,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                         switch (info.MacroCardType)
                         {
                             case MacroCardType.Text:
-                                ButtonFuncOper.Instance.Execution(ButtonFunc.InputText, info.ExtStr);
+                                ButtonFuncOper.Instance.Execution(ButtonFunc.Text, info.ExtStr);
                                 try
                                 {
                                     // Text steps use ExtDelayTime times 100 ms, while Delay steps
@@ -342,13 +342,13 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                                 }
 
                                 break;
-                            case MacroCardType.Program:
+                            case MacroCardType.App:
                                 ExecuteAppFunc(info.ExtAppInfo);
                                 break;
                             case MacroCardType.Key:
                                 await ExecuteKeyFunc(info.ExtKey, _cts);
                                 break;
-                            case MacroCardType.SysFun:
+                            case MacroCardType.System:
                                 ButtonFuncOper.Instance.Execution(info.SystemFunc, info.ExtStr);
                                 break;
                             case MacroCardType.Delay:
@@ -418,7 +418,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                     switch (info.MacroCardType)
                     {
                         case MacroCardType.Text:
-                            ButtonFuncOper.Instance.Execution(ButtonFunc.InputText, info.ExtStr);
+                            ButtonFuncOper.Instance.Execution(ButtonFunc.Text, info.ExtStr);
                             try
                             {
                                 await Task.Delay((int)(info.ExtDelayTime * 100f), _cts.Token);
@@ -428,7 +428,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                             }
 
                             break;
-                        case MacroCardType.Program:
+                        case MacroCardType.App:
                             // A missing app is checked first so it gets ErrorCode 2, not the
                             // generic failure from ExecuteAppFunc.
                             if (!File.Exists(info.ExtAppInfo.AppPath))
@@ -467,7 +467,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                             }
 
                             break;
-                        case MacroCardType.SysFun:
+                        case MacroCardType.System:
                             // OpenFile, OpenProgram and OpenFolder are checked for their target
                             // before running; other system functions run without a check.
                             if (info.SystemFunc == ButtonFunc.OpenFile && !File.Exists(info.ExtStr))
@@ -481,7 +481,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                                 });
                             }
 
-                            if (info.SystemFunc == ButtonFunc.OpenProgram && !File.Exists(info.ExtStr))
+                            if (info.SystemFunc == ButtonFunc.OpenApp && !File.Exists(info.ExtStr))
                             {
                                 return JsonResult.Succ(new
                                 {
@@ -570,7 +570,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
 
             switch (appMacroInfo.AppOperation)
             {
-                case AppOperationType.Run:
+                case AppOperationType.Open:
                     var process = new global::System.Diagnostics.Process();
                     // The app is launched through the macOS open command with the path as one
                     // argument, so spaces in the path need no quoting.
@@ -580,18 +580,18 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                     process.StartInfo = startInfo;
                     process.Start();
                     break;
-                case AppOperationType.Stop:
+                case AppOperationType.Close:
                     // Stop, minimise, maximise and focus act on the bundle ID read from the app
                     // path, not on a process started earlier.
                     SystemUtil.QuitAppByBundleId(SystemUtil.GetBundleId(appMacroInfo.AppPath));
                     break;
-                case AppOperationType.Minimized:
+                case AppOperationType.Minimization:
                     SystemUtil.MinimizeAppWindow(SystemUtil.GetBundleId(appMacroInfo.AppPath));
                     break;
-                case AppOperationType.Maximize:
+                case AppOperationType.Maximization:
                     SystemUtil.MaximizeAppWindow(SystemUtil.GetBundleId(appMacroInfo.AppPath));
                     break;
-                case AppOperationType.Focus:
+                case AppOperationType.TopPosition:
                     SystemUtil.ActivateByBundleId(SystemUtil.GetBundleId(appMacroInfo.AppPath));
                     break;
                     
@@ -611,25 +611,25 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
             {
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonLeft:
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonLeft,
-                        action == MacroAction.Release,extraInfo: extraInfo);
+                        action == MacroAction.Up,extraInfo: extraInfo);
                     break;
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonRight:
                     // Right maps to the center constant and center to right here.
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonCenter,
-                        action == MacroAction.Release,extraInfo: extraInfo);
+                        action == MacroAction.Up,extraInfo: extraInfo);
                     break;
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonCenter:
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonRight,
-                        action == MacroAction.Release,extraInfo:extraInfo);
+                        action == MacroAction.Up,extraInfo:extraInfo);
                     break;
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonLeft1:
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonLeft1,
-                        action == MacroAction.Release,extraInfo: extraInfo);
+                        action == MacroAction.Up,extraInfo: extraInfo);
                     break;
                     
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonRight1:
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonRight1,
-                        action == MacroAction.Release,extraInfo:extraInfo);
+                        action == MacroAction.Up,extraInfo:extraInfo);
                     break;
                 
             }
@@ -676,7 +676,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                         {
                             int extraInfo = 0x60E0C248;
 
-                            InputUtil.SendKeyboardKey(KeyCodeConvert.Convert(keyDetailInfo.Key), keyDetailInfo.MacroAction == MacroAction.Release, extraInfo);
+                            InputUtil.SendKeyboardKey(KeyCodeConvert.Convert(keyDetailInfo.Key), keyDetailInfo.MacroAction == MacroAction.Up, extraInfo);
                         }
                         else
                         {

@@ -27,18 +27,18 @@ namespace RenmeBex.KeyLink.Base.Lib.System
         private bool SwapMouseButton(string path, ButtonType buttonType, bool isPress)
         {
             if (!Global.GlobalSetting.MouseSystemSetting.SwapMouseButton) return false;
-            if (buttonType == ButtonType.MouseLeft)
+            if (buttonType == ButtonType.MouseLeftClick)
             {
                 // Press and release are mapped separately, so a held left button stays held as a
                 // right button until released.
-                ButtonFuncOper.Instance.ExecutionMouse(ButtonFunc.RightMouse,
-                    isPress ? ButtonAction.Press : ButtonAction.Release);
+                ButtonFuncOper.Instance.ExecutionMouse(ButtonFunc.Mouse_RightClick,
+                    isPress ? ButtonAction.Down : ButtonAction.Up);
                 return true;
             }
-            if (buttonType == ButtonType.MouseRight)
+            if (buttonType == ButtonType.MouseRightClick)
             {
-                ButtonFuncOper.Instance.ExecutionMouse(ButtonFunc.LeftMouse,
-                    isPress ? ButtonAction.Press : ButtonAction.Release);
+                ButtonFuncOper.Instance.ExecutionMouse(ButtonFunc.Mouse_LeftClick,
+                    isPress ? ButtonAction.Down : ButtonAction.Up);
                 return true;
             }
 

@@ -30,27 +30,27 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr.Mac
 
                 // Entries keep the order in which they are added here. Adding or moving a line
                 // changes where the function appears within its category.
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_System, ButtonMenu.ButtonMenu_Default, ButtonFunc.ButtonFunc_RegButtonVolCtrl)); //系统_音量调节
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_System, ButtonMenu.ButtonMenu_Default, ButtonFunc.ButtonFunc_RegButtonVolInc)); //系统_增大音量
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_System, ButtonMenu.ButtonMenu_Default, ButtonFunc.ButtonFunc_RegButtonSwitchPowerOn)); //系统_开机
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_System, ButtonMenu.ButtonMenu_Default, ButtonFunc.ButtonFunc_RegButtonVolDec)); //系统_减少音量
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_System, ButtonMenu.ButtonMenu_Default, ButtonFunc.ButtonFunc_RegButtonSwitchPowerOff));//系统_关机
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_System, ButtonMenu.ButtonMenu_Default, ButtonFunc.ButtonFunc_RegButtonSwitchPowerSwitch));//系统_开关机
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.System, ButtonMenu.Preset, ButtonFunc.ButtonFunc_RegButtonVolCtrl)); //系统_音量调节
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.System, ButtonMenu.Preset, ButtonFunc.Media_VolumeUp)); //系统_增大音量
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.System, ButtonMenu.Preset, ButtonFunc.ButtonFunc_RegButtonSwitchPowerOn)); //系统_开机
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.System, ButtonMenu.Preset, ButtonFunc.Media_VolumeDown)); //系统_减少音量
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.System, ButtonMenu.Preset, ButtonFunc.ShutDown));//系统_关机
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.System, ButtonMenu.Preset, ButtonFunc.ButtonFunc_RegButtonSwitchPowerSwitch));//系统_开关机
 
 
                 // The standard, file and edit key categories, along with the mouse category below,
                 // all use the KKKey button menu.
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_StandardKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonCopy)); //复制
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_StandardKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonPaste)); //粘贴
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_StandardKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonCut)); //剪切
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_StandardKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.Copy)); //复制
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_StandardKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.Paste)); //粘贴
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_StandardKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.Cut)); //剪切
 
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_FileKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonSave)); //保存
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_FileKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonSave_Shift)); //另存为
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_FileKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonDel));//删除
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.FileAndProgram, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonSave)); //保存
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.FileAndProgram, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonSave_Shift)); //另存为
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.FileAndProgram, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonDel));//删除
 
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_EditKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonRedo)); //重做
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_EditKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonUndo)); //撤销
-                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_EditKey, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonSearch));//搜索
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.Editor, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.Redo)); //重做
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.Editor, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.Undo)); //撤销
+                s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.Editor, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.Search));//搜索
 
 
                 s_supportMacroFuncs.Add(new SupportMacroFunc(MacroFunMenuType.HighLightType_Mouse, ButtonMenu.ButtonMenu_KKKey, ButtonFunc.ButtonFunc_RegButtonMouse_LeftCtrlMode_Operate)); //左手模式

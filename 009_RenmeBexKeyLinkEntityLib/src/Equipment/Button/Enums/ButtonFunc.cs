@@ -1374,6 +1374,608 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
         /// </summary>
         [Description("勿扰模式")]
         DoNotDisturb = 535,
+
+        // used by 008
+        /// <summary>
+        /// OpenUrl
+        /// </summary>
+        [Description("OpenUrl")]
+        OpenUrl = 2000,
+
+        /// <summary>
+        /// HoldControl
+        /// </summary>
+        [Description("HoldControl")]
+        HoldControl = 2001,
+
+        /// <summary>
+        /// MouseDecelerateFuncU
+        /// </summary>
+        [Description("MouseDecelerateFuncU")]
+        MouseDecelerateFuncU = 2002,
+
+        /// <summary>
+        /// MouseDecelerateFuncD
+        /// </summary>
+        [Description("MouseDecelerateFuncD")]
+        MouseDecelerateFuncD = 2003,
+
+        /// <summary>
+        /// MouseDecelerateFuncL
+        /// </summary>
+        [Description("MouseDecelerateFuncL")]
+        MouseDecelerateFuncL = 2004,
+
+        /// <summary>
+        /// MouseDecelerateFuncR
+        /// </summary>
+        [Description("MouseDecelerateFuncR")]
+        MouseDecelerateFuncR = 2005,
+
+        /// <summary>
+        /// AcceleratorKeysFuncU
+        /// </summary>
+        [Description("AcceleratorKeysFuncU")]
+        AcceleratorKeysFuncU = 2006,
+
+        /// <summary>
+        /// AcceleratorKeysFuncD
+        /// </summary>
+        [Description("AcceleratorKeysFuncD")]
+        AcceleratorKeysFuncD = 2007,
+
+        /// <summary>
+        /// ScrollPagesHorizontallyFuncD
+        /// </summary>
+        [Description("ScrollPagesHorizontallyFuncD")]
+        ScrollPagesHorizontallyFuncD = 2008,
+
+        /// <summary>
+        /// ScrollPagesHorizontallyFuncU
+        /// </summary>
+        [Description("ScrollPagesHorizontallyFuncU")]
+        ScrollPagesHorizontallyFuncU = 2009,
+
+        /// <summary>
+        /// AcceleratorKeysFuncL
+        /// </summary>
+        [Description("AcceleratorKeysFuncL")]
+        AcceleratorKeysFuncL = 2010,
+
+        /// <summary>
+        /// MouseMeKeyU
+        /// </summary>
+        [Description("MouseMeKeyU")]
+        MouseMeKeyU = 2011,
+
+        /// <summary>
+        /// MouseMeKeyD
+        /// </summary>
+        [Description("MouseMeKeyD")]
+        MouseMeKeyD = 2012,
+
+        /// <summary>
+        /// MouseMeKeyL
+        /// </summary>
+        [Description("MouseMeKeyL")]
+        MouseMeKeyL = 2013,
+
+        /// <summary>
+        /// MouseMagnetismU
+        /// </summary>
+        [Description("MouseMagnetismU")]
+        MouseMagnetismU = 2014,
+
+        /// <summary>
+        /// MouseMagnetismL
+        /// </summary>
+        [Description("MouseMagnetismL")]
+        MouseMagnetismL = 2015,
+
+        /// <summary>
+        /// VerticalScrollUpKeyF
+        /// </summary>
+        [Description("VerticalScrollUpKeyF")]
+        VerticalScrollUpKeyF = 2016,
+
+        /// <summary>
+        /// VerticalScrollDnKeyF
+        /// </summary>
+        [Description("VerticalScrollDnKeyF")]
+        VerticalScrollDnKeyF = 2017,
+
+        /// <summary>
+        /// LongPressL
+        /// </summary>
+        [Description("LongPressL")]
+        LongPressL = 2018,
+
+        /// <summary>
+        /// LowSpeedFuncU
+        /// </summary>
+        [Description("LowSpeedFuncU")]
+        LowSpeedFuncU = 2019,
+
+        /// <summary>
+        /// LowSpeedFuncD
+        /// </summary>
+        [Description("LowSpeedFuncD")]
+        LowSpeedFuncD = 2020,
+
+        /// <summary>
+        /// LowSpeedFuncL
+        /// </summary>
+        [Description("LowSpeedFuncL")]
+        LowSpeedFuncL = 2021,
+
+        /// <summary>
+        /// LowSpeedFuncR
+        /// </summary>
+        [Description("LowSpeedFuncR")]
+        LowSpeedFuncR = 2022,
+
+        /// <summary>
+        /// SwitchLeftScreenF
+        /// </summary>
+        [Description("SwitchLeftScreenF")]
+        SwitchLeftScreenF = 2023,
+
+        /// <summary>
+        /// SwitchRightScreenF
+        /// </summary>
+        [Description("SwitchRightScreenF")]
+        SwitchRightScreenF = 2024,
+
+        /// <summary>
+        /// 系统_音量调节
+        /// </summary>
+        [Description("系统_音量调节")]
+        ButtonFunc_RegButtonVolCtrl = 2025,
+
+        /// <summary>
+        /// 系统_开机
+        /// </summary>
+        [Description("系统_开机")]
+        ButtonFunc_RegButtonSwitchPowerOn = 2026,
+
+        /// <summary>
+        /// 系统_开关机
+        /// </summary>
+        [Description("系统_开关机")]
+        ButtonFunc_RegButtonSwitchPowerSwitch = 2027,
+
+        /// <summary>
+        /// 保存
+        /// </summary>
+        [Description("保存")]
+        ButtonFunc_RegButtonSave = 2028,
+
+        /// <summary>
+        /// 另存为
+        /// </summary>
+        [Description("另存为")]
+        ButtonFunc_RegButtonSave_Shift = 2029,
+
+        /// <summary>
+        /// 删除
+        /// </summary>
+        [Description("删除")]
+        ButtonFunc_RegButtonDel = 2030,
+
+        /// <summary>
+        /// 左手模式
+        /// </summary>
+        [Description("左手模式")]
+        ButtonFunc_RegButtonMouse_LeftCtrlMode_Operate = 2031,
+
+        /// <summary>
+        /// 右手模式
+        /// </summary>
+        [Description("右手模式")]
+        ButtonFunc_RegButtonMouse_RightCtrlMode_Operate = 2032,
+
+        /// <summary>
+        /// 同用模式
+        /// </summary>
+        [Description("同用模式")]
+        ButtonFunc_RegButtonMouse_LeftAndRightCtrlMode_Operate = 2033,
+
+        /// <summary>
+        /// 旁路键
+        /// </summary>
+        [Description("旁路键")]
+        ButtonFunc_RegButtonMouse_bypass = 2034,
+
+        /// <summary>
+        /// 显示/隐藏
+        /// </summary>
+        [Description("显示/隐藏")]
+        ButtonFun_RegButtonDisplayFormat = 2035,
+
+        /// <summary>
+        /// 直通
+        /// </summary>
+        [Description("直通")]
+        ButtonFunc_RegButtonMouse_PassThrough = 2036,
+
+        /// <summary>
+        /// 鼠键隐藏
+        /// </summary>
+        [Description("鼠键隐藏")]
+        ButtonFunc_RegButtonMouse_MouseHide = 2037,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonMouse_MouseShow
+        /// </summary>
+        [Description("ButtonFunc_RegButtonMouse_MouseShow")]
+        ButtonFunc_RegButtonMouse_MouseShow = 2038,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonMouse_Lock
+        /// </summary>
+        [Description("ButtonFunc_RegButtonMouse_Lock")]
+        ButtonFunc_RegButtonMouse_Lock = 2039,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonMouse_Unlock
+        /// </summary>
+        [Description("ButtonFunc_RegButtonMouse_Unlock")]
+        ButtonFunc_RegButtonMouse_Unlock = 2040,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonCtrlSwitch
+        /// </summary>
+        [Description("ButtonFunc_RegButtonCtrlSwitch")]
+        ButtonFunc_RegButtonCtrlSwitch = 2041,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonCtrlPause
+        /// </summary>
+        [Description("ButtonFunc_RegButtonCtrlPause")]
+        ButtonFunc_RegButtonCtrlPause = 2042,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonCtrlResume
+        /// </summary>
+        [Description("ButtonFunc_RegButtonCtrlResume")]
+        ButtonFunc_RegButtonCtrlResume = 2043,
+
+        /// <summary>
+        /// 切换模板_Mai2Key
+        /// </summary>
+        [Description("切换模板_Mai2Key")]
+        ButtonFunc_RegButtonChangeShowTemplate = 2044,
+
+        /// <summary>
+        /// 切换模板_Keypad
+        /// </summary>
+        [Description("切换模板_Keypad")]
+        ButtonFunc_RegButtonChangeShowKeyPad = 2045,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonChangeHideKeyPad
+        /// </summary>
+        [Description("ButtonFunc_RegButtonChangeHideKeyPad")]
+        ButtonFunc_RegButtonChangeHideKeyPad = 2046,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonChangeNextTemplate
+        /// </summary>
+        [Description("ButtonFunc_RegButtonChangeNextTemplate")]
+        ButtonFunc_RegButtonChangeNextTemplate = 2047,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonChangePrevTemplate
+        /// </summary>
+        [Description("ButtonFunc_RegButtonChangePrevTemplate")]
+        ButtonFunc_RegButtonChangePrevTemplate = 2048,
+
+        /// <summary>
+        /// 系统_手柄
+        /// </summary>
+        [Description("系统_手柄")]
+        ButtonFunc_RegButtonGamepad = 2049,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonGamepadOn
+        /// </summary>
+        [Description("ButtonFunc_RegButtonGamepadOn")]
+        ButtonFunc_RegButtonGamepadOn = 2050,
+
+        /// <summary>
+        /// ButtonFunc_RegButtonGamepadOff
+        /// </summary>
+        [Description("ButtonFunc_RegButtonGamepadOff")]
+        ButtonFunc_RegButtonGamepadOff = 2051,
+
+        /// <summary>
+        /// mai2Ctrl导航
+        /// </summary>
+        [Description("mai2Ctrl导航")]
+        ButtonFunc_RegButtonCtrlNav = 2052,
+
+        /// <summary>
+        /// mai2Ctrl前滚
+        /// </summary>
+        [Description("mai2Ctrl前滚")]
+        ButtonFunc_RegButtonCtrlMouseFront = 2053,
+
+        /// <summary>
+        /// mai2Ctrl套铁
+        /// </summary>
+        [Description("mai2Ctrl套铁")]
+        ButtonFunc_RegButtonCtrlTaoTie = 2054,
+
+        /// <summary>
+        /// 分隔符
+        /// </summary>
+        [Description("分隔符")]
+        ButtonFunc_RegButtonSplit = 2055,
+
+        /// <summary>
+        /// 导入profile
+        /// </summary>
+        [Description("导入profile")]
+        ButtonFunc_RegButtonImportProfile = 2056,
+
+        /// <summary>
+        /// 固件更新
+        /// </summary>
+        [Description("固件更新")]
+        ButtonFunc_RegButtonFirmwareUpdate = 2057,
+
+        /// <summary>
+        /// 自动获取取色
+        /// </summary>
+        [Description("自动获取取色")]
+        MACRO_COLORPICKER = 2058,
+
+        /// <summary>
+        /// 获取取色
+        /// </summary>
+        [Description("获取取色")]
+        MACRO_COLORPICK = 2059,
+
+        /// <summary>
+        /// 触控取色模式
+        /// </summary>
+        [Description("触控取色模式")]
+        MACRO_COLOR_TOUCHMODE = 2060,
+
+        /// <summary>
+        /// 视频取色模式
+        /// </summary>
+        [Description("视频取色模式")]
+        MACRO_COLOR_CAPMODE = 2061,
+
+        /// <summary>
+        /// 上一个
+        /// </summary>
+        [Description("上一个")]
+        MACRO_COLOR_PREV = 2062,
+
+        /// <summary>
+        /// 下一个
+        /// </summary>
+        [Description("下一个")]
+        MACRO_COLOR_NEXT = 2063,
+
+        /// <summary>
+        /// 创建识别位置
+        /// </summary>
+        [Description("创建识别位置")]
+        MACRO_MACROSCREEN_STATIC = 2064,
+
+        /// <summary>
+        /// 修改识别位置
+        /// </summary>
+        [Description("修改识别位置")]
+        MACRO_MACROSCREEN_EDIT = 2065,
+
+        /// <summary>
+        /// 删除识别位置
+        /// </summary>
+        [Description("删除识别位置")]
+        MACRO_MACROSCREEN_CANCEL = 2066,
+
+        /// <summary>
+        /// 图像识别程序识别中
+        /// </summary>
+        [Description("图像识别程序识别中")]
+        MACRO_MACROCAP_FIND_IMG = 2067,
+
+        /// <summary>
+        /// MACRO_MENU_JUMPOTHERRUNMACRO
+        /// </summary>
+        [Description("MACRO_MENU_JUMPOTHERRUNMACRO")]
+        MACRO_MENU_JUMPOTHERRUNMACRO = 2068,
+
+        /// <summary>
+        /// MACRO_MENU_JUMPOTHERRUNMACRO_EX
+        /// </summary>
+        [Description("MACRO_MENU_JUMPOTHERRUNMACRO_EX")]
+        MACRO_MENU_JUMPOTHERRUNMACRO_EX = 2069,
+
+        /// <summary>
+        /// MACRO_MENU_APP_OPEN
+        /// </summary>
+        [Description("MACRO_MENU_APP_OPEN")]
+        MACRO_MENU_APP_OPEN = 2070,
+
+        /// <summary>
+        /// MACRO_MENU_MINI
+        /// </summary>
+        [Description("MACRO_MENU_MINI")]
+        MACRO_MENU_MINI = 2071,
+
+        /// <summary>
+        /// MACRO_MENU_EXECUTE_PRO
+        /// </summary>
+        [Description("MACRO_MENU_EXECUTE_PRO")]
+        MACRO_MENU_EXECUTE_PRO = 2072,
+
+        /// <summary>
+        /// MACRO_MENU_RUN_MACRO
+        /// </summary>
+        [Description("MACRO_MENU_RUN_MACRO")]
+        MACRO_MENU_RUN_MACRO = 2073,
+
+        /// <summary>
+        /// 启动录制
+        /// </summary>
+        [Description("启动录制")]
+        MACRO_MENU_AUTORECORD = 2074,
+
+        /// <summary>
+        /// 停止录制
+        /// </summary>
+        [Description("停止录制")]
+        MACRO_MENU_AUTORECORD_STOP = 2075,
+
+        /// <summary>
+        /// 鼠标精准移动
+        /// </summary>
+        [Description("鼠标精准移动")]
+        MACRO_MENU_MOUSE_MOVE_FOR_ACCURATE = 2076,
+
+        /// <summary>
+        /// 停顿时间
+        /// </summary>
+        [Description("停顿时间")]
+        MACRO_MENU_STOPTIME = 2077,
+
+        /// <summary>
+        /// 录制设置
+        /// </summary>
+        [Description("录制设置")]
+        MACRO_MENU_AUTORECORD_SETTING = 2078,
+
+        /// <summary>
+        /// MACRO_MENU_SCRIPT
+        /// </summary>
+        [Description("MACRO_MENU_SCRIPT")]
+        MACRO_MENU_SCRIPT = 2079,
+
+        /// <summary>
+        /// MACRO_MENU_AUTORECORD_CONFIG
+        /// </summary>
+        [Description("MACRO_MENU_AUTORECORD_CONFIG")]
+        MACRO_MENU_AUTORECORD_CONFIG = 2080,
+
+        /// <summary>
+        /// MACRO_MENU_ICONLIB
+        /// </summary>
+        [Description("MACRO_MENU_ICONLIB")]
+        MACRO_MENU_ICONLIB = 2081,
+
+        /// <summary>
+        /// MACRO_MENU_BARICON
+        /// </summary>
+        [Description("MACRO_MENU_BARICON")]
+        MACRO_MENU_BARICON = 2082,
+
+        /// <summary>
+        /// MACRO_MENU_SCRIPTLIB
+        /// </summary>
+        [Description("MACRO_MENU_SCRIPTLIB")]
+        MACRO_MENU_SCRIPTLIB = 2083,
+
+        /// <summary>
+        /// MACRO_MENU_LANGUAGE
+        /// </summary>
+        [Description("MACRO_MENU_LANGUAGE")]
+        MACRO_MENU_LANGUAGE = 2084,
+
+        /// <summary>
+        /// MACRO_MENU_SW_ORIGIN
+        /// </summary>
+        [Description("MACRO_MENU_SW_ORIGIN")]
+        MACRO_MENU_SW_ORIGIN = 2085,
+
+        /// <summary>
+        /// MACRO_MENU_MACRO
+        /// </summary>
+        [Description("MACRO_MENU_MACRO")]
+        MACRO_MENU_MACRO = 2086,
+
+        /// <summary>
+        /// MACRO_MENU_FIRSTMACROKEY
+        /// </summary>
+        [Description("MACRO_MENU_FIRSTMACROKEY")]
+        MACRO_MENU_FIRSTMACROKEY = 2087,
+
+        /// <summary>
+        /// MACRO_MENU_PREVMACROKEY
+        /// </summary>
+        [Description("MACRO_MENU_PREVMACROKEY")]
+        MACRO_MENU_PREVMACROKEY = 2088,
+
+        /// <summary>
+        /// MACRO_MENU_NEXTMACROKEY
+        /// </summary>
+        [Description("MACRO_MENU_NEXTMACROKEY")]
+        MACRO_MENU_NEXTMACROKEY = 2089,
+
+        /// <summary>
+        /// MACRO_MENU_DELMACROKEY
+        /// </summary>
+        [Description("MACRO_MENU_DELMACROKEY")]
+        MACRO_MENU_DELMACROKEY = 2090,
+
+        /// <summary>
+        /// MACRO_MENU_MODE_MENU
+        /// </summary>
+        [Description("MACRO_MENU_MODE_MENU")]
+        MACRO_MENU_MODE_MENU = 2091,
+
+        /// <summary>
+        /// MACRO_MENU_MODE_BATCH
+        /// </summary>
+        [Description("MACRO_MENU_MODE_BATCH")]
+        MACRO_MENU_MODE_BATCH = 2092,
+
+        /// <summary>
+        /// MACRO_MENU_MODE_DRAW
+        /// </summary>
+        [Description("MACRO_MENU_MODE_DRAW")]
+        MACRO_MENU_MODE_DRAW = 2093,
+
+        /// <summary>
+        /// MACRO_MENU_VIEWMODE1
+        /// </summary>
+        [Description("MACRO_MENU_VIEWMODE1")]
+        MACRO_MENU_VIEWMODE1 = 2094,
+
+        /// <summary>
+        /// MACRO_MENU_VIEWMODE2
+        /// </summary>
+        [Description("MACRO_MENU_VIEWMODE2")]
+        MACRO_MENU_VIEWMODE2 = 2095,
+
+        /// <summary>
+        /// MACRO_MENU_VIEWMODE
+        /// </summary>
+        [Description("MACRO_MENU_VIEWMODE")]
+        MACRO_MENU_VIEWMODE = 2096,
+
+        /// <summary>
+        /// MACRO_MENU_VIEWPARAM
+        /// </summary>
+        [Description("MACRO_MENU_VIEWPARAM")]
+        MACRO_MENU_VIEWPARAM = 2097,
+
+        /// <summary>
+        /// MACRO_DIR_MOVE
+        /// </summary>
+        [Description("MACRO_DIR_MOVE")]
+        MACRO_DIR_MOVE = 2098,
+
+        /// <summary>
+        /// MACRO_DIR_ROTATE
+        /// </summary>
+        [Description("MACRO_DIR_ROTATE")]
+        MACRO_DIR_ROTATE = 2099,
+
         #endregion
         #endregion
     }

@@ -62,5 +62,55 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
         /// </summary>
         [Description("Recommend")]
         Recommend = 7,
+
+        // used by 008
+        /// <summary>
+        /// AcceleratorKeys
+        /// </summary>
+        [Description("AcceleratorKeys")]
+        AcceleratorKeys = 100,
+
+        /// <summary>
+        /// MouseDecelerate
+        /// </summary>
+        [Description("MouseDecelerate")]
+        MouseDecelerate = 101,
+
+        /// <summary>
+        /// MouseMagnetism
+        /// </summary>
+        [Description("MouseMagnetism")]
+        MouseMagnetism = 102,
+
+        /// <summary>
+        /// ButtonMenu_KKKey
+        /// </summary>
+        [Description("ButtonMenu_KKKey")]
+        ButtonMenu_KKKey = 103,
+
+        /// <summary>
+        /// ButtonMenu_Mai2Key
+        /// </summary>
+        [Description("ButtonMenu_Mai2Key")]
+        ButtonMenu_Mai2Key = 104,
+
+        /// <summary>
+        /// Magic
+        /// </summary>
+        [Description("Magic")]
+        Magic = 105,
+
+        /// <summary>
+        /// Macro
+        /// </summary>
+        [Description("Macro")]
+        Macro = 106,
+
+        /// <summary>
+        /// MODE
+        /// </summary>
+        [Description("MODE")]
+        MODE = 107,
+
     }
 }

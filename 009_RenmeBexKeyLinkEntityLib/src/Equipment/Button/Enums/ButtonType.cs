@@ -854,5 +854,67 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
         #endregion 按键 - 键盘
 
 
+
+        // used by 008
+        /// <summary>
+        /// F13
+        /// </summary>
+        [Description("F13")]
+        F13 = 2000,
+
+        /// <summary>
+        /// F14
+        /// </summary>
+        [Description("F14")]
+        F14 = 2001,
+
+        /// <summary>
+        /// F15
+        /// </summary>
+        [Description("F15")]
+        F15 = 2002,
+
+        /// <summary>
+        /// ControlD
+        /// </summary>
+        [Description("ControlD")]
+        ControlD = 2003,
+
+        /// <summary>
+        /// LeftDMSMaster
+        /// </summary>
+        [Description("LeftDMSMaster")]
+        LeftDMSMaster = 2004,
+
+        /// <summary>
+        /// RightDMSMaster
+        /// </summary>
+        [Description("RightDMSMaster")]
+        RightDMSMaster = 2005,
+
+        /// <summary>
+        /// RightLeftCtrl
+        /// </summary>
+        [Description("RightLeftCtrl")]
+        RightLeftCtrl = 2006,
+
+        /// <summary>
+        /// RightLeftAlt
+        /// </summary>
+        [Description("RightLeftAlt")]
+        RightLeftAlt = 2007,
+
+        /// <summary>
+        /// RightLeftCmd
+        /// </summary>
+        [Description("RightLeftCmd")]
+        RightLeftCmd = 2008,
+
+        /// <summary>
+        /// RightLeftDmsMaster
+        /// </summary>
+        [Description("RightLeftDmsMaster")]
+        RightLeftDmsMaster = 2009,
+
     }
 }

@@ -69,5 +69,97 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Macro.Enums
         [Description("辅助")]
         Helper = 9,
 
+
+        // used by 008
+        /// <summary>
+        /// HighLightType_StandardKey
+        /// </summary>
+        [Description("HighLightType_StandardKey")]
+        HighLightType_StandardKey = 100,
+
+        /// <summary>
+        /// HighLightType_Mouse
+        /// </summary>
+        [Description("HighLightType_Mouse")]
+        HighLightType_Mouse = 101,
+
+        /// <summary>
+        /// HighLightType_Mai2Key
+        /// </summary>
+        [Description("HighLightType_Mai2Key")]
+        HighLightType_Mai2Key = 102,
+
+        /// <summary>
+        /// HighLightType_Keypad
+        /// </summary>
+        [Description("HighLightType_Keypad")]
+        HighLightType_Keypad = 103,
+
+        /// <summary>
+        /// HighLightType_Gamepad
+        /// </summary>
+        [Description("HighLightType_Gamepad")]
+        HighLightType_Gamepad = 104,
+
+        /// <summary>
+        /// HighLightType_Functional
+        /// </summary>
+        [Description("HighLightType_Functional")]
+        HighLightType_Functional = 105,
+
+        /// <summary>
+        /// 屏幕取色菜单
+        /// </summary>
+        [Description("屏幕取色菜单")]
+        ScreenColorPickerMenu = 106,
+
+        /// <summary>
+        /// 图像识别菜单
+        /// </summary>
+        [Description("图像识别菜单")]
+        ImageRecognitionMenu = 107,
+
+        /// <summary>
+        /// 图像识别程序识别中菜单
+        /// </summary>
+        [Description("图像识别程序识别中菜单")]
+        ImageFindingMenu = 108,
+
+        /// <summary>
+        /// 选择应用菜单
+        /// </summary>
+        [Description("选择应用菜单")]
+        SelectApplyMenu = 109,
+
+        /// <summary>
+        /// 自动录制菜单
+        /// </summary>
+        [Description("自动录制菜单")]
+        AutoRecordMenu = 110,
+
+        /// <summary>
+        /// 脚本菜单
+        /// </summary>
+        [Description("脚本菜单")]
+        ScriptMenu = 111,
+
+        /// <summary>
+        /// 宏菜单
+        /// </summary>
+        [Description("宏菜单")]
+        MacroMenu = 112,
+
+        /// <summary>
+        /// 模式菜单
+        /// </summary>
+        [Description("模式菜单")]
+        ModeMenu = 113,
+
+        /// <summary>
+        /// 视角菜单
+        /// </summary>
+        [Description("视角菜单")]
+        ViewMenu = 114,
+
     }
 }

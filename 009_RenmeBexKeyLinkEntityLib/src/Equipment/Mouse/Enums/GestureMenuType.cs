@@ -54,5 +54,37 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Mouse.Enums
         /// </summary>
         [Description("自定义")]
         Custom = 8,
+
+        // used by 008
+        /// <summary>
+        /// MouseDecelerate
+        /// </summary>
+        [Description("MouseDecelerate")]
+        MouseDecelerate = 100,
+
+        /// <summary>
+        /// AcceleratorKeys
+        /// </summary>
+        [Description("AcceleratorKeys")]
+        AcceleratorKeys = 101,
+
+        /// <summary>
+        /// AdvanceClick
+        /// </summary>
+        [Description("AdvanceClick")]
+        AdvanceClick = 102,
+
+        /// <summary>
+        /// NoClick
+        /// </summary>
+        [Description("NoClick")]
+        NoClick = 103,
+
+        /// <summary>
+        /// AdvanceKey
+        /// </summary>
+        [Description("AdvanceKey")]
+        AdvanceKey = 104,
+
     }
 }

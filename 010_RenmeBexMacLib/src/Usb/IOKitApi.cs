@@ -91,6 +91,22 @@ public static class IOKitApi
     [DllImport(IOKitPath)]
     public static extern IntPtr IOHIDManagerCopyDevices(IntPtr manager);
 
+    /// <summary>
+    /// Device matching and removal callback. The delegate must stay referenced from managed code
+    /// while registered.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate void IOHIDDeviceCallback(IntPtr context, int result, IntPtr sender, IntPtr device);
+
+    [DllImport(IOKitPath)]
+    public static extern void IOHIDManagerRegisterDeviceMatchingCallback(IntPtr manager, IOHIDDeviceCallback callback, IntPtr context);
+
+    [DllImport(IOKitPath)]
+    public static extern void IOHIDManagerRegisterDeviceRemovalCallback(IntPtr manager, IOHIDDeviceCallback callback, IntPtr context);
+
+    [DllImport(IOKitPath)]
+    public static extern void IOHIDManagerScheduleWithRunLoop(IntPtr manager, IntPtr runLoop, IntPtr runLoopMode);
+
     [Flags]
     public enum HIDDeviceOptions
     {

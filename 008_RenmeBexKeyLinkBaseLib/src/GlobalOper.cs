@@ -292,7 +292,7 @@ public class GlobalOper
     {
         // Handler priority 999. Returning true reports the key as handled, and that happens only
         // for modifier keys while listening is on. Every other key returns false.
-        DeviceHook.Instance.RegKeyboardClickHandler1((hid, buttonType, isDown) =>
+        DeviceHook.Instance.RegKeyboardClickHandler((hid, buttonType, isDown) =>
         {
             //没挂载
             if (!Global.UIModifierKeyListenerState)

@@ -49,9 +49,37 @@ cg_event *cg_event_new(uint32_t type, CGPoint location);
 /* the stand-in's cursor (starts at the centre of the first screen of RBX_STUB_SCREENS) */
 CGPoint cg_cursor_get(void);
 void cg_cursor_set(CGPoint p);
-/* called (when set) for every event the program posts, before it is logged */
-extern void (*cg_event_posted)(cg_event *e);
+/* called (when set) for every event the program posts, before it is logged; a non-zero return means an
+ * event tap swallowed it, and then it is not logged as posted */
+extern int (*cg_event_posted)(cg_event *e);
 /* appends one line to the output log: $RBX_STUB_OUTPUT, default $TMPDIR/rbx-stub-output.log (TMPDIR
  * default /tmp) */
 void rbx_output(const char *fmt, ...);
+
+/* ---- run loop (eventtap.c): work handed to the thread that runs a run loop. Embed rl_work first in a
+ * struct; refs starts at 1 (the maker's), release frees the struct when the last holder lets go. ---- */
+enum { CF_TYPE_RUNLOOP = 120, CF_TYPE_MACH_PORT, CF_TYPE_HID_VALUE, CF_TYPE_HID_ELEMENT };
+typedef struct rl_work {
+    void (*fn)(struct rl_work *);
+    void (*release)(struct rl_work *);
+    int refs;
+    int done;
+    struct rl_work *next;
+} rl_work;
+void *CFRunLoopGetCurrent(void);
+/* runs w->fn on the thread of run loop rl (at once when that is this thread). With wait, returns 1 once it
+ * ran, 0 after 2 s without; the maker still holds its ref and lets go with rl_work_unref. */
+int cf_runloop_perform(void *rl, rl_work *w, int wait);
+void rl_work_unref(rl_work *w);
+/* starts the input reader thread of eventtap.c (once per process) */
+void rbx_input_start(void);
+/* "$ENV", else "$TMPDIR/name" (TMPDIR default /tmp), read at call time */
+const char *rbx_stub_path(const char *env, const char *name, char *buf, size_t size);
+
+/* ---- HID (hid.c) ---- */
+/* the device of the device file an input line names: its index (0 = first device line) or vid:pid in hex;
+ * of several matches, one with usage page 1 and a usage in prefer[0..1] first. NULL if none. Borrowed. */
+void *hid_device_find(const char *spec, const uint32_t prefer[2]);
+/* hands these input values of the device to the input value callbacks of every scheduled HID manager */
+void hid_deliver_values(void *device, int count, const uint32_t *page, const uint32_t *usage, const int64_t *value);
 #endif

@@ -24,7 +24,7 @@
 enum { F_CLICK_STATE = 1, F_BUTTON = 3, F_KEYCODE = 9, F_WHEEL1 = 11, F_WHEEL2 = 12, F_WHEEL3 = 13,
        F_USER_DATA = 42, F_GESTURE_PHASE = 132 };
 
-void (*cg_event_posted)(cg_event *e);
+int (*cg_event_posted)(cg_event *e);
 
 /* ---- output log ---- */
 void rbx_output(const char *fmt, ...)
@@ -237,7 +237,7 @@ void CGEventPost(uint32_t tap, void *p)
     (void)tap;
     cg_event *e = as_event(p);
     if (!e) return;
-    if (cg_event_posted) cg_event_posted(e);
+    if (cg_event_posted && cg_event_posted(e)) return;   /* swallowed by an event tap (logged there) */
     char user[32];
     snprintf(user, sizeof user, "user=0x%llX", (unsigned long long)e->ifield[F_USER_DATA]);
     long x = (long)e->location.x, y = (long)e->location.y;

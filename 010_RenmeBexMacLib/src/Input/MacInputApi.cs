@@ -33,6 +33,9 @@ public static class MacInputApi
         kCGEventOtherMouseDown = 25,
         kCGEventOtherMouseUp = 26,
         kCGEventOtherMouseDragged = 27,
+        /// <summary>Sent to a tap that took too long; the tap must be enabled again.</summary>
+        kCGEventTapDisabledByTimeout = 0xFFFFFFFE,
+        kCGEventTapDisabledByUserInput = 0xFFFFFFFF,
     }
 
     /// <summary>
@@ -67,9 +70,14 @@ public static class MacInputApi
     public enum CGEventField : uint
     {
         kCGMouseEventClickState = 1,
+        kCGMouseEventButtonNumber = 3,
         kCGMouseEventDeltaX = 4,
         kCGMouseEventDeltaY = 5,
         Keycode = 9,
+        /// <summary>Vertical scroll in lines, positive up.</summary>
+        kCGScrollWheelEventDeltaAxis1 = 11,
+        /// <summary>Horizontal scroll in lines, positive left.</summary>
+        kCGScrollWheelEventDeltaAxis2 = 12,
         kCGEventSourceUserData = 42,
         kCGSEventTypeField = 55,
         kCGEventGestureHIDType = 110,
@@ -122,6 +130,46 @@ public static class MacInputApi
     /// <summary>kCGScrollEventUnitLine.</summary>
     internal const uint kCGScrollEventUnitLine = 1;
 
+    /// <summary>kCGSessionEventTap: where the tap sits (events of the login session).</summary>
+    public const uint kCGSessionEventTap = 1;
+    /// <summary>kCGHeadInsertEventTap: the new tap sees events before the taps already there.</summary>
+    public const uint kCGHeadInsertEventTap = 0;
+    /// <summary>kCGEventTapOptionDefault: an active tap, which may change or swallow events.</summary>
+    public const uint kCGEventTapOptionDefault = 0;
+    /// <summary>kCGEventMaskForAllEvents.</summary>
+    public const ulong kCGEventMaskForAllEvents = ulong.MaxValue;
+
+    /// <summary>
+    /// Returning the event passes it on, returning IntPtr.Zero swallows it. Runs on the thread of the
+    /// run loop the tap's source was added to; the delegate must stay referenced while the tap exists.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate IntPtr CGEventTapCallBack(IntPtr proxy, CGEventType type, IntPtr evt, IntPtr refcon);
+
+    /// <summary>
+    /// Null when the process may not watch input (no accessibility permission).
+    /// </summary>
+    [DllImport(CoreGraphicsPath)]
+    public static extern IntPtr CGEventTapCreate(uint tap, uint place, uint options, ulong eventsOfInterest, CGEventTapCallBack callback, IntPtr userInfo);
+
+    [DllImport(CoreGraphicsPath)]
+    public static extern void CGEventTapEnable(IntPtr tap, [MarshalAs(UnmanagedType.I1)] bool enable);
+
+    [DllImport(CoreFoundationPath)]
+    public static extern IntPtr CFMachPortCreateRunLoopSource(IntPtr allocator, IntPtr port, nint order);
+
+    [DllImport(CoreFoundationPath)]
+    public static extern void CFRunLoopAddSource(IntPtr runLoop, IntPtr source, IntPtr mode);
+
+    [DllImport(CoreFoundationPath)]
+    public static extern void CFRunLoopStop(IntPtr runLoop);
+
+    /// <summary>
+    /// Moves the cursor without making an event.
+    /// </summary>
+    [DllImport(CoreGraphicsPath)]
+    public static extern int CGWarpMouseCursorPosition(AppKitApi.CGPoint newCursorPosition);
+
     [DllImport(CoreGraphicsPath)]
     public static extern long CGEventGetIntegerValueField(IntPtr evt, CGEventField field);
 
@@ -135,7 +183,7 @@ public static class MacInputApi
     /// With a null source the event carries the current cursor location.
     /// </summary>
     [DllImport(CoreGraphicsPath)]
-    internal static extern IntPtr CGEventCreate(IntPtr source);
+    public static extern IntPtr CGEventCreate(IntPtr source);
 
     [DllImport(CoreGraphicsPath)]
     internal static extern IntPtr CGEventCreateKeyboardEvent(IntPtr source, KeyCode virtualKey, [MarshalAs(UnmanagedType.I1)] bool keyDown);

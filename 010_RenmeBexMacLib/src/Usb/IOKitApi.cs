@@ -104,6 +104,31 @@ public static class IOKitApi
     [DllImport(IOKitPath)]
     public static extern void IOHIDManagerRegisterDeviceRemovalCallback(IntPtr manager, IOHIDDeviceCallback callback, IntPtr context);
 
+    /// <summary>
+    /// Input value callback: sender is the device, value is borrowed for the call. The delegate must
+    /// stay referenced from managed code while registered.
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate void IOHIDValueCallback(IntPtr context, int result, IntPtr sender, IntPtr value);
+
+    [DllImport(IOKitPath)]
+    public static extern void IOHIDManagerRegisterInputValueCallback(IntPtr manager, IOHIDValueCallback callback, IntPtr context);
+
+    [DllImport(IOKitPath)]
+    public static extern IntPtr IOHIDValueGetElement(IntPtr value);
+
+    [DllImport(IOKitPath)]
+    public static extern nint IOHIDValueGetIntegerValue(IntPtr value);
+
+    [DllImport(IOKitPath)]
+    public static extern uint IOHIDElementGetUsagePage(IntPtr element);
+
+    [DllImport(IOKitPath)]
+    public static extern uint IOHIDElementGetUsage(IntPtr element);
+
+    [DllImport(IOKitPath)]
+    public static extern IntPtr IOHIDElementGetDevice(IntPtr element);
+
     [DllImport(IOKitPath)]
     public static extern void IOHIDManagerScheduleWithRunLoop(IntPtr manager, IntPtr runLoop, IntPtr runLoopMode);
 

@@ -15,7 +15,8 @@
  *     button <dev> left|right|middle|back|forward|<n> down|up
  *     move <dev> <dx> <dy>                 (cursor clamped to the screens of RBX_STUB_SCREENS)
  *     scroll <dev> <lines> [h]             (vertical: > 0 up; h: horizontal, > 0 right)
- * <dev> is the device's index in the device file (hid.c), its vid:pid in hex, or "-" for none. For each line
+ * Words after these are ignored (they stay in the logged line, so a test can tag its lines); lines starting
+ * with # are skipped. <dev> is the device's index in the device file (hid.c), its vid:pid in hex, or "-" for none. For each line
  * the device's HID input values go first to the input value callbacks of the scheduled HID managers (keys:
  * page 7, usage = the mac key code, modifiers 0xE0-0xE7; buttons: page 9; moves: page 1 usages 0x30/0x31;
  * scroll: page 1 usage 0x38 or page 0x0C usage 0x238), then the CGEvent goes through the enabled taps in

@@ -2,7 +2,6 @@ using Bridge.Lib;
 using Microsoft.AspNetCore.SignalR;
 using Newtonsoft.Json.Linq;
 using RenmeBex.Com.Lib;
-using RenmeBex.KeyLink.Entity.Lib.TinyMap;
 using RenmeBex.Log.Lib;
 using RenmeBex.Framework.Core.Lib;
 
@@ -31,7 +30,7 @@ public class RenmeBexHub : Hub
             bInit = true;
             handleEvent?.RegisterEvent();
 
-            new Thread(() => { SystemOper.RunPerSecondAtStart(() => {  }); }).Start();
+            new Thread(() => { SystemOper.RunPerSecondAtStart(() => {  }); }) { IsBackground = true }.Start();
         }
 
         await base.OnConnectedAsync();

@@ -58,6 +58,7 @@ namespace KeyLinkCore
                 Global.PipeRpcServer.Start();
 
                 CrossGlide.CrossGlideMgr.Instance.Start();
+                Clipboard.ClipboardHelper.Instance.StartWatch();
                 RenmeBex.KeyLink.Base.Lib.Hook.DeviceHook.Instance.Start();
             }
             catch (Exception e)

@@ -11,6 +11,8 @@ namespace RenmeBex.Log.Lib
 
         public static void Debug(string message) => _logger.Debug(message);
 
+        public static void Debug(Exception e) => _logger.Debug(e, e?.Message);
+
         public static void Info(string message) => _logger.Info(message);
 
         public static void Warn(string message) => _logger.Warn(message);

@@ -114,6 +114,34 @@ public abstract class ClipboardHelper {
 		}
 	}
 		
+	/// <summary>
+	/// Reads the pasteboard twice a second and hands each change on as a local copy, files before
+	/// text.
+	/// </summary>
+	public void StartWatch() {
+		new Thread(() => {
+			string lastText = GetClipboardText();
+			string lastFiles = string.Join("\n", GetClipboardFiles());
+			while (true) {
+				Thread.Sleep(500);
+				try {
+					var files = GetClipboardFiles().Where(f => f.Length > 0).ToList();
+					var text = GetClipboardText();
+					if (string.Join("\n", files) != lastFiles) {
+						lastFiles = string.Join("\n", files);
+						if (files.Count > 0) ClipboardFilesChange(files);
+					}
+					if (text != lastText) {
+						lastText = text;
+						ClipboardTextChange(text);
+					}
+				} catch (Exception e) {
+					ZLog.Debug(e);
+				}
+			}
+		}) { IsBackground = true }.Start();
+	}
+
 	public void ClearReceiveFiles() {
 		try {
 			if (Directory.Exists(UserWorkspacePath.ClipboardTempPath)) {

@@ -1259,10 +1259,10 @@ namespace KeyLinkCore.CrossGlide
         {
             JsonResult jsondata = new JsonResult()
             {
-                FunctionName = Notification_Func.BeforeConnect.ToString(),
+                FunctionName = Notification_Func.CrossGlide.ToString(),
                 Tag = new NotificationDataBase()
                 {
-                    DeviceType = DeviceType.None,
+                    DeviceType = DeviceType.Unknown,
                     Data = new
                     {
                         type = type.ToString(),
@@ -1277,10 +1277,10 @@ namespace KeyLinkCore.CrossGlide
         {
             JsonResult jsondata = new JsonResult()
             {
-                FunctionName = Notification_Func.AfterConnect.ToString(),
+                FunctionName = Notification_Func.CrossGlideAfter.ToString(),
                 Tag = new NotificationDataBase()
                 {
-                    DeviceType = DeviceType.None,
+                    DeviceType = DeviceType.Unknown,
                     Data = new
                     {
                         type = type.ToString(),

@@ -19,5 +19,10 @@ public enum EVT_Com
     /// <summary>
     /// 停止软件宏
     /// </summary>
-    StopSoftMacro
+    StopSoftMacro,
+
+    /// <summary>
+    /// KeyLinkCore 的跨屏通知
+    /// </summary>
+    CrossGlide
 }

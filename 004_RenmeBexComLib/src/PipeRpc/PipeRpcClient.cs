@@ -189,8 +189,12 @@ public class PipeRpcClient<T1>
 
                 // 异步读取一行数据
                 var line = await Reader.ReadLineAsync();
-                // An empty line is skipped; a null line at end of stream also skips, so a closed
-                // pipe is detected through IsConnected on the next pass.
+                // A null line is the end of the stream: the server is gone, so it is handled as a
+                // disconnect. An empty line is skipped.
+                if (line == null)
+                {
+                    throw new IOException("Pipe closed by the server");
+                }
                 if (string.IsNullOrEmpty(line))
                 {
                     // 如果读取的行为空，则跳过当前循环

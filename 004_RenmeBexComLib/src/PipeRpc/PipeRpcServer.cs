@@ -449,6 +449,9 @@ namespace RenmeBex.Com.Lib.PipeRpc
                     {
                         // 读取完整请求行（以换行符 \n 作为请求分隔符）
                         string? requestLine = await _reader.ReadLineAsync();
+                        // 客户端已关闭管道（流结束）
+                        if (requestLine == null)
+                            break;
                         if (string.IsNullOrWhiteSpace(requestLine))
                             continue;
 

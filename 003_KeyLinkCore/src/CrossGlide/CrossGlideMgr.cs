@@ -1089,7 +1089,9 @@ namespace KeyLinkCore.CrossGlide
 
         public void CancelCreateRequest(string ip)
         {
-            SendMessage(ip,$"#CreateConnection|{EVENT_TYPE.CANCEL}|{CurrentDevice.JsonSerialize()}");
+            // The same record the request sent, so the peer finds the request it stored.
+            CrossGlideServerDevice server = _serverDevice ?? new CrossGlideServerDevice(CurrentDevice);
+            SendMessage(ip,$"#CreateConnection|{EVENT_TYPE.CANCEL}|{server.JsonSerialize()}");
         }
 
         public void ChangeConnectionDirection(string id, string ip, DIRECTION direction, int index)
@@ -1252,6 +1254,7 @@ namespace KeyLinkCore.CrossGlide
 
         public void RefuseCreateConnection(string ip)
         {
+            _connectRequestList.RemoveAll(d => d.IP == ip);
             SendMessage(ip, $"#CreateConnection|{EVENT_TYPE.RESPONSE}");
         }
 

@@ -92,14 +92,14 @@ namespace RenmeBex.Equipment.Base.Lib.CDeviceBase
             // are not reported.
             foreach (var (id, profile) in DeviceProfile.ProfileData)
             {
-                var buttons = GetButtons(id, ButtonLayer.Hardware_Layer1);
+                var buttons = GetButtons(id, ButtonLayer.LayerBase);
                 if (!buttons.IsNull())
                 {
                     foreach (var button in buttons)
                     {
                         // A macro button with no ExtMacroInfo is skipped here, although
                         // RemoveMacroBind below clears such buttons.
-                        if (button.ButtonFunc == ButtonFuncType.Macro && !button.ExtMacroInfo.IsNull())
+                        if (button.ButtonFunc == ButtonFunc.Macro && !button.ExtMacroInfo.IsNull())
                         {
                             DeviceKeyMacroBind dkm = new DeviceKeyMacroBind();
                             dkm.ProfileId = profile.ID;
@@ -127,12 +127,12 @@ namespace RenmeBex.Equipment.Base.Lib.CDeviceBase
             bool modifed = false;
             foreach (var (id, profile) in DeviceProfile.ProfileData)
             {
-                var buttons = GetButtons(profile.ID, ButtonLayer.Hardware_Layer1);
+                var buttons = GetButtons(profile.ID, ButtonLayer.LayerBase);
                 if (!buttons.IsNull())
                 {
                     foreach (var button in buttons)
                     {
-                        if (button.ButtonFunc == ButtonFuncType.Macro)
+                        if (button.ButtonFunc == ButtonFunc.Macro)
                         {
                             // Also clears macro buttons that have no macro info at all, whatever
                             // macroId is passed.
@@ -142,7 +142,7 @@ namespace RenmeBex.Equipment.Base.Lib.CDeviceBase
                                 // its default menu and its previous function back.
                                 button.Clear();
                                 //清除按键缓存，恢复默认键值
-                                button.ButtonMenu = ButtonMenu.Default;
+                                button.ButtonMenu = ButtonMenu.Preset;
                                 button.ButtonFunc = button.PreFunc;
                                 modifed = true;
                             }

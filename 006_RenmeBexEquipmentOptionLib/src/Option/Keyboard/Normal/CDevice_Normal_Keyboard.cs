@@ -41,23 +41,23 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal
             if (!ConnectionState)
                 return false;
             // Only the primary layer is searched, and the first button with a matching type wins.
-            var kbButton = this.GetButtons(DeviceData.ID, ButtonLayer.Primary).Where(x => x.ButtonType == buttonType).FirstOrDefault();
+            var kbButton = this.GetButtons(DeviceData.ID, ButtonLayer.LayerBase).Where(x => x.ButtonType == buttonType).FirstOrDefault();
             if (kbButton.IsNull())
                 return false;
             // Disabled keys and the FN2 menu key are passed through unhandled.
-            if (kbButton.ButtonFunc == ButtonFunc.DISABLED || kbButton.ButtonMenu == ButtonMenu.FN2)
+            if (kbButton.ButtonFunc == ButtonFunc.NoAction || kbButton.ButtonMenu == ButtonMenu.FN2)
                 return false;
-            var action = isPress ? ButtonAction.Press : ButtonAction.Release;
+            var action = isPress ? ButtonAction.Down : ButtonAction.Up;
 
             // Macro keys never run on press; a press still returns true, so the key is taken
             // without running anything.
-            if (kbButton.ButtonFunc == ButtonFunc.MACRO)
+            if (kbButton.ButtonFunc == ButtonFunc.Macro)
             {
                 // The macro runs on release only if it exists, is in the Normal state and has
                 // content; otherwise it falls through and the key is still reported as handled.
-                if (action == ButtonAction.Release && kbButton.ExtMacroInfo.IsNotNull() &&
+                if (action == ButtonAction.Up && kbButton.ExtMacroInfo.IsNotNull() &&
                    Global.MacroData.AllMacro.TryGetValue(kbButton.ExtMacroInfo.MacroId, out KeyLink.Entity.Lib.Equipment.Macro.Macro macro) &&
-                   macro.State == MacroState.Normal && macro.Content.Count > 0)
+                   macro.State == MacroState.Enable && macro.Content.Count > 0)
                 {
                     Singleton<MacroMgr>.Instance.FuncExecuteMacro(deviceType, kbButton.ExtMacroInfo.MacroId, kbButton);
                     return true;
@@ -119,7 +119,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal
                     if (Global.HidList.Any(o => o.Contains(key)))
                     {
                         bConnectExtStr = key;
-                        DeviceInfo.ConnectMode = ConnectMode.Bluetooth;
+                        DeviceInfo.ConnectMode = ConnectMode.BLE;
                         bConnection = true;
                         return true;
                     }
@@ -135,7 +135,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal
                     if (Global.HidList.Any(o => o.Contains(key)))
                     {
                         bConnectExtStr = key;
-                        DeviceInfo.ConnectMode = ConnectMode.G24;
+                        DeviceInfo.ConnectMode = ConnectMode.Dongle;
                         bConnection = true;
                         return true;
                     }

@@ -38,26 +38,26 @@ public class CDevice_Normal_Mouse : CDeviceMouseBase<T_Normal_Mouse_Profile>
         #region 判断当前按键是否可以使用
 
         var buttonInfo =
-            GetButtons(DeviceData.ID, ButtonLayer.Basics_Layer_1).Where(x => x.ButtonType == buttonType).FirstOrDefault();
+            GetButtons(DeviceData.ID, ButtonLayer.LayerBase).Where(x => x.ButtonType == buttonType).FirstOrDefault();
 
         // A button type with no entry in the basic layer is not handled.
         if (buttonInfo.IsNull()) return false;
         // Disabled buttons and buttons whose menu is None are not handled, which includes all the
         // defaults from GetBasicButtons.
-        if (buttonInfo.ButtonFunc == ButtonFunc.DisabledButton || buttonInfo.ButtonMenu == ButtonMenu.None)
+        if (buttonInfo.ButtonFunc == ButtonFunc.NoAction || buttonInfo.ButtonMenu == ButtonMenu.Preset)
             return false;
 
         var action = isPress ? ButtonAction.Down : ButtonAction.Up;
         
         // Macro buttons always report handled, even when no macro runs, so the press is not passed
         // on.
-        if (buttonInfo.ButtonFunc == ButtonFunc.MarcoButton)
+        if (buttonInfo.ButtonFunc == ButtonFunc.Macro)
         {
             // The macro starts only on release, and only if it exists, is in the Execute state and
             // has content.
             if (action == ButtonAction.Up && buttonInfo.ExtMacroInfo.IsNotNull() &&
                 Global.MacroData.AllMacro.TryGetValue(buttonInfo.ExtMacroInfo.MacroId, out var macro) &&
-                macro.State == MacroState.Execute && macro.Content.Count > 0)
+                macro.State == MacroState.Enable && macro.Content.Count > 0)
             {
                 Singleton<MacroMgr>.Instance.FuncExecuteMacro(deviceType, buttonInfo.ExtMacroInfo.MacroId, buttonInfo);
                 return true;
@@ -141,7 +141,7 @@ public class CDevice_Normal_Mouse : CDeviceMouseBase<T_Normal_Mouse_Profile>
             foreach (var str in sArray.Where(str => Global.HidList.Any(o => o.Contains(str))))
             {
                 bConnectExtStr = str;
-                DeviceInfo.ConnectMode = ConnectMode._24G;
+                DeviceInfo.ConnectMode = ConnectMode.Dongle;
                 bConnection = true;
                 return true;
             }

@@ -35,7 +35,7 @@ public class T_Normal_Keyboard_Profile : T_KeyboardBaseProfile
 
         var tempLayerButtons = new LayerButtons
         {
-            ButtonLayer = ButtonLayer.Basics_Layer_1
+            ButtonLayer = ButtonLayer.LayerBase
         };
 
         tempLayerButtons.Buttons = GetBasicButtons(deviceType);
@@ -54,18 +54,18 @@ public class T_Normal_Keyboard_Profile : T_KeyboardBaseProfile
         // Multimedia1 through Multimedia12 in order.
         return new List<ButtonInfo>
         {
-            new ButtonInfo { ButtonType = ButtonType.Multimedia1, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton1, ButtonFunc = ButtonFunc.MultimediaButton1 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia2, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton2, ButtonFunc = ButtonFunc.MultimediaButton2 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia3, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton3, ButtonFunc = ButtonFunc.MultimediaButton3 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia4, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton4, ButtonFunc = ButtonFunc.MultimediaButton4 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia5, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton5, ButtonFunc = ButtonFunc.MultimediaButton5 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia6, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton6, ButtonFunc = ButtonFunc.MultimediaButton6 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia7, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton7, ButtonFunc = ButtonFunc.MultimediaButton7 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia8, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton8, ButtonFunc = ButtonFunc.MultimediaButton8 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia9, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton9, ButtonFunc = ButtonFunc.MultimediaButton9 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia10, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton10, ButtonFunc = ButtonFunc.MultimediaButton10 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia11, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton11, ButtonFunc = ButtonFunc.MultimediaButton11 },
-            new ButtonInfo { ButtonType = ButtonType.Multimedia12, ButtonMenu = ButtonMenu.None, PreFunc = ButtonFunc.MultimediaButton12, ButtonFunc = ButtonFunc.MultimediaButton12 }
+            new ButtonInfo { ButtonType = ButtonType.Multimedia1, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton1, ButtonFunc = ButtonFunc.MultimediaButton1 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia2, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton2, ButtonFunc = ButtonFunc.MultimediaButton2 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia3, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton3, ButtonFunc = ButtonFunc.MultimediaButton3 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia4, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton4, ButtonFunc = ButtonFunc.MultimediaButton4 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia5, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton5, ButtonFunc = ButtonFunc.MultimediaButton5 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia6, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton6, ButtonFunc = ButtonFunc.MultimediaButton6 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia7, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton7, ButtonFunc = ButtonFunc.MultimediaButton7 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia8, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton8, ButtonFunc = ButtonFunc.MultimediaButton8 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia9, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton9, ButtonFunc = ButtonFunc.MultimediaButton9 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia10, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton10, ButtonFunc = ButtonFunc.MultimediaButton10 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia11, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton11, ButtonFunc = ButtonFunc.MultimediaButton11 },
+            new ButtonInfo { ButtonType = ButtonType.Multimedia12, ButtonMenu = ButtonMenu.Preset, PreFunc = ButtonFunc.MultimediaButton12, ButtonFunc = ButtonFunc.MultimediaButton12 }
         }.ToArray();
     }
 

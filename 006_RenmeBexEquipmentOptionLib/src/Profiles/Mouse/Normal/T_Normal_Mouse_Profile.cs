@@ -35,7 +35,7 @@ public class T_Normal_Mouse_Profile : T_MouseBaseProfile
 
         var tempLayerButtons = new LayerButtons
         {
-            ButtonLayer = ButtonLayer.Basics_Layer_1
+            ButtonLayer = ButtonLayer.LayerBase
         };
 
         tempLayerButtons.Buttons = GetBasicButtons(deviceType);
@@ -51,8 +51,8 @@ public class T_Normal_Mouse_Profile : T_MouseBaseProfile
         // Left is always first and present for every device type.
         lBasicButtons.Add(new ButtonInfo
         {
-            ButtonType = ButtonType.Left, ButtonMenu = ButtonMenu.None,
-            PreFunc = ButtonFunc.MouseLeftDown, ButtonFunc = ButtonFunc.MouseLeftDown
+            ButtonType = ButtonType.MouseLeftClick, ButtonMenu = ButtonMenu.Preset,
+            PreFunc = ButtonFunc.Mouse_LeftClick, ButtonFunc = ButtonFunc.Mouse_LeftClick
         });
         // Hor09 Pro and Hor09 Dual get only the left button; every other type gets left, middle
         // and right in that order.
@@ -60,13 +60,13 @@ public class T_Normal_Mouse_Profile : T_MouseBaseProfile
         {
             lBasicButtons.Add(new ButtonInfo
             {
-                ButtonType = ButtonType.Middle, ButtonMenu = ButtonMenu.None,
-                PreFunc = ButtonFunc.MouseMiddleDown, ButtonFunc = ButtonFunc.MouseMiddleDown
+                ButtonType = ButtonType.MouseScrollClick, ButtonMenu = ButtonMenu.Preset,
+                PreFunc = ButtonFunc.Mouse_ScrollClick, ButtonFunc = ButtonFunc.Mouse_ScrollClick
             });
             lBasicButtons.Add(new ButtonInfo
             {
-                ButtonType = ButtonType.Right, ButtonMenu = ButtonMenu.None,
-                PreFunc = ButtonFunc.MouseRightDown, ButtonFunc = ButtonFunc.MouseRightDown
+                ButtonType = ButtonType.MouseRightClick, ButtonMenu = ButtonMenu.Preset,
+                PreFunc = ButtonFunc.Mouse_RightClick, ButtonFunc = ButtonFunc.Mouse_RightClick
             });
         }
 

@@ -1976,6 +1976,1098 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
         [Description("MACRO_DIR_ROTATE")]
         MACRO_DIR_ROTATE = 2099,
 
+        // used by 005/006/007
+        /// <summary>
+        /// 宏
+        /// </summary>
+        [Description("宏")]
+        Macro = 3000,
+
+        /// <summary>
+        /// MultimediaButton1
+        /// </summary>
+        [Description("MultimediaButton1")]
+        MultimediaButton1 = 3001,
+
+        /// <summary>
+        /// MultimediaButton2
+        /// </summary>
+        [Description("MultimediaButton2")]
+        MultimediaButton2 = 3002,
+
+        /// <summary>
+        /// MultimediaButton3
+        /// </summary>
+        [Description("MultimediaButton3")]
+        MultimediaButton3 = 3003,
+
+        /// <summary>
+        /// MultimediaButton4
+        /// </summary>
+        [Description("MultimediaButton4")]
+        MultimediaButton4 = 3004,
+
+        /// <summary>
+        /// MultimediaButton5
+        /// </summary>
+        [Description("MultimediaButton5")]
+        MultimediaButton5 = 3005,
+
+        /// <summary>
+        /// MultimediaButton6
+        /// </summary>
+        [Description("MultimediaButton6")]
+        MultimediaButton6 = 3006,
+
+        /// <summary>
+        /// MultimediaButton7
+        /// </summary>
+        [Description("MultimediaButton7")]
+        MultimediaButton7 = 3007,
+
+        /// <summary>
+        /// MultimediaButton8
+        /// </summary>
+        [Description("MultimediaButton8")]
+        MultimediaButton8 = 3008,
+
+        /// <summary>
+        /// MultimediaButton9
+        /// </summary>
+        [Description("MultimediaButton9")]
+        MultimediaButton9 = 3009,
+
+        /// <summary>
+        /// MultimediaButton10
+        /// </summary>
+        [Description("MultimediaButton10")]
+        MultimediaButton10 = 3010,
+
+        /// <summary>
+        /// MultimediaButton11
+        /// </summary>
+        [Description("MultimediaButton11")]
+        MultimediaButton11 = 3011,
+
+        /// <summary>
+        /// MultimediaButton12
+        /// </summary>
+        [Description("MultimediaButton12")]
+        MultimediaButton12 = 3012,
+
+        /// <summary>
+        /// MacLSTouch
+        /// </summary>
+        [Description("MacLSTouch")]
+        MacLSTouch = 3013,
+
+        /// <summary>
+        /// MacLSTouchLeft
+        /// </summary>
+        [Description("MacLSTouchLeft")]
+        MacLSTouchLeft = 3014,
+
+        /// <summary>
+        /// MacLSTouchRight
+        /// </summary>
+        [Description("MacLSTouchRight")]
+        MacLSTouchRight = 3015,
+
+        /// <summary>
+        /// MacLSTouchUp
+        /// </summary>
+        [Description("MacLSTouchUp")]
+        MacLSTouchUp = 3016,
+
+        /// <summary>
+        /// MacRSLeft
+        /// </summary>
+        [Description("MacRSLeft")]
+        MacRSLeft = 3017,
+
+        /// <summary>
+        /// MacCtrl
+        /// </summary>
+        [Description("MacCtrl")]
+        MacCtrl = 3018,
+
+        /// <summary>
+        /// MacL1
+        /// </summary>
+        [Description("MacL1")]
+        MacL1 = 3019,
+
+        /// <summary>
+        /// MacL1R2
+        /// </summary>
+        [Description("MacL1R2")]
+        MacL1R2 = 3020,
+
+        /// <summary>
+        /// MacL3
+        /// </summary>
+        [Description("MacL3")]
+        MacL3 = 3021,
+
+        /// <summary>
+        /// Mac3
+        /// </summary>
+        [Description("Mac3")]
+        Mac3 = 3022,
+
+        /// <summary>
+        /// MacW
+        /// </summary>
+        [Description("MacW")]
+        MacW = 3023,
+
+        /// <summary>
+        /// MacQ
+        /// </summary>
+        [Description("MacQ")]
+        MacQ = 3024,
+
+        /// <summary>
+        /// Mac4
+        /// </summary>
+        [Description("Mac4")]
+        Mac4 = 3025,
+
+        /// <summary>
+        /// Mac5
+        /// </summary>
+        [Description("Mac5")]
+        Mac5 = 3026,
+
+        /// <summary>
+        /// MacAppLight
+        /// </summary>
+        [Description("MacAppLight")]
+        MacAppLight = 3027,
+
+        /// <summary>
+        /// MacCmd
+        /// </summary>
+        [Description("MacCmd")]
+        MacCmd = 3028,
+
+        /// <summary>
+        /// MacGyroTotal
+        /// </summary>
+        [Description("MacGyroTotal")]
+        MacGyroTotal = 3029,
+
+        /// <summary>
+        /// MacGyroX
+        /// </summary>
+        [Description("MacGyroX")]
+        MacGyroX = 3030,
+
+        /// <summary>
+        /// MacGyroY
+        /// </summary>
+        [Description("MacGyroY")]
+        MacGyroY = 3031,
+
+        /// <summary>
+        /// MacGyroZ
+        /// </summary>
+        [Description("MacGyroZ")]
+        MacGyroZ = 3032,
+
+        /// <summary>
+        /// MacGyroXN
+        /// </summary>
+        [Description("MacGyroXN")]
+        MacGyroXN = 3033,
+
+        /// <summary>
+        /// MacGyroYN
+        /// </summary>
+        [Description("MacGyroYN")]
+        MacGyroYN = 3034,
+
+        /// <summary>
+        /// MacGyroZN
+        /// </summary>
+        [Description("MacGyroZN")]
+        MacGyroZN = 3035,
+
+        /// <summary>
+        /// MacGyroReset
+        /// </summary>
+        [Description("MacGyroReset")]
+        MacGyroReset = 3036,
+
+        /// <summary>
+        /// MacGyroHold
+        /// </summary>
+        [Description("MacGyroHold")]
+        MacGyroHold = 3037,
+
+        /// <summary>
+        /// MacRSDown
+        /// </summary>
+        [Description("MacRSDown")]
+        MacRSDown = 3038,
+
+        /// <summary>
+        /// MacRSRight
+        /// </summary>
+        [Description("MacRSRight")]
+        MacRSRight = 3039,
+
+        /// <summary>
+        /// MacRSUp
+        /// </summary>
+        [Description("MacRSUp")]
+        MacRSUp = 3040,
+
+        /// <summary>
+        /// MacRSLeftDownInclined
+        /// </summary>
+        [Description("MacRSLeftDownInclined")]
+        MacRSLeftDownInclined = 3041,
+
+        /// <summary>
+        /// MacRSRightDownInclined
+        /// </summary>
+        [Description("MacRSRightDownInclined")]
+        MacRSRightDownInclined = 3042,
+
+        /// <summary>
+        /// MacRSRightUpInclined
+        /// </summary>
+        [Description("MacRSRightUpInclined")]
+        MacRSRightUpInclined = 3043,
+
+        /// <summary>
+        /// MacRSLeftUpInclined
+        /// </summary>
+        [Description("MacRSLeftUpInclined")]
+        MacRSLeftUpInclined = 3044,
+
+        /// <summary>
+        /// MacRSTouch
+        /// </summary>
+        [Description("MacRSTouch")]
+        MacRSTouch = 3045,
+
+        /// <summary>
+        /// MacRSTouchLeft
+        /// </summary>
+        [Description("MacRSTouchLeft")]
+        MacRSTouchLeft = 3046,
+
+        /// <summary>
+        /// MacRSTouchDown
+        /// </summary>
+        [Description("MacRSTouchDown")]
+        MacRSTouchDown = 3047,
+
+        /// <summary>
+        /// MacRSTouchRight
+        /// </summary>
+        [Description("MacRSTouchRight")]
+        MacRSTouchRight = 3048,
+
+        /// <summary>
+        /// MacRSTouchUp
+        /// </summary>
+        [Description("MacRSTouchUp")]
+        MacRSTouchUp = 3049,
+
+        /// <summary>
+        /// MacTouchSlideX
+        /// </summary>
+        [Description("MacTouchSlideX")]
+        MacTouchSlideX = 3050,
+
+        /// <summary>
+        /// MacTouchSlideY
+        /// </summary>
+        [Description("MacTouchSlideY")]
+        MacTouchSlideY = 3051,
+
+        /// <summary>
+        /// MacTouchSlideXPlus
+        /// </summary>
+        [Description("MacTouchSlideXPlus")]
+        MacTouchSlideXPlus = 3052,
+
+        /// <summary>
+        /// MacTouchSlideXMinus
+        /// </summary>
+        [Description("MacTouchSlideXMinus")]
+        MacTouchSlideXMinus = 3053,
+
+        /// <summary>
+        /// MacTouchSlideYPlus
+        /// </summary>
+        [Description("MacTouchSlideYPlus")]
+        MacTouchSlideYPlus = 3054,
+
+        /// <summary>
+        /// MacTouchSlideYMinus
+        /// </summary>
+        [Description("MacTouchSlideYMinus")]
+        MacTouchSlideYMinus = 3055,
+
+        /// <summary>
+        /// MacLSInCircle
+        /// </summary>
+        [Description("MacLSInCircle")]
+        MacLSInCircle = 3056,
+
+        /// <summary>
+        /// MacLSInCircleRollCCW
+        /// </summary>
+        [Description("MacLSInCircleRollCCW")]
+        MacLSInCircleRollCCW = 3057,
+
+        /// <summary>
+        /// MacLSInCircleRollCW
+        /// </summary>
+        [Description("MacLSInCircleRollCW")]
+        MacLSInCircleRollCW = 3058,
+
+        /// <summary>
+        /// MacLSInCircleRollCCW45
+        /// </summary>
+        [Description("MacLSInCircleRollCCW45")]
+        MacLSInCircleRollCCW45 = 3059,
+
+        /// <summary>
+        /// MacLSInCircleRollCW45
+        /// </summary>
+        [Description("MacLSInCircleRollCW45")]
+        MacLSInCircleRollCW45 = 3060,
+
+        /// <summary>
+        /// MacLSLeft
+        /// </summary>
+        [Description("MacLSLeft")]
+        MacLSLeft = 3061,
+
+        /// <summary>
+        /// MacLSDown
+        /// </summary>
+        [Description("MacLSDown")]
+        MacLSDown = 3062,
+
+        /// <summary>
+        /// MacLSRight
+        /// </summary>
+        [Description("MacLSRight")]
+        MacLSRight = 3063,
+
+        /// <summary>
+        /// MacLSUp
+        /// </summary>
+        [Description("MacLSUp")]
+        MacLSUp = 3064,
+
+        /// <summary>
+        /// MacLSLeftDownInclined
+        /// </summary>
+        [Description("MacLSLeftDownInclined")]
+        MacLSLeftDownInclined = 3065,
+
+        /// <summary>
+        /// MacLSRightDownInclined
+        /// </summary>
+        [Description("MacLSRightDownInclined")]
+        MacLSRightDownInclined = 3066,
+
+        /// <summary>
+        /// MacLSRightUpInclined
+        /// </summary>
+        [Description("MacLSRightUpInclined")]
+        MacLSRightUpInclined = 3067,
+
+        /// <summary>
+        /// MacLSLeftUpInclined
+        /// </summary>
+        [Description("MacLSLeftUpInclined")]
+        MacLSLeftUpInclined = 3068,
+
+        /// <summary>
+        /// MacLSPress
+        /// </summary>
+        [Description("MacLSPress")]
+        MacLSPress = 3069,
+
+        /// <summary>
+        /// MAC_BACK
+        /// </summary>
+        [Description("MAC_BACK")]
+        MAC_BACK = 3070,
+
+        /// <summary>
+        /// MAC_FORWARD
+        /// </summary>
+        [Description("MAC_FORWARD")]
+        MAC_FORWARD = 3071,
+
+        /// <summary>
+        /// MAC_APP
+        /// </summary>
+        [Description("MAC_APP")]
+        MAC_APP = 3072,
+
+        /// <summary>
+        /// MAC_BROWSER
+        /// </summary>
+        [Description("MAC_BROWSER")]
+        MAC_BROWSER = 3073,
+
+        /// <summary>
+        /// MAC_OTHER
+        /// </summary>
+        [Description("MAC_OTHER")]
+        MAC_OTHER = 3074,
+
+        /// <summary>
+        /// VIDEO_FAST_FORWARD
+        /// </summary>
+        [Description("VIDEO_FAST_FORWARD")]
+        VIDEO_FAST_FORWARD = 3075,
+
+        /// <summary>
+        /// VIDEO_REWIND
+        /// </summary>
+        [Description("VIDEO_REWIND")]
+        VIDEO_REWIND = 3076,
+
+        /// <summary>
+        /// VIDEO_OPEN
+        /// </summary>
+        [Description("VIDEO_OPEN")]
+        VIDEO_OPEN = 3077,
+
+        /// <summary>
+        /// VIDEO_PLAY
+        /// </summary>
+        [Description("VIDEO_PLAY")]
+        VIDEO_PLAY = 3078,
+
+        /// <summary>
+        /// VIDEO_PAUSE
+        /// </summary>
+        [Description("VIDEO_PAUSE")]
+        VIDEO_PAUSE = 3079,
+
+        /// <summary>
+        /// 媒体播放
+        /// </summary>
+        [Description("媒体播放")]
+        媒体播放 = 3080,
+
+        /// <summary>
+        /// OPEN_EMAIL
+        /// </summary>
+        [Description("OPEN_EMAIL")]
+        OPEN_EMAIL = 3081,
+
+        /// <summary>
+        /// OPEN_BROWSER
+        /// </summary>
+        [Description("OPEN_BROWSER")]
+        OPEN_BROWSER = 3082,
+
+        /// <summary>
+        /// OPEN_MUSIC
+        /// </summary>
+        [Description("OPEN_MUSIC")]
+        OPEN_MUSIC = 3083,
+
+        /// <summary>
+        /// OPEN_BILI
+        /// </summary>
+        [Description("OPEN_BILI")]
+        OPEN_BILI = 3084,
+
+        /// <summary>
+        /// MACRO_SWITCH
+        /// </summary>
+        [Description("MACRO_SWITCH")]
+        MACRO_SWITCH = 3085,
+
+        /// <summary>
+        /// MACRO_ENABLE
+        /// </summary>
+        [Description("MACRO_ENABLE")]
+        MACRO_ENABLE = 3086,
+
+        /// <summary>
+        /// DPI
+        /// </summary>
+        [Description("DPI")]
+        DPI = 3087,
+
+        /// <summary>
+        /// DPI_LOOP
+        /// </summary>
+        [Description("DPI_LOOP")]
+        DPI_LOOP = 3088,
+
+        /// <summary>
+        /// DPI_X
+        /// </summary>
+        [Description("DPI_X")]
+        DPI_X = 3089,
+
+        /// <summary>
+        /// DPI_Y
+        /// </summary>
+        [Description("DPI_Y")]
+        DPI_Y = 3090,
+
+        /// <summary>
+        /// DPI_X_INC
+        /// </summary>
+        [Description("DPI_X_INC")]
+        DPI_X_INC = 3091,
+
+        /// <summary>
+        /// DPI_X_DEC
+        /// </summary>
+        [Description("DPI_X_DEC")]
+        DPI_X_DEC = 3092,
+
+        /// <summary>
+        /// DPI_Y_INC
+        /// </summary>
+        [Description("DPI_Y_INC")]
+        DPI_Y_INC = 3093,
+
+        /// <summary>
+        /// DPI_Y_DEC
+        /// </summary>
+        [Description("DPI_Y_DEC")]
+        DPI_Y_DEC = 3094,
+
+        /// <summary>
+        /// DPI_INCREASE
+        /// </summary>
+        [Description("DPI_INCREASE")]
+        DPI_INCREASE = 3095,
+
+        /// <summary>
+        /// DPI_DECREASE
+        /// </summary>
+        [Description("DPI_DECREASE")]
+        DPI_DECREASE = 3096,
+
+        /// <summary>
+        /// 输入源_1
+        /// </summary>
+        [Description("输入源_1")]
+        输入源_1 = 3097,
+
+        /// <summary>
+        /// 键盘组合键_Ctrl__Shift__Alt_Z
+        /// </summary>
+        [Description("键盘组合键_Ctrl__Shift__Alt_Z")]
+        键盘组合键_Ctrl__Shift__Alt_Z = 3098,
+
+        /// <summary>
+        /// 模拟_电源
+        /// </summary>
+        [Description("模拟_电源")]
+        模拟_电源 = 3099,
+
+        /// <summary>
+        /// 音量增加_1
+        /// </summary>
+        [Description("音量增加_1")]
+        音量增加_1 = 3100,
+
+        /// <summary>
+        /// 音量减少_2
+        /// </summary>
+        [Description("音量减少_2")]
+        音量减少_2 = 3101,
+
+        /// <summary>
+        /// 频道上一个
+        /// </summary>
+        [Description("频道上一个")]
+        频道上一个 = 3102,
+
+        /// <summary>
+        /// 频道下一个
+        /// </summary>
+        [Description("频道下一个")]
+        频道下一个 = 3103,
+
+        /// <summary>
+        /// 电视主页
+        /// </summary>
+        [Description("电视主页")]
+        电视主页 = 3104,
+
+        /// <summary>
+        /// 电视返回
+        /// </summary>
+        [Description("电视返回")]
+        电视返回 = 3105,
+
+        /// <summary>
+        /// 静音_1
+        /// </summary>
+        [Description("静音_1")]
+        静音_1 = 3106,
+
+        /// <summary>
+        /// 播放
+        /// </summary>
+        [Description("播放")]
+        播放 = 3107,
+
+        /// <summary>
+        /// 暂停
+        /// </summary>
+        [Description("暂停")]
+        暂停 = 3108,
+
+        /// <summary>
+        /// 录制
+        /// </summary>
+        [Description("录制")]
+        录制 = 3109,
+
+        /// <summary>
+        /// 音量增加_2
+        /// </summary>
+        [Description("音量增加_2")]
+        音量增加_2 = 3110,
+
+        /// <summary>
+        /// 音量中减
+        /// </summary>
+        [Description("音量中减")]
+        音量中减 = 3111,
+
+        /// <summary>
+        /// 音量减少_1
+        /// </summary>
+        [Description("音量减少_1")]
+        音量减少_1 = 3112,
+
+        /// <summary>
+        /// 音量大减
+        /// </summary>
+        [Description("音量大减")]
+        音量大减 = 3113,
+
+        /// <summary>
+        /// 上一章节
+        /// </summary>
+        [Description("上一章节")]
+        上一章节 = 3114,
+
+        /// <summary>
+        /// 下一章节
+        /// </summary>
+        [Description("下一章节")]
+        下一章节 = 3115,
+
+        /// <summary>
+        /// 往后快退
+        /// </summary>
+        [Description("往后快退")]
+        往后快退 = 3116,
+
+        /// <summary>
+        /// 往前快送
+        /// </summary>
+        [Description("往前快送")]
+        往前快送 = 3117,
+
+        /// <summary>
+        /// 往后跳转
+        /// </summary>
+        [Description("往后跳转")]
+        往后跳转 = 3118,
+
+        /// <summary>
+        /// 往前跳转
+        /// </summary>
+        [Description("往前跳转")]
+        往前跳转 = 3119,
+
+        /// <summary>
+        /// 字幕
+        /// </summary>
+        [Description("字幕")]
+        字幕 = 3120,
+
+        /// <summary>
+        /// 音轨
+        /// </summary>
+        [Description("音轨")]
+        音轨 = 3121,
+
+        /// <summary>
+        /// 影院菜单
+        /// </summary>
+        [Description("影院菜单")]
+        影院菜单 = 3122,
+
+        /// <summary>
+        /// 影院返回
+        /// </summary>
+        [Description("影院返回")]
+        影院返回 = 3123,
+
+        /// <summary>
+        /// 媒体_快退
+        /// </summary>
+        [Description("媒体_快退")]
+        媒体_快退 = 3124,
+
+        /// <summary>
+        /// 媒体_快进
+        /// </summary>
+        [Description("媒体_快进")]
+        媒体_快进 = 3125,
+
+        /// <summary>
+        /// 媒体_返回
+        /// </summary>
+        [Description("媒体_返回")]
+        媒体_返回 = 3126,
+
+        /// <summary>
+        /// 媒体_主页
+        /// </summary>
+        [Description("媒体_主页")]
+        媒体_主页 = 3127,
+
+        /// <summary>
+        /// SystemLock
+        /// </summary>
+        [Description("SystemLock")]
+        SystemLock = 3128,
+
+        /// <summary>
+        /// LockHot
+        /// </summary>
+        [Description("LockHot")]
+        LockHot = 3129,
+
+        /// <summary>
+        /// LockFunc
+        /// </summary>
+        [Description("LockFunc")]
+        LockFunc = 3130,
+
+        /// <summary>
+        /// KeyF1
+        /// </summary>
+        [Description("KeyF1")]
+        KeyF1 = 3131,
+
+        /// <summary>
+        /// KeyF2
+        /// </summary>
+        [Description("KeyF2")]
+        KeyF2 = 3132,
+
+        /// <summary>
+        /// KeyF3
+        /// </summary>
+        [Description("KeyF3")]
+        KeyF3 = 3133,
+
+        /// <summary>
+        /// KeyF4
+        /// </summary>
+        [Description("KeyF4")]
+        KeyF4 = 3134,
+
+        /// <summary>
+        /// KeyF5
+        /// </summary>
+        [Description("KeyF5")]
+        KeyF5 = 3135,
+
+        /// <summary>
+        /// Related19
+        /// </summary>
+        [Description("Related19")]
+        Related19 = 3136,
+
+        /// <summary>
+        /// Ok
+        /// </summary>
+        [Description("Ok")]
+        Ok = 3137,
+
+        /// <summary>
+        /// Special
+        /// </summary>
+        [Description("Special")]
+        Special = 3138,
+
+        /// <summary>
+        /// Power1
+        /// </summary>
+        [Description("Power1")]
+        Power1 = 3139,
+
+        /// <summary>
+        /// Power2
+        /// </summary>
+        [Description("Power2")]
+        Power2 = 3140,
+
+        /// <summary>
+        /// Wake
+        /// </summary>
+        [Description("Wake")]
+        Wake = 3141,
+
+        /// <summary>
+        /// CloseMe
+        /// </summary>
+        [Description("CloseMe")]
+        CloseMe = 3142,
+
+        /// <summary>
+        /// Window
+        /// </summary>
+        [Description("Window")]
+        Window = 3143,
+
+        /// <summary>
+        /// Show
+        /// </summary>
+        [Description("Show")]
+        Show = 3144,
+
+        /// <summary>
+        /// TvMute
+        /// </summary>
+        [Description("TvMute")]
+        TvMute = 3145,
+
+        /// <summary>
+        /// TvUp
+        /// </summary>
+        [Description("TvUp")]
+        TvUp = 3146,
+
+        /// <summary>
+        /// TvDown
+        /// </summary>
+        [Description("TvDown")]
+        TvDown = 3147,
+
+        /// <summary>
+        /// TvPrev
+        /// </summary>
+        [Description("TvPrev")]
+        TvPrev = 3148,
+
+        /// <summary>
+        /// TvNext
+        /// </summary>
+        [Description("TvNext")]
+        TvNext = 3149,
+
+        /// <summary>
+        /// TvHome
+        /// </summary>
+        [Description("TvHome")]
+        TvHome = 3150,
+
+        /// <summary>
+        /// Pip
+        /// </summary>
+        [Description("Pip")]
+        Pip = 3151,
+
+        /// <summary>
+        /// PipPos
+        /// </summary>
+        [Description("PipPos")]
+        PipPos = 3152,
+
+        /// <summary>
+        /// Hdmi1
+        /// </summary>
+        [Description("Hdmi1")]
+        Hdmi1 = 3153,
+
+        /// <summary>
+        /// Hdmi2
+        /// </summary>
+        [Description("Hdmi2")]
+        Hdmi2 = 3154,
+
+        /// <summary>
+        /// Hdmi3
+        /// </summary>
+        [Description("Hdmi3")]
+        Hdmi3 = 3155,
+
+        /// <summary>
+        /// Hdmi4
+        /// </summary>
+        [Description("Hdmi4")]
+        Hdmi4 = 3156,
+
+        /// <summary>
+        /// Vga1
+        /// </summary>
+        [Description("Vga1")]
+        Vga1 = 3157,
+
+        /// <summary>
+        /// Vga2
+        /// </summary>
+        [Description("Vga2")]
+        Vga2 = 3158,
+
+        /// <summary>
+        /// Vga3
+        /// </summary>
+        [Description("Vga3")]
+        Vga3 = 3159,
+
+        /// <summary>
+        /// Vga4
+        /// </summary>
+        [Description("Vga4")]
+        Vga4 = 3160,
+
+        /// <summary>
+        /// Dp1
+        /// </summary>
+        [Description("Dp1")]
+        Dp1 = 3161,
+
+        /// <summary>
+        /// Dp2
+        /// </summary>
+        [Description("Dp2")]
+        Dp2 = 3162,
+
+        /// <summary>
+        /// Dp3
+        /// </summary>
+        [Description("Dp3")]
+        Dp3 = 3163,
+
+        /// <summary>
+        /// Dp4
+        /// </summary>
+        [Description("Dp4")]
+        Dp4 = 3164,
+
+        /// <summary>
+        /// BackTV
+        /// </summary>
+        [Description("BackTV")]
+        BackTV = 3165,
+
+        /// <summary>
+        /// HdmiBind
+        /// </summary>
+        [Description("HdmiBind")]
+        HdmiBind = 3166,
+
+        /// <summary>
+        /// HdmiModule
+        /// </summary>
+        [Description("HdmiModule")]
+        HdmiModule = 3167,
+
+        /// <summary>
+        /// TbHorizontal
+        /// </summary>
+        [Description("TbHorizontal")]
+        TbHorizontal = 3168,
+
+        /// <summary>
+        /// TbVertical
+        /// </summary>
+        [Description("TbVertical")]
+        TbVertical = 3169,
+
+        /// <summary>
+        /// Hdmi
+        /// </summary>
+        [Description("Hdmi")]
+        Hdmi = 3170,
+
+        /// <summary>
+        /// Vga
+        /// </summary>
+        [Description("Vga")]
+        Vga = 3171,
+
+        /// <summary>
+        /// Dp
+        /// </summary>
+        [Description("Dp")]
+        Dp = 3172,
+
+        /// <summary>
+        /// Horizontal
+        /// </summary>
+        [Description("Horizontal")]
+        Horizontal = 3173,
+
+        /// <summary>
+        /// Vertical
+        /// </summary>
+        [Description("Vertical")]
+        Vertical = 3174,
+
+        /// <summary>
+        /// Save
+        /// </summary>
+        [Description("Save")]
+        Save = 3175,
+
+        /// <summary>
+        /// Pre
+        /// </summary>
+        [Description("Pre")]
+        Pre = 3176,
+
+        /// <summary>
+        /// Vol
+        /// </summary>
+        [Description("Vol")]
+        Vol = 3177,
+
+        /// <summary>
+        /// Ch
+        /// </summary>
+        [Description("Ch")]
+        Ch = 3178,
+
+        /// <summary>
+        /// PreArrow
+        /// </summary>
+        [Description("PreArrow")]
+        PreArrow = 3179,
+
+        /// <summary>
+        /// VolArrow
+        /// </summary>
+        [Description("VolArrow")]
+        VolArrow = 3180,
+
+        /// <summary>
+        /// ChArrow
+        /// </summary>
+        [Description("ChArrow")]
+        ChArrow = 3181,
         #endregion
         #endregion
     }

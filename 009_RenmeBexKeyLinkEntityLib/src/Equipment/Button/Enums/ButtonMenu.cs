@@ -112,5 +112,68 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
         [Description("MODE")]
         MODE = 107,
 
+        // used by 005/006/007
+        [Description("FN2")]
+        FN2 = 200,
+
+        [Description("LS")]
+        LS = 201,
+
+        [Description("A")]
+        A = 202,
+
+        [Description("RS")]
+        RS = 203,
+
+        [Description("Modifier")]
+        Modifier = 204,
+
+        [Description("L1")]
+        L1 = 205,
+
+        [Description("GYRO")]
+        GYRO = 206,
+
+        [Description("MAC")]
+        MAC = 207,
+
+        [Description("DPI")]
+        DPI = 208,
+
+        [Description("设备")]
+        设备 = 209,
+
+        [Description("电影院遥控菜单")]
+        电影院遥控菜单 = 210,
+
+        [Description("普通菜单")]
+        普通菜单 = 211,
+
+        [Description("电视遥控菜单")]
+        电视遥控菜单 = 212,
+
+        [Description("输入菜单")]
+        输入菜单 = 213,
+
+        [Description("Computer")]
+        Computer = 214,
+
+        [Description("Key")]
+        Key = 215,
+
+        [Description("Ascii")]
+        Ascii = 216,
+
+        [Description("Btn")]
+        Btn = 217,
+
+        [Description("TV")]
+        TV = 218,
+
+        [Description("SpecialTV")]
+        SpecialTV = 219,
+
+        [Description("Board")]
+        Board = 220,
     }
 }

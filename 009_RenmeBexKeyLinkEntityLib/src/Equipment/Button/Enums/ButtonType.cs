@@ -916,5 +916,228 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
         [Description("RightLeftDmsMaster")]
         RightLeftDmsMaster = 2009,
 
+        // used by 005/006/007
+
+        /// <summary>
+        /// Multimedia1
+        /// </summary>
+        [Description("Multimedia1")]
+        Multimedia1 = 3000,
+
+        /// <summary>
+        /// Multimedia2
+        /// </summary>
+        [Description("Multimedia2")]
+        Multimedia2 = 3001,
+
+        /// <summary>
+        /// Multimedia3
+        /// </summary>
+        [Description("Multimedia3")]
+        Multimedia3 = 3002,
+
+        /// <summary>
+        /// Multimedia4
+        /// </summary>
+        [Description("Multimedia4")]
+        Multimedia4 = 3003,
+
+        /// <summary>
+        /// Multimedia5
+        /// </summary>
+        [Description("Multimedia5")]
+        Multimedia5 = 3004,
+
+        /// <summary>
+        /// Multimedia6
+        /// </summary>
+        [Description("Multimedia6")]
+        Multimedia6 = 3005,
+
+        /// <summary>
+        /// Multimedia7
+        /// </summary>
+        [Description("Multimedia7")]
+        Multimedia7 = 3006,
+
+        /// <summary>
+        /// Multimedia8
+        /// </summary>
+        [Description("Multimedia8")]
+        Multimedia8 = 3007,
+
+        /// <summary>
+        /// Multimedia9
+        /// </summary>
+        [Description("Multimedia9")]
+        Multimedia9 = 3008,
+
+        /// <summary>
+        /// Multimedia10
+        /// </summary>
+        [Description("Multimedia10")]
+        Multimedia10 = 3009,
+
+        /// <summary>
+        /// Multimedia11
+        /// </summary>
+        [Description("Multimedia11")]
+        Multimedia11 = 3010,
+
+        /// <summary>
+        /// Multimedia12
+        /// </summary>
+        [Description("Multimedia12")]
+        Multimedia12 = 3011,
+
+        /// <summary>
+        /// FootswitchSingle
+        /// </summary>
+        [Description("FootswitchSingle")]
+        FootswitchSingle = 3012,
+
+        /// <summary>
+        /// FootswitchDouble
+        /// </summary>
+        [Description("FootswitchDouble")]
+        FootswitchDouble = 3013,
+
+        /// <summary>
+        /// FootswitchDouble4Key
+        /// </summary>
+        [Description("FootswitchDouble4Key")]
+        FootswitchDouble4Key = 3014,
+
+        /// <summary>
+        /// FootswitchTriple
+        /// </summary>
+        [Description("FootswitchTriple")]
+        FootswitchTriple = 3015,
+
+        /// <summary>
+        /// MouseForwardSingle
+        /// </summary>
+        [Description("MouseForwardSingle")]
+        MouseForwardSingle = 3016,
+
+        /// <summary>
+        /// MouseForwardDouble
+        /// </summary>
+        [Description("MouseForwardDouble")]
+        MouseForwardDouble = 3017,
+
+        /// <summary>
+        /// MouseForwardTriple
+        /// </summary>
+        [Description("MouseForwardTriple")]
+        MouseForwardTriple = 3018,
+
+        /// <summary>
+        /// MouseBackSingle
+        /// </summary>
+        [Description("MouseBackSingle")]
+        MouseBackSingle = 3019,
+
+        /// <summary>
+        /// MouseBackDouble
+        /// </summary>
+        [Description("MouseBackDouble")]
+        MouseBackDouble = 3020,
+
+        /// <summary>
+        /// MouseBackTriple
+        /// </summary>
+        [Description("MouseBackTriple")]
+        MouseBackTriple = 3021,
+
+        /// <summary>
+        /// FscRightSingle
+        /// </summary>
+        [Description("FscRightSingle")]
+        FscRightSingle = 3022,
+
+        /// <summary>
+        /// FscRightDouble
+        /// </summary>
+        [Description("FscRightDouble")]
+        FscRightDouble = 3023,
+
+        /// <summary>
+        /// 滑动
+        /// </summary>
+        [Description("滑动")]
+        滑动 = 3024,
+
+        /// <summary>
+        /// Function
+        /// </summary>
+        [Description("Function")]
+        Function = 3025,
+
+        /// <summary>
+        /// FunctionWithShift
+        /// </summary>
+        [Description("FunctionWithShift")]
+        FunctionWithShift = 3026,
+
+        /// <summary>
+        /// DigitAndSymbol
+        /// </summary>
+        [Description("DigitAndSymbol")]
+        DigitAndSymbol = 3027,
+
+        /// <summary>
+        /// DigitAndSymbolWithShift
+        /// </summary>
+        [Description("DigitAndSymbolWithShift")]
+        DigitAndSymbolWithShift = 3028,
+
+        /// <summary>
+        /// Letter
+        /// </summary>
+        [Description("Letter")]
+        Letter = 3029,
+
+        /// <summary>
+        /// LetterWithShift
+        /// </summary>
+        [Description("LetterWithShift")]
+        LetterWithShift = 3030,
+
+        /// <summary>
+        /// NumPad
+        /// </summary>
+        [Description("NumPad")]
+        NumPad = 3031,
+
+        /// <summary>
+        /// IpSpecial
+        /// </summary>
+        [Description("IpSpecial")]
+        IpSpecial = 3032,
+
+        /// <summary>
+        /// ProtectMode
+        /// </summary>
+        [Description("ProtectMode")]
+        ProtectMode = 3033,
+
+        /// <summary>
+        /// Symbol
+        /// </summary>
+        [Description("Symbol")]
+        Symbol = 3034,
+
+        /// <summary>
+        /// SymbolWithShift
+        /// </summary>
+        [Description("SymbolWithShift")]
+        SymbolWithShift = 3035,
+
+        /// <summary>
+        /// FlowRateControl
+        /// </summary>
+        [Description("FlowRateControl")]
+        FlowRateControl = 3036,
     }
 }

@@ -58,6 +58,19 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Device.Enums
         [Description("SPK7547"), UnbindEnumExtended]
         SPK7547,
 
+        // used by 005/006/007
+        /// <summary>
+        /// Mouse_Hor09_Pro
+        /// </summary>
+        [Description("Mouse_Hor09_Pro"), UnbindEnumExtended]
+        Mouse_Hor09_Pro = 300007,
+
+        /// <summary>
+        /// Mouse_Hor09_Dual
+        /// </summary>
+        [Description("Mouse_Hor09_Dual"), UnbindEnumExtended]
+        Mouse_Hor09_Dual = 300008,
+
         /// <summary>
         /// SPK6748
         /// </summary>

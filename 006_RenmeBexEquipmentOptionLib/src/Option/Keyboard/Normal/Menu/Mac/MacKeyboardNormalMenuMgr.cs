@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using RenmeBex.Com.Lib;
 using RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Button;
-using static RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums;
+using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums;
 
 namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal.Menu.Mac
 {
@@ -43,13 +43,13 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal.Menu.Mac
                     Alt=true
                 }),
 
-                new SupportButtonFunc(ButtonMenu.Keyboard, ButtonFunc.MacAppLight),
-                new SupportButtonFunc(ButtonMenu.Keyboard, ButtonFunc.Delete),
-                new SupportButtonFunc(ButtonMenu.Keyboard, ButtonFunc.End),
-                new SupportButtonFunc(ButtonMenu.Keyboard, ButtonFunc.Home),
-                new SupportButtonFunc(ButtonMenu.Keyboard, ButtonFunc.PageDown),
-                new SupportButtonFunc(ButtonMenu.Keyboard, ButtonFunc.PageUp),
-                new SupportButtonFunc(ButtonMenu.Keyboard, ButtonFunc.MacCmd),
+                new SupportButtonFunc(ButtonMenu.KeyboardFunc, ButtonFunc.MacAppLight),
+                new SupportButtonFunc(ButtonMenu.KeyboardFunc, ButtonFunc.Delete),
+                new SupportButtonFunc(ButtonMenu.KeyboardFunc, ButtonFunc.End),
+                new SupportButtonFunc(ButtonMenu.KeyboardFunc, ButtonFunc.Home),
+                new SupportButtonFunc(ButtonMenu.KeyboardFunc, ButtonFunc.PageDown),
+                new SupportButtonFunc(ButtonMenu.KeyboardFunc, ButtonFunc.PageUp),
+                new SupportButtonFunc(ButtonMenu.KeyboardFunc, ButtonFunc.MacCmd),
 
                 new SupportButtonFunc(ButtonMenu.GYRO, ButtonFunc.MacGyroTotal),
                 new SupportButtonFunc(ButtonMenu.GYRO, ButtonFunc.MacGyroX),

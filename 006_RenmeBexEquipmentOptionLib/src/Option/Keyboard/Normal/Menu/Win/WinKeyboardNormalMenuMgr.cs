@@ -47,12 +47,12 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal.Menu.Win
             supportButtonFuncs.Add(new(Ascii, Ok));
             // ASCII entries follow Ok in the same order as the lines below. Adding a function here
             // puts it in the list in that position.
-            supportButtonFuncs.Add(new(Ascii, Delete));
-            supportButtonFuncs.Add(new(Ascii, End));
-            supportButtonFuncs.Add(new(Ascii, Home));
-            supportButtonFuncs.Add(new(Ascii, Insert));
-            supportButtonFuncs.Add(new(Ascii, PageDown));
-            supportButtonFuncs.Add(new(Ascii, PageUp));
+            supportButtonFuncs.Add(new(Ascii, ButtonFunc.Delete));
+            supportButtonFuncs.Add(new(Ascii, ButtonFunc.End));
+            supportButtonFuncs.Add(new(Ascii, ButtonFunc.Home));
+            supportButtonFuncs.Add(new(Ascii, ButtonFunc.Insert));
+            supportButtonFuncs.Add(new(Ascii, ButtonFunc.PageDown));
+            supportButtonFuncs.Add(new(Ascii, ButtonFunc.PageUp));
             supportButtonFuncs.Add(new(Ascii, Special));
 
             //////////////////////////////////////////////////////////////////////////
@@ -66,7 +66,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal.Menu.Win
             supportButtonFuncs.Add(new(Btn, CloseMe));
             supportButtonFuncs.Add(new(Btn, Window));
             supportButtonFuncs.Add(new(Btn, Show));
-            supportButtonFuncs.Add(new(Btn, DeskTop));
+            supportButtonFuncs.Add(new(Btn, ShowDesktop));
 
             // TvMute, TvUp, TvDown, TvPrev, TvNext and TvHome come first. The picture-in-picture
             // and input entries follow, numbered 1 to 4 for each of HDMI, VGA and DP.
@@ -132,84 +132,84 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal.Menu.Win
             // entries, the Board function key passed with true, then TV TvMute without it.
             recommendButtonFuncs.Add(Function,
             [
-                SupportButtonFunc.GetButtonRecommended(Board, F1, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F1, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             ]);
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(FunctionWithShift, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F2, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F2, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(DigitAndSymbol, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F3, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F3, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(DigitAndSymbolWithShift, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F4, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F4, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(Letter, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F5, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F5, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(LetterWithShift, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F6, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F6, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(NumPad, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F7, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F7, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(IpSpecial, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F8, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F8, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(ProtectMode, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F9, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F9, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(Symbol, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F10, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F10, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(SymbolWithShift, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F11, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F11, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 
             //////////////////////////////////////////////////////////////////////////
             recommendButtonFuncs.Add(FlowRateControl, new()
             {
-                SupportButtonFunc.GetButtonRecommended(Board, F12, true),
+                SupportButtonFunc.GetButtonRecommended(Board, ButtonFunc.F12, true),
                 SupportButtonFunc.GetButtonRecommended(TV, TvMute),
             });
 

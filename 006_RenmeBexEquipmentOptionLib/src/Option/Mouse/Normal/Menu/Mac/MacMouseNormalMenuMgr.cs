@@ -25,16 +25,16 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
             new(ButtonMenu.设备, ButtonFunc.DPI),
             new(ButtonMenu.MAC, ButtonFunc.MAC_BACK),
             new(ButtonMenu.MAC, ButtonFunc.MAC_FORWARD),
-            new(ButtonMenu.MAC, ButtonFunc.DESKTOP),
-            new(ButtonMenu.MAC, ButtonFunc.LAUNCHPAD),
+            new(ButtonMenu.MAC, ButtonFunc.ShowDesktop),
+            new(ButtonMenu.MAC, ButtonFunc.Launchpad),
         };
         AdvancedClick advanced = new();
         // Each GetItem() call produces one click item, so this preset has five items; the entries
         // run in the order they are added, so moving a line changes the preset.
         advanced.Click.Add(ButtonFunc.MAC_BROWSER.GetItem());
-        advanced.Click.Add(ButtonFunc.MAC_CLOSE.GetItem());
-        advanced.Click.Add(ButtonFunc.MAC_MINIMIZE.GetItem());
-        advanced.Click.Add(ButtonFunc.MAC_MAXIMIZE.GetItem());
+        advanced.Click.Add(ButtonFunc.CloseWindow.GetItem());
+        advanced.Click.Add(ButtonFunc.MinimizedWindow.GetItem());
+        advanced.Click.Add(ButtonFunc.MaximizeWindow.GetItem());
         advanced.Click.Add(ButtonFunc.MAC_BACK.GetItem());
         // Ctrl, Shift and Alt are all set to true, so this MAC_OTHER entry carries three modifier
         // flags along with its five click items.
@@ -48,31 +48,31 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
         list.Add(new(ButtonMenu.MAC, ButtonFunc.MAC_APP));
         // 媒体播放 is passed here as a ButtonFunc under the 键盘 menu, and it is also used elsewhere as
         // a ButtonMenu value; the two are separate enums.
-        list.Add(new(ButtonMenu.键盘, ButtonFunc.媒体播放));
-        list.Add(new(ButtonMenu.键盘, ButtonFunc.音量加));
-        list.Add(new(ButtonMenu.键盘, ButtonFunc.ESC));
-        list.Add(new(ButtonMenu.键盘, ButtonFunc.静音));
-        list.Add(new(ButtonMenu.键盘, ButtonFunc.音量减));
-        list.Add(new(ButtonMenu.键盘, ButtonFunc.滚动锁));
-        list.Add(new(ButtonMenu.键盘, ButtonFunc.PAGE_UP));
-        list.Add(new(ButtonMenu.键盘, ButtonFunc.PAGE_DOWN));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.TAKE_SCREENSHOT));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_PLAY));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_PAUSE));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_PREVIOUS));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_NEXT));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.OPEN_CALCULATOR));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.OPEN_MY_COMPUTER));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.OPEN_EMAIL));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.OPEN_BROWSER));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.OPEN_SEARCH));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_MUTE));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_OPEN));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_VOLUME_UP));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_STOP));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_VOLUME_DOWN));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.OPEN_MUSIC));
-        list.Add(new(ButtonMenu.媒体播放, ButtonFunc.OPEN_BILI));
+        list.Add(new(ButtonMenu.KeyboardFunc, ButtonFunc.媒体播放));
+        list.Add(new(ButtonMenu.KeyboardFunc, ButtonFunc.Media_VolumeUp));
+        list.Add(new(ButtonMenu.KeyboardFunc, ButtonFunc.Escape));
+        list.Add(new(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Mute));
+        list.Add(new(ButtonMenu.KeyboardFunc, ButtonFunc.Media_VolumeDown));
+        list.Add(new(ButtonMenu.KeyboardFunc, ButtonFunc.ScrollLock));
+        list.Add(new(ButtonMenu.KeyboardFunc, ButtonFunc.PageUp));
+        list.Add(new(ButtonMenu.KeyboardFunc, ButtonFunc.PageDown));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.SystemPrintScreen));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.VIDEO_PLAY));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.VIDEO_PAUSE));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.Media_PreviousTrack));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.Media_NextTrack));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.Calculator));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.ThisPc));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.OPEN_EMAIL));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.OPEN_BROWSER));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.Search));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.Media_Mute));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.VIDEO_OPEN));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.Media_VolumeUp));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.Media_Stop));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.Media_VolumeDown));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.OPEN_MUSIC));
+        list.Add(new(ButtonMenu.Media, ButtonFunc.OPEN_BILI));
         list.Add(new(ButtonMenu.DPI, ButtonFunc.MACRO_SWITCH));
         list.Add(new(ButtonMenu.DPI, ButtonFunc.MACRO_ENABLE));
         list.Add(new(ButtonMenu.DPI, ButtonFunc.VIDEO_FAST_FORWARD));
@@ -99,35 +99,35 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
         var dic = new Dictionary<ButtonType, List<FuncStr>>
         {
             {
-                ButtonType.左键,
+                ButtonType.MouseLeftClick,
                 [
                     FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.MAC_BACK, true),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_FAST_FORWARD, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_FAST_FORWARD, false),
                     FuncStr.GetButtonRecommended(ButtonMenu.DPI, ButtonFunc.DPI_Y, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.LAUNCHPAD, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.TAKE_SCREENSHOT, false)
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
                 ]
             },
             {
-                ButtonType.右键,
+                ButtonType.MouseRightClick,
                 [
                     FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.MAC_FORWARD, true),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_OPEN, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.键盘, ButtonFunc.ESC, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_STOP, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.LAUNCHPAD, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.TAKE_SCREENSHOT, false)
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_OPEN, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Escape, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Stop, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
                 ]
             },
             {
-                ButtonType.中键,
+                ButtonType.MouseScrollClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.DESKTOP, true),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_MUTE, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.键盘, ButtonFunc.静音, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_VOLUME_UP, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.LAUNCHPAD, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.TAKE_SCREENSHOT, false)
+                    FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.ShowDesktop, true),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Mute, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Mute, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_VolumeUp, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
                 ]
             }
         };
@@ -139,31 +139,31 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
     /// </summary>
     public override List<FuncStr> Gesture_GetSupportFuncs() => [
         new(ButtonMenu.MAC, ButtonFunc.MAC_APP),
-        new(ButtonMenu.键盘, ButtonFunc.媒体播放),
-        new(ButtonMenu.键盘, ButtonFunc.音量加),
-        new(ButtonMenu.键盘, ButtonFunc.ESC),
-        new(ButtonMenu.键盘, ButtonFunc.静音),
-        new(ButtonMenu.键盘, ButtonFunc.音量减),
-        new(ButtonMenu.键盘, ButtonFunc.滚动锁),
-        new(ButtonMenu.键盘, ButtonFunc.PAGE_UP),
-        new(ButtonMenu.键盘, ButtonFunc.PAGE_DOWN),
-        new(ButtonMenu.媒体播放, ButtonFunc.TAKE_SCREENSHOT),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_PLAY),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_PAUSE),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_PREVIOUS),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_NEXT),
-        new(ButtonMenu.媒体播放, ButtonFunc.OPEN_CALCULATOR),
-        new(ButtonMenu.媒体播放, ButtonFunc.OPEN_MY_COMPUTER),
-        new(ButtonMenu.媒体播放, ButtonFunc.OPEN_EMAIL),
-        new(ButtonMenu.媒体播放, ButtonFunc.OPEN_BROWSER),
-        new(ButtonMenu.媒体播放, ButtonFunc.OPEN_SEARCH),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_MUTE),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_OPEN),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_VOLUME_UP),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_STOP),
-        new(ButtonMenu.媒体播放, ButtonFunc.VIDEO_VOLUME_DOWN),
-        new(ButtonMenu.媒体播放, ButtonFunc.OPEN_MUSIC),
-        new(ButtonMenu.媒体播放, ButtonFunc.OPEN_BILI),
+        new(ButtonMenu.KeyboardFunc, ButtonFunc.媒体播放),
+        new(ButtonMenu.KeyboardFunc, ButtonFunc.Media_VolumeUp),
+        new(ButtonMenu.KeyboardFunc, ButtonFunc.Escape),
+        new(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Mute),
+        new(ButtonMenu.KeyboardFunc, ButtonFunc.Media_VolumeDown),
+        new(ButtonMenu.KeyboardFunc, ButtonFunc.ScrollLock),
+        new(ButtonMenu.KeyboardFunc, ButtonFunc.PageUp),
+        new(ButtonMenu.KeyboardFunc, ButtonFunc.PageDown),
+        new(ButtonMenu.Media, ButtonFunc.SystemPrintScreen),
+        new(ButtonMenu.Media, ButtonFunc.VIDEO_PLAY),
+        new(ButtonMenu.Media, ButtonFunc.VIDEO_PAUSE),
+        new(ButtonMenu.Media, ButtonFunc.Media_PreviousTrack),
+        new(ButtonMenu.Media, ButtonFunc.Media_NextTrack),
+        new(ButtonMenu.Media, ButtonFunc.Calculator),
+        new(ButtonMenu.Media, ButtonFunc.ThisPc),
+        new(ButtonMenu.Media, ButtonFunc.OPEN_EMAIL),
+        new(ButtonMenu.Media, ButtonFunc.OPEN_BROWSER),
+        new(ButtonMenu.Media, ButtonFunc.Search),
+        new(ButtonMenu.Media, ButtonFunc.Media_Mute),
+        new(ButtonMenu.Media, ButtonFunc.VIDEO_OPEN),
+        new(ButtonMenu.Media, ButtonFunc.Media_VolumeUp),
+        new(ButtonMenu.Media, ButtonFunc.Media_Stop),
+        new(ButtonMenu.Media, ButtonFunc.Media_VolumeDown),
+        new(ButtonMenu.Media, ButtonFunc.OPEN_MUSIC),
+        new(ButtonMenu.Media, ButtonFunc.OPEN_BILI),
         new(ButtonMenu.DPI, ButtonFunc.MACRO_SWITCH),
         new(ButtonMenu.DPI, ButtonFunc.MACRO_ENABLE),
         new(ButtonMenu.DPI, ButtonFunc.VIDEO_FAST_FORWARD),
@@ -180,7 +180,7 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
 
     /// <summary>
     /// Unlike the button recommendations, these calls leave out the third argument, so none of them
-    /// passes true for the first entry. Each list begins with MAC_APP under ButtonMenu.无, and this
+    /// passes true for the first entry. Each list begins with MAC_APP under ButtonMenu.Preset, and this
     /// version drops LAUNCHPAD. As a result, the left button has four gesture entries, while the
     /// right and middle buttons have five each.
     /// </summary>
@@ -189,32 +189,32 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
         var dic = new Dictionary<ButtonType, List<FuncStr>>
         {
             {
-                ButtonType.左键,
+                ButtonType.MouseLeftClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.无, ButtonFunc.MAC_APP),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
                     FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.VIDEO_FAST_FORWARD),
                     FuncStr.GetButtonRecommended(ButtonMenu.DPI, ButtonFunc.DPI_Y),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.TAKE_SCREENSHOT)
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
                 ]
             },
             {
-                ButtonType.右键,
+                ButtonType.MouseRightClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.无, ButtonFunc.MAC_APP),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_OPEN),
-                    FuncStr.GetButtonRecommended(ButtonMenu.键盘, ButtonFunc.ESC),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_STOP),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.TAKE_SCREENSHOT)
+                    FuncStr.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_OPEN),
+                    FuncStr.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Escape),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Stop),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
                 ]
             },
             {
-                ButtonType.中键,
+                ButtonType.MouseScrollClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.无, ButtonFunc.MAC_APP),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_MUTE),
-                    FuncStr.GetButtonRecommended(ButtonMenu.键盘, ButtonFunc.静音),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.VIDEO_VOLUME_UP),
-                    FuncStr.GetButtonRecommended(ButtonMenu.媒体播放, ButtonFunc.TAKE_SCREENSHOT)
+                    FuncStr.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Mute),
+                    FuncStr.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Mute),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_VolumeUp),
+                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
                 ]
             }
         };

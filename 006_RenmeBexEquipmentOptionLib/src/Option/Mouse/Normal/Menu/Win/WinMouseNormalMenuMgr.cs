@@ -21,28 +21,28 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Win
             var items = new List<SupportButtonFunc>() {
                 new (ButtonMenu.输入菜单, ButtonFunc.输入源_1),//输入菜单-输入源_1
 
-                new (ButtonMenu.键盘菜单, ButtonFunc.鼠标左击),
-                new (ButtonMenu.键盘菜单, ButtonFunc.鼠标右击),
-                new (ButtonMenu.键盘菜单, ButtonFunc.鼠标中击),
-                new (ButtonMenu.键盘菜单, ButtonFunc.鼠标左击_双击),
+                new (ButtonMenu.KeyboardFunc, ButtonFunc.Mouse_LeftClick),
+                new (ButtonMenu.KeyboardFunc, ButtonFunc.Mouse_RightClick),
+                new (ButtonMenu.KeyboardFunc, ButtonFunc.Mouse_ScrollClick),
+                new (ButtonMenu.KeyboardFunc, ButtonFunc.Mouse_DoubleClick),
 
-                new (ButtonMenu.键盘菜单, ButtonFunc.键盘组合键_Ctrl__Shift__Alt_Z, new AdvancedClick()
+                new (ButtonMenu.KeyboardFunc, ButtonFunc.键盘组合键_Ctrl__Shift__Alt_Z, new AdvancedClick()
                 {
                     Click = {
-                        ButtonFunc.键盘_Alt.GetItem(), ButtonFunc.键盘_Ctrl.GetItem(), ButtonFunc.键盘_Shift.GetItem(), ButtonFunc.键盘_Win.GetItem(), ButtonFunc.鼠标左击.GetItem(),
+                        ButtonFunc.Menu.GetItem(), ButtonFunc.ControlKey.GetItem(), ButtonFunc.ShiftKey.GetItem(), ButtonFunc.LWin.GetItem(), ButtonFunc.Mouse_LeftClick.GetItem(),
                     },
                     Ctrl = true,
                     Shift = true,
                     Alt = true,
                 }),
 
-                new (ButtonMenu.键盘菜单, ButtonFunc.禁用),//键盘菜单-禁用
+                new (ButtonMenu.KeyboardFunc, ButtonFunc.NoAction),//键盘菜单-禁用
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.模拟_电源),//模拟_电源
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.音量增加_1),//音量增加_1
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.频道上一个),//频道上一个
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.音量减少_2),//音量减少_2
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.频道下一个),//频道下一个
-                new (ButtonMenu.电视遥控菜单, ButtonFunc.静音),//静音
+                new (ButtonMenu.电视遥控菜单, ButtonFunc.Media_Mute),//静音
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.电视主页),//电视主页
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.电视返回),//电视返回
                 new (ButtonMenu.电影院遥控菜单, ButtonFunc.静音_1),//静音_1
@@ -63,17 +63,17 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Win
                 new (ButtonMenu.电影院遥控菜单, ButtonFunc.音轨),//音轨
                 new (ButtonMenu.电影院遥控菜单, ButtonFunc.影院菜单),//影院菜单
                 new (ButtonMenu.电影院遥控菜单, ButtonFunc.影院返回),//影院返回
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_播放暂停),//媒体_播放暂停
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.停止),//停止
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.下一曲),//下一曲
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_音量增加),//媒体_音量增加
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_静音),//媒体_静音
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_音量减少),//媒体_音量减少
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.上一曲),//上一曲
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_快退),//媒体_快退
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_快进),//媒体_快进
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_返回),//媒体_返回
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_主页),//媒体_主页
+                new (ButtonMenu.Media, ButtonFunc.Media_PlayOrPause),//媒体_播放暂停
+                new (ButtonMenu.Media, ButtonFunc.Media_Stop),//停止
+                new (ButtonMenu.Media, ButtonFunc.Media_NextTrack),//下一曲
+                new (ButtonMenu.Media, ButtonFunc.Media_VolumeUp),//媒体_音量增加
+                new (ButtonMenu.Media, ButtonFunc.Media_Mute),//媒体_静音
+                new (ButtonMenu.Media, ButtonFunc.Media_VolumeDown),//媒体_音量减少
+                new (ButtonMenu.Media, ButtonFunc.Media_PreviousTrack),//上一曲
+                new (ButtonMenu.Media, ButtonFunc.媒体_快退),//媒体_快退
+                new (ButtonMenu.Media, ButtonFunc.媒体_快进),//媒体_快进
+                new (ButtonMenu.Media, ButtonFunc.媒体_返回),//媒体_返回
+                new (ButtonMenu.Media, ButtonFunc.媒体_主页),//媒体_主页
             };
             return items;
         }
@@ -92,25 +92,25 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Win
             // In each list the first entry is passed true and every other entry false. That first
             // entry is the default for the button, and the rest are alternatives.
             recommends.Add(
-            ButtonType.左击,
+            ButtonType.MouseLeftClick,
             [
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.普通菜单, ButtonFunc.鼠标左击, true),//鼠标左击（普通菜单）
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.停止, false),//停止（电影院遥控菜单）
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.媒体遥控菜单, ButtonFunc.下一曲, false),//下一曲（媒体遥控菜单）
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.鼠标左击_双击, false),//鼠标左击_双击（电影院遥控菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.普通菜单, ButtonFunc.Mouse_LeftClick, true),//鼠标左击（普通菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.Media_Stop, false),//停止（电影院遥控菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_NextTrack, false),//下一曲（媒体遥控菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.Mouse_DoubleClick, false),//鼠标左击_双击（电影院遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.静音_1, false),//静音_1（电影院遥控菜单）
             ]);
 
             // The alternatives here mirror the 滑动 list below: forward functions (往前快送, 频道上一个,
             // 往前跳转) for 右击, against backward ones for 滑动.
             recommends.Add(
-            ButtonType.右击,
+            ButtonType.MouseRightClick,
             [
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.普通菜单, ButtonFunc.鼠标右击, true),//鼠标右击（普通菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.普通菜单, ButtonFunc.Mouse_RightClick, true),//鼠标右击（普通菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.往前快送, false),//往前快送（电影院遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电视遥控菜单, ButtonFunc.频道上一个, false),//频道上一个（电视遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.往前跳转, false),//往前跳转（电影院遥控菜单）
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.鼠标左击_双击, false),//鼠标左击_双击（电影院遥控菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.Mouse_DoubleClick, false),//鼠标左击_双击（电影院遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.静音_1, false),//静音_1（电影院遥控菜单）
             ]);
 
@@ -119,11 +119,11 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Win
             recommends.Add(
             ButtonType.滑动,
             [
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.普通菜单, ButtonFunc.鼠标中击, true),//鼠标中击（普通菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.普通菜单, ButtonFunc.Mouse_ScrollClick, true),//鼠标中击（普通菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.往后快退, false),//往后快退（电影院遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电视遥控菜单, ButtonFunc.音量减少_2, false),//音量减少_2（电视遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.往后跳转, false),//往后跳转（电影院遥控菜单）
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.鼠标左击_双击, false),//鼠标左击_双击（电影院遥控菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.Mouse_DoubleClick, false),//鼠标左击_双击（电影院遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.静音_1, false),//静音_1（电影院遥控菜单）
             ]);
 
@@ -136,16 +136,16 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Win
         public override List<SupportButtonFunc> Gesture_GetSupportFuncs()
         {
             // The gesture list is built fresh on each call, like the button list. It has no
-            // input-menu or mouse-click entries: it starts at ButtonFunc.禁用 and then holds only
+            // input-menu or mouse-click entries: it starts at ButtonFunc.NoAction and then holds only
             // the TV, cinema and media remote functions.
             var items = new List<SupportButtonFunc>() {
-                new (ButtonMenu.键盘菜单, ButtonFunc.禁用),//禁用（键盘菜单）
+                new (ButtonMenu.KeyboardFunc, ButtonFunc.NoAction),//禁用（键盘菜单）
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.模拟_电源),//模拟_电源（电视遥控菜单）
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.音量增加_1),//音量增加_1（电视遥控菜单）
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.频道上一个),//频道上一个（电视遥控菜单）
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.音量减少_2),//音量减少_2（电视遥控菜单）
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.频道下一个),//频道下一个（电视遥控菜单）
-                new (ButtonMenu.电视遥控菜单, ButtonFunc.静音),//静音（电视遥控菜单）
+                new (ButtonMenu.电视遥控菜单, ButtonFunc.Media_Mute),//静音（电视遥控菜单）
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.电视主页),//电视主页（电视遥控菜单）
                 new (ButtonMenu.电视遥控菜单, ButtonFunc.电视返回),//电视返回（电视遥控菜单）
                 new (ButtonMenu.电影院遥控菜单, ButtonFunc.静音_1),//静音_1（电影院遥控菜单）
@@ -166,16 +166,16 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Win
                 new (ButtonMenu.电影院遥控菜单, ButtonFunc.音轨),//音轨（电影院遥控菜单）
                 new (ButtonMenu.电影院遥控菜单, ButtonFunc.影院菜单),//影院菜单（电影院遥控菜单）
                 new (ButtonMenu.电影院遥控菜单, ButtonFunc.影院返回),//影院返回（电影院遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.停止),//停止（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.下一曲),//下一曲（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_音量增加),//媒体_音量增加（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_静音),//媒体_静音（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_音量减少),//媒体_音量减少（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.上一曲),//上一曲（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_快退),//媒体_快退（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_快进),//媒体_快进（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_返回),//媒体_返回（媒体遥控菜单）
-                new (ButtonMenu.媒体遥控菜单, ButtonFunc.媒体_主页),//媒体_主页（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.Media_Stop),//停止（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.Media_NextTrack),//下一曲（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.Media_VolumeUp),//媒体_音量增加（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.Media_Mute),//媒体_静音（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.Media_VolumeDown),//媒体_音量减少（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.Media_PreviousTrack),//上一曲（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.媒体_快退),//媒体_快退（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.媒体_快进),//媒体_快进（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.媒体_返回),//媒体_返回（媒体遥控菜单）
+                new (ButtonMenu.Media, ButtonFunc.媒体_主页),//媒体_主页（媒体遥控菜单）
             };
             return items;
         }
@@ -183,7 +183,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Win
         /// <summary>
         /// Gesture counterpart of GetRecommendButtonFuncs, with the same three keys. Here every
         /// entry is passed false, so none is marked as the default, and each list opens with
-        /// ButtonFunc.禁用 under ButtonMenu.空.
+        /// ButtonFunc.NoAction under ButtonMenu.Preset.
         /// </summary>
         public override Dictionary<ButtonType, List<SupportButtonFunc>> GetRecommendGestureFuncs()
         {
@@ -192,32 +192,32 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Win
 
             // This list has four entries, while the 右击 and 滑动 lists below have five.
             recommends.Add(
-            ButtonType.左击,
+            ButtonType.MouseLeftClick,
             [
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.空, ButtonFunc.禁用, false),//禁用（空）
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.键盘菜单, ButtonFunc.停止, false),//停止（键盘菜单）
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.媒体遥控菜单, ButtonFunc.下一曲, false),//下一曲（媒体遥控菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.NoAction, false),//禁用（空）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Stop, false),//停止（键盘菜单）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_NextTrack, false),//下一曲（媒体遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.静音_1, false),//静音_1（电影院遥控菜单）
             ]);
 
-            // Same alternatives as the 右击 button list, but with ButtonFunc.禁用 in place of the
+            // Same alternatives as the 右击 button list, but with ButtonFunc.NoAction in place of the
             // default.
             recommends.Add(
-            ButtonType.右击,
+            ButtonType.MouseRightClick,
             [
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.空, ButtonFunc.禁用, false),//禁用（空）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.NoAction, false),//禁用（空）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.往前快送, false),//往前快送（电影院遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电视遥控菜单, ButtonFunc.频道上一个, false),//频道上一个（电视遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.往前跳转, false),//往前跳转（电影院遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.静音_1, false),//静音_1（电影院遥控菜单）
             ]);
 
-            // Same alternatives as the 滑动 button list, but with ButtonFunc.禁用 in place of the
+            // Same alternatives as the 滑动 button list, but with ButtonFunc.NoAction in place of the
             // default.
             recommends.Add(
             ButtonType.滑动,
             [
-                SupportButtonFunc.GetButtonRecommended(ButtonMenu.空, ButtonFunc.禁用, false),//禁用（空）
+                SupportButtonFunc.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.NoAction, false),//禁用（空）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.往后快退, false),//往后快退（电影院遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电视遥控菜单, ButtonFunc.音量减少_2, false),//音量减少_2（电视遥控菜单）
                 SupportButtonFunc.GetButtonRecommended(ButtonMenu.电影院遥控菜单, ButtonFunc.往后跳转, false),//往后跳转（电影院遥控菜单）

@@ -6,6 +6,7 @@ using RenmeBex.KeyLink.Entity.Lib;
 using RenmeBex.Log.Lib;
 using Extension = RenmeBex.Com.Lib.Extension;
 using RenmeBex.Framework.Core.Lib;
+using EVT_Com = RenmeBex.KeyLink.Entity.Lib.EVT_Def.EVT_Com;
 
 namespace RenmeBex;
 
@@ -16,8 +17,8 @@ public class HandleEvent
 
     public void RegisterEvent()
     {
-        EventSystem.Register(EVT_Def.EVT_Com.OnNotification, OnNotification);
-        EventSystem.Register(EVT_Def.EVT_Com.OnProfileChange, (eventType, param) => { SystemOper.SwitchProfile(param); });
+        EventSystem.Register(EVT_Com.Notification, OnNotification);
+        EventSystem.Register(EVT_Com.SwitchProfile, (eventType, param) => { SystemOper.SwitchProfile(param); });
     }
 
 

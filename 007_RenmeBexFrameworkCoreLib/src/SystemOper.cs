@@ -107,7 +107,7 @@ public class SystemOper
 
             // Only hotkeys of macros whose state is On are registered at startup. Off and None
             // macros stay silent until Macro_Enable turns them on.
-            Singleton<MacroMgr>.Instance.RegMacroHotKey(Global.MacroData.AllMacro.Values.Where(x => x.State == MacroState.On).SelectMany(x => x.HotKeyBind).ToList());
+            Singleton<MacroMgr>.Instance.RegMacroHotKey(Global.MacroData.AllMacro.Values.Where(x => x.State == MacroState.Enable).SelectMany(x => x.HotKeyBind).ToList());
 
             // Notification callbacks are registered before the hook starts, so the first lock-key
             // change is already relayed.
@@ -142,14 +142,14 @@ public class SystemOper
         {
             var result = new JsonResult()
             {
-                FunctionName = nameof(Notification_Func.OnMuteStateChanged),
+                FunctionName = nameof(Notification_Func.MicrophoneMute),
                 Tag = new NotificationDataBase()
                 {
                     DeviceType = DeviceType.Unknown,
                     Data = isOn
                 }
             };
-            EventSystem.SendEvent(EVT_Com.EVT_OnSocketNotice, result);
+            EventSystem.SendEvent(EVT_Com.Notification, result);
         });
         // 大小写键盘灯状态变化监听
         DeviceHook.Instance.RegCapsLockNotice((isOn) =>
@@ -158,40 +158,40 @@ public class SystemOper
             // them apart by the key of the KeyValuePair.
             var result = new JsonResult()
             {
-                FunctionName = nameof(Notification_Func.OnKeyboardLEDChanged),
+                FunctionName = nameof(Notification_Func.KeyboardLock),
                 Tag = new NotificationDataBase()
                 {
                     DeviceType = DeviceType.Unknown,
                     Data = new KeyValuePair<string, bool>("CapsLock", isOn)
                 }
             };
-            EventSystem.SendEvent(EVT_Com.EVT_OnSocketNotice, result);
+            EventSystem.SendEvent(EVT_Com.Notification, result);
         });
         DeviceHook.Instance.RegNumLockNotice((isOn) =>
         {
             var result = new JsonResult()
             {
-                FunctionName = nameof(Notification_Func.OnKeyboardLEDChanged),
+                FunctionName = nameof(Notification_Func.KeyboardLock),
                 Tag = new NotificationDataBase()
                 {
                     DeviceType = DeviceType.Unknown,
                     Data = new KeyValuePair<string, bool>("NumLock", isOn)
                 }
             };
-            EventSystem.SendEvent(EVT_Com.EVT_OnSocketNotice, result);
+            EventSystem.SendEvent(EVT_Com.Notification, result);
         });
         DeviceHook.Instance.RegScrollLockNotice((isOn) =>
         {
             var result = new JsonResult()
             {
-                FunctionName = nameof(Notification_Func.OnKeyboardLEDChanged),
+                FunctionName = nameof(Notification_Func.KeyboardLock),
                 Tag = new NotificationDataBase()
                 {
                     DeviceType = DeviceType.Unknown,
                     Data = new KeyValuePair<string, bool>("ScrollLock", isOn)
                 }
             };
-            EventSystem.SendEvent(EVT_Com.EVT_OnSocketNotice, result);
+            EventSystem.SendEvent(EVT_Com.Notification, result);
         });
     }
 
@@ -282,8 +282,8 @@ public class SystemOper
         // Clear drops whatever function data the button held before, so old key, macro or
         // advanced-click data cannot linger beside the new function.
         newButton.Clear();
-        newButton.ButtonFunc = ButtonFunc.GestureMenu;
-        newButton.ButtonMenu = ButtonMenu.button_lt_keyboard;
+        newButton.ButtonFunc = ButtonFunc.Gesture;
+        newButton.ButtonMenu = ButtonMenu.KeyboardFunc;
         newButton.GestureMenu = gestureEnum;
         if (button.SetButton(profileId, layerType, newButton).IsSucc)
         {
@@ -319,13 +319,13 @@ public class SystemOper
             return JsonResult.Error("The key was not found!");
         }
         var newMenuEnum = newMenu.Parse<ButtonMenu>();
-        if (newMenuEnum == ButtonMenu.Unknow)
+        if (newMenuEnum == ButtonMenu.NULL)
         {
             return JsonResult.Error("There is no function type for this button!");
         }
 
         var newFunEnum = newFun.Parse<ButtonFunc>();
-        if (newFunEnum == ButtonFunc.Unknown)
+        if (newFunEnum == ButtonFunc.NULL)
         {
             return JsonResult.Error("This key function is not found!");
         }
@@ -335,7 +335,7 @@ public class SystemOper
 
         // Reset restores the button's default, so the menu, function and value passed in are
         // ignored for this choice.
-        if (newFunEnum == ButtonFunc.Reset)
+        if (newFunEnum == ButtonFunc.Preset)
         {
             newButton.Reset();
         }
@@ -348,7 +348,7 @@ public class SystemOper
 
         // A button switched to the gesture menu starts at the Default gesture set. Gesture_SetFunc
         // and the other gesture setters only accept CustomGesture.
-        if (newFunEnum == ButtonFunc.GestureMenu)
+        if (newFunEnum == ButtonFunc.Gesture)
         {
             newButton.GestureMenu = GestureMenuType.Default;
         }
@@ -399,8 +399,8 @@ public class SystemOper
         extKeyInfo.Alt = alt;
         extKeyInfo.Win = win;
 
-        newButton.ButtonMenu = ButtonMenu.button_lt_keyboard;
-        newButton.ButtonFunc = ButtonFunc.UserDefined_Keyboard_KeyMap;
+        newButton.ButtonMenu = ButtonMenu.KeyboardFunc;
+        newButton.ButtonFunc = ButtonFunc.Keyboard;
         newButton.ExtKeyInfo = extKeyInfo;
 
         if (button.SetButton(profileId, layerType, newButton).IsSucc)
@@ -447,8 +447,8 @@ public class SystemOper
         var newButton = targetButton.ToCloning();
         newButton.Clear();
 
-        newButton.ButtonFunc = ButtonFunc.Macro_Execution;
-        newButton.ButtonMenu = ButtonMenu.button_lt_macro;
+        newButton.ButtonFunc = ButtonFunc.Macro;
+        newButton.ButtonMenu = ButtonMenu.Macro;
         var extMacroInfo = new ExtMacroInfo();
         extMacroInfo.MacroId = macroId;
         // The millisecond timestamp is stored with the binding and copied as-is when a macro
@@ -506,7 +506,7 @@ public class SystemOper
         }
 
         var newFunEnum = newFun.Parse<ButtonFunc>();
-        if (newFunEnum == ButtonFunc.Unknown)
+        if (newFunEnum == ButtonFunc.NULL)
         {
             return JsonResult.Error("This key function is not found!");
         }
@@ -515,7 +515,7 @@ public class SystemOper
         newButton.Clear();
 
         newButton.ButtonMenu = ButtonMenu.button_lt_virtual_key;
-        newButton.ButtonFunc = ButtonFunc.Virtual_Key;
+        newButton.ButtonFunc = ButtonFunc.AdvancedClick;
 
         var extAdvancedClick = new ExtAdvancedClick();
         extAdvancedClick.ButtonFunc = newFunEnum;
@@ -564,12 +564,12 @@ public class SystemOper
 
         // Gesture edits are only allowed on a button that is already a gesture menu of the
         // CustomGesture kind. Any other button returns an error before anything changes.
-        if (targetButton.ButtonFunc != ButtonFunc.GestureMenu)
+        if (targetButton.ButtonFunc != ButtonFunc.Gesture)
         {
             return JsonResult.Error("This function is not a gesture!");
         }
 
-        if (targetButton.GestureMenu != GestureMenuType.CustomGesture)
+        if (targetButton.GestureMenu != GestureMenuType.Custom)
         {
             return JsonResult.Error("This function is not customizable!");
         }
@@ -577,7 +577,7 @@ public class SystemOper
         var newMenuEnum = newMenu.Parse<ButtonMenu>();
 
         var newFunEnum = newFun.Parse<ButtonFunc>();
-        if (newFunEnum == ButtonFunc.Unknown)
+        if (newFunEnum == ButtonFunc.NULL)
         {
             return JsonResult.Error("This key function is not found!");
         }
@@ -627,11 +627,11 @@ public class SystemOper
         {
             return JsonResult.Error("The key was not found!");
         }
-        if (targetButton.ButtonFunc != ButtonFunc.GestureMenu)
+        if (targetButton.ButtonFunc != ButtonFunc.Gesture)
         {
             return JsonResult.Error("This function is not a gesture!");
         }
-        if (targetButton.GestureMenu != GestureMenuType.CustomGesture)
+        if (targetButton.GestureMenu != GestureMenuType.Custom)
         {
             return JsonResult.Error("This function is not customizable!");
         }
@@ -649,8 +649,8 @@ public class SystemOper
         {
             return JsonResult.Error("This function is not a gesture data!");
         }
-        gestureInfo.ButtonMenu = ButtonMenu.button_lt_keyboard;
-        gestureInfo.ButtonFunc = ButtonFunc.UserDefined_Keyboard_KeyMap;
+        gestureInfo.ButtonMenu = ButtonMenu.KeyboardFunc;
+        gestureInfo.ButtonFunc = ButtonFunc.Keyboard;
         gestureInfo.ExtKeyInfo = extKeyInfo;
 
         DeviceProfile(device).SaveProfile();
@@ -685,17 +685,17 @@ public class SystemOper
         {
             return JsonResult.Error("The key was not found!");
         }
-        if (targetButton.ButtonFunc != ButtonFunc.GestureMenu)
+        if (targetButton.ButtonFunc != ButtonFunc.Gesture)
         {
             return JsonResult.Error("This function is not a gesture!");
         }
-        if (targetButton.GestureMenu != GestureMenuType.CustomGesture)
+        if (targetButton.GestureMenu != GestureMenuType.Custom)
         {
             return JsonResult.Error("This function is not customizable!");
         }
 
         var newFunEnum = newFun.Parse<ButtonFunc>();
-        if (newFunEnum == ButtonFunc.Unknown)
+        if (newFunEnum == ButtonFunc.NULL)
         {
             return JsonResult.Error("This key function is not found!");
         }
@@ -708,7 +708,7 @@ public class SystemOper
             return JsonResult.Error("This function is not a gesture data!");
         }
         gestureInfo.ButtonMenu = ButtonMenu.button_lt_virtual_key;
-        gestureInfo.ButtonFunc = ButtonFunc.Virtual_Key;
+        gestureInfo.ButtonFunc = ButtonFunc.AdvancedClick;
         // Clear runs after the menu and function are set and before the advanced-click data is
         // filled. The ??= makes sure the object exists after clearing, before its fields are
         // written.
@@ -889,18 +889,18 @@ public class SystemOper
 
         switch (device)
         {
-            case DeviceType.Mouse_BY79:
-            case DeviceType.Mouse_DQ29:
-            case DeviceType.Mouse_MouseA:
-            case DeviceType.Mouse_MouseB:
-            case DeviceType.Mouse_MouseC:
-            case DeviceType.Mouse_MouseD:
-            case DeviceType.Mouse_339:
+            case DeviceType.SPK7858:
+            case DeviceType.SPK7808:
+            case DeviceType.SPK7818:
+            case DeviceType.SPK7607:
+            case DeviceType.SPK7528:
+            case DeviceType.SPK7538:
+            case DeviceType.SPK7547:
                 {
                     equipment = Normal_Mouse_Oper.Equipment(device);
                 }
                 break;
-            case DeviceType.Keyboard_GK20B:
+            case DeviceType.SPK6748:
                 {
                     equipment = Normal_Keyboard_Oper.Equipment(device);
                 }
@@ -1245,7 +1245,7 @@ public class SystemOper
                 item.ErrorState = false;
 
                 // 检查是否为应用程序类型的宏卡
-                if (item.MacroCardType == MacroCardType.MacroOperApp)
+                if (item.MacroCardType == MacroCardType.App)
                 {
                     // 如果应用程序路径不存在，设置错误状态为真
                     if (ApplicationMgr.Instance.IsApp(item.ExtAppInfo?.AppPath) == false)
@@ -1256,19 +1256,19 @@ public class SystemOper
                 }
 
                 // 检查是否为系统功能类型的宏卡
-                if (item.MacroCardType == MacroCardType.SysFunc)
+                if (item.MacroCardType == MacroCardType.System)
                 {
                     switch (item.SystemFunc)
                     {
-                        case MacroSystemFunc.RunApp:
+                        case ButtonFunc.OpenApp:
                             if (!ApplicationMgr.Instance.IsApp(item.ExtStr))
                                 item.ErrorState = true;
                             break;
-                        case MacroSystemFunc.OpenFile:
+                        case ButtonFunc.OpenFile:
                             if (!ApplicationMgr.Instance.IsFile(item.ExtStr))
                                 item.ErrorState = true;
                             break;
-                        case MacroSystemFunc.OpenFolder:
+                        case ButtonFunc.OpenFolder:
                             if (!Directory.Exists(item.ExtStr))
                                 item.ErrorState = true;
                             break;
@@ -1300,7 +1300,7 @@ public class SystemOper
         // with a fresh id.
         macroInfo.ID = ComUtil.CreateUUID();
         macroInfo.CreateTime = DateTimeOffset.Now.ToUnixTimeSeconds();
-        macroInfo.State = MacroState.On;
+        macroInfo.State = MacroState.Enable;
 
         // The hash covers the serialized Content only. Macro_Import recomputes it the same way and
         // rejects a file whose content no longer matches.
@@ -1374,7 +1374,7 @@ public class SystemOper
         newMacroInfo.HotKeyBind.Clear();
         newMacroInfo.DeviceBind.Clear();
         newMacroInfo.ID = ComUtil.CreateUUID();
-        newMacroInfo.State = MacroState.None;
+        newMacroInfo.State = MacroState.Draft;
         newMacroInfo.CreateTime = DateTimeOffset.Now.ToUnixTimeSeconds();
         Global.MacroData.AllMacro[newMacroInfo.ID] = newMacroInfo;
 
@@ -1452,7 +1452,7 @@ public class SystemOper
 
         // New hotkeys are registered only when the macro is On. A disabled macro keeps them stored
         // but inactive.
-        if (macroInfo.State == MacroState.On)
+        if (macroInfo.State == MacroState.Enable)
         {
             Singleton<MacroMgr>.Instance.RegMacroHotKey(tempMacroInfo.HotKeyBind);
         }
@@ -1605,7 +1605,7 @@ public class SystemOper
         }
         // The saved state and the hotkey registration are switched together, so they stay
         // consistent.
-        macroInfo.State = enable == true ? MacroState.On : MacroState.Off;
+        macroInfo.State = enable == true ? MacroState.Enable : MacroState.NotEnable;
         if (enable == false)
         {
             Singleton<MacroMgr>.Instance.RemoveMacroHotKey(macroInfo.HotKeyBind);
@@ -1659,15 +1659,15 @@ public class SystemOper
         {
             return;
         }
-        var targetButton = buttonOperInterface.GetButtons(data.ProfileId, ButtonLayer.Normal).Where(x => x.ButtonType == data.ButtonType).FirstOrDefault();
+        var targetButton = buttonOperInterface.GetButtons(data.ProfileId, ButtonLayer.LayerBase).Where(x => x.ButtonType == data.ButtonType).FirstOrDefault();
         if (targetButton.IsNull())
         {
             return;
         }
         var newButton = targetButton.ToCloning();
         newButton.Clear();
-        newButton.ButtonFunc = ButtonFunc.Macro_Execution;
-        newButton.ButtonMenu = ButtonMenu.button_lt_macro;
+        newButton.ButtonFunc = ButtonFunc.Macro;
+        newButton.ButtonMenu = ButtonMenu.Macro;
         var extMacroInfo = new ExtMacroInfo();
         extMacroInfo.MacroId = data.MacroId;
         extMacroInfo.Time = data.Time;

@@ -175,5 +175,7 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
 
         [Description("Board")]
         Board = 220,
+        [Description("button_lt_virtual_key")]
+        button_lt_virtual_key = 221,
     }
 }

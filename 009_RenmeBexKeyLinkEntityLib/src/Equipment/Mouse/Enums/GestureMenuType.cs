@@ -86,5 +86,8 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Mouse.Enums
         [Description("AdvanceKey")]
         AdvanceKey = 104,
 
+        // used by 005/006/007
+        [Description("Default")]
+        Default = 200,
     }
 }

@@ -917,7 +917,6 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
         RightLeftDmsMaster = 2009,
 
         // used by 005/006/007
-
         /// <summary>
         /// Multimedia1
         /// </summary>

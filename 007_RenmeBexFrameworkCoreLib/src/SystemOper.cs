@@ -247,7 +247,10 @@ public class SystemOper
         var button = DeviceButton(device);
         if (button.IsNull())
             return JsonResult.Error("No driver found!");
-        return button.ResetButtons(profileId, layer.Parse<ButtonLayer>());
+        var result = button.ResetButtons(profileId, layer.Parse<ButtonLayer>());
+        if (result.IsSucc)
+            DeviceProfile(device).SaveProfile();
+        return result;
     }
 
     /// <summary>
@@ -1374,6 +1377,7 @@ public class SystemOper
         newMacroInfo.HotKeyBind.Clear();
         newMacroInfo.DeviceBind.Clear();
         newMacroInfo.ID = ComUtil.CreateUUID();
+        newMacroInfo.Name = copyName;
         newMacroInfo.State = MacroState.Draft;
         newMacroInfo.CreateTime = DateTimeOffset.Now.ToUnixTimeSeconds();
         Global.MacroData.AllMacro[newMacroInfo.ID] = newMacroInfo;

@@ -347,7 +347,7 @@ namespace RenmeBex.KeyLink.Base.Lib
 
         /// <summary>
         /// Runs a one-shot function asynchronously. extStr is used only by InputText, OpenApp,
-        /// OpenUrl and OpenDirectory.
+        /// OpenUrl, OpenFile and OpenFolder.
         /// </summary>
         public override void Execution(ButtonFunc buttonFunc, string extStr)
         {
@@ -413,6 +413,7 @@ namespace RenmeBex.KeyLink.Base.Lib
                             Process.Start(psi);
                         }
                         break;
+                    case ButtonFunc.OpenFile:
                     case ButtonFunc.OpenUrl:
                         {
                             var psi = new ProcessStartInfo
@@ -601,12 +602,11 @@ namespace RenmeBex.KeyLink.Base.Lib
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.Middle, action == ButtonAction.Down, 1625342536L);
                     break;
                 case ButtonFunc.Mouse_Backward:
-                    // Back and Forward are sent as Command+[ and Command+] on key down and on key
-                    // up alike, so one button press navigates twice.
-                    InputUtil.SendShortcutKey(KeyCode.LeftBracket, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
+                    // Back and Forward are sent as Command+[ and Command+] once, on key down.
+                    if (action == ButtonAction.Down) InputUtil.SendShortcutKey(KeyCode.LeftBracket, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                     break;
                 case ButtonFunc.Mouse_Forward:
-                    InputUtil.SendShortcutKey(KeyCode.RightBracket, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
+                    if (action == ButtonAction.Down) InputUtil.SendShortcutKey(KeyCode.RightBracket, MacInputApi.CGEventFlags.kCGEventFlagMaskCommand);
                     break;
 
             }
@@ -712,7 +712,7 @@ namespace RenmeBex.KeyLink.Base.Lib
             switch (buttonFunc)
             {
                 case ButtonFunc.Delete:
-                    InputUtil.SendKeyboardKey(KeyCode.Delete, action == ButtonAction.Down, 1625342536L);
+                    InputUtil.SendKeyboardKey(KeyCode.DeleteForward, action == ButtonAction.Down, 1625342536L);
                     break;
                 case ButtonFunc.Home:
                     InputUtil.SendKeyboardKey(KeyCode.Home, action == ButtonAction.Down, 1625342536L);

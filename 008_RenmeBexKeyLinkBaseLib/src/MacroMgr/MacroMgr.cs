@@ -431,7 +431,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                         case MacroCardType.App:
                             // A missing app is checked first so it gets ErrorCode 2, not the
                             // generic failure from ExecuteAppFunc.
-                            if (!File.Exists(info.ExtAppInfo.AppPath))
+                            if (!Directory.Exists(info.ExtAppInfo.AppPath))
                             {
                                 return JsonResult.Succ(new
                                 {
@@ -481,7 +481,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                                 });
                             }
 
-                            if (info.SystemFunc == ButtonFunc.OpenApp && !File.Exists(info.ExtStr))
+                            if (info.SystemFunc == ButtonFunc.OpenApp && !Directory.Exists(info.ExtStr))
                             {
                                 return JsonResult.Succ(new
                                 {
@@ -611,25 +611,25 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
             {
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonLeft:
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonLeft,
-                        action == MacroAction.Up,extraInfo: extraInfo);
+                        action == MacroAction.Down,extraInfo: extraInfo);
                     break;
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonRight:
                     // Right maps to the center constant and center to right here.
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonCenter,
-                        action == MacroAction.Up,extraInfo: extraInfo);
+                        action == MacroAction.Down,extraInfo: extraInfo);
                     break;
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonCenter:
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonRight,
-                        action == MacroAction.Up,extraInfo:extraInfo);
+                        action == MacroAction.Down,extraInfo:extraInfo);
                     break;
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonLeft1:
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonLeft1,
-                        action == MacroAction.Up,extraInfo: extraInfo);
+                        action == MacroAction.Down,extraInfo: extraInfo);
                     break;
                     
                 case (int)MacInputApi.CGMouseButton.kCGMouseButtonRight1:
                     InputUtil.SendMouseKey(MacInputApi.CGMouseButton.kCGMouseButtonRight1,
-                        action == MacroAction.Up,extraInfo:extraInfo);
+                        action == MacroAction.Down,extraInfo:extraInfo);
                     break;
                 
             }
@@ -676,7 +676,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
                         {
                             int extraInfo = 0x60E0C248;
 
-                            InputUtil.SendKeyboardKey(KeyCodeConvert.Convert(keyDetailInfo.Key), keyDetailInfo.MacroAction == MacroAction.Up, extraInfo);
+                            InputUtil.SendKeyboardKey(KeyCodeConvert.Convert(keyDetailInfo.Key), keyDetailInfo.MacroAction == MacroAction.Down, extraInfo);
                         }
                         else
                         {

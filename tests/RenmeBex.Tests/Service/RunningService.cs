@@ -147,6 +147,19 @@ public sealed class RunningService : IAsyncLifetime
             _keyLink.Kill(true);
             _keyLink.WaitForExit(10000);
         }
+        // the killed service may still hold the port for a moment: the next fixture must not reach it
+        for (var i = 0; i < 100; i++)
+        {
+            try
+            {
+                using var probe = await Http.GetAsync("RenmeBex/Device_GetConnectList");
+                await Task.Delay(100);
+            }
+            catch (HttpRequestException)
+            {
+                break;
+            }
+        }
         Http.Dispose();
         try { Directory.Delete(Root, true); } catch (IOException) { }
     }

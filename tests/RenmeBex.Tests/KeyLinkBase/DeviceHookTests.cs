@@ -19,9 +19,6 @@ namespace RenmeBex.Tests.KeyLinkBase;
 /// </summary>
 public sealed class StandInInput : IDisposable
 {
-    [DllImport("libc", EntryPoint = "setenv")]
-    private static extern int SetNativeEnv(string name, string value, int overwrite);
-
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "rbx-devicehook-" + Guid.NewGuid().ToString("N"));
     public string Input => Path.Combine(Dir, "input");
 
@@ -35,8 +32,8 @@ public sealed class StandInInput : IDisposable
             "0x3151 0x4015 1 6 \"Stand-in Keyboard\" RenmeBex K0001",
         ]);
         File.WriteAllText(Input, "");
-        SetNativeEnv("RBX_STUB_DEVICES", Path.Combine(Dir, "devices"), 1);
-        SetNativeEnv("RBX_STUB_INPUT", Input, 1);
+        NativeEnv.Set("RBX_STUB_DEVICES", Path.Combine(Dir, "devices"));
+        NativeEnv.Set("RBX_STUB_INPUT", Input);
         DeviceHook.Instance.Start();
         HotKeyMgr.Instance.Start();
     }
@@ -45,6 +42,29 @@ public sealed class StandInInput : IDisposable
     /// Appends input lines; the stand-in's reader hands them to the hook in order.
     /// </summary>
     public void Send(params string[] lines) => File.AppendAllLines(Input, lines);
+
+    /// <summary>
+    /// Sends the lines, then a sentinel key, and waits until a keyboard handler sees the sentinel:
+    /// the lines before it have been through the hook by then.
+    /// </summary>
+    public void SendAndSettle(params string[] lines)
+    {
+        using var seen = new ManualResetEventSlim();
+        var id = DeviceHook.Instance.RegKeyboardClickHandler((_, button, isPress) =>
+        {
+            if (button == ButtonType.F15 && isPress) seen.Set();
+            return false;
+        }, 1000);
+        try
+        {
+            Send([.. lines, "key 1 0x71 down", "key 1 0x71 up"]);
+            Assert.True(seen.Wait(TimeSpan.FromSeconds(10)), "the stand-in's input did not reach the hook");
+        }
+        finally
+        {
+            DeviceHook.Instance.RemoveRegHandler(id);
+        }
+    }
 
     /// <summary>
     /// The lines the stand-in logged since offset.
@@ -80,28 +100,6 @@ public class DeviceHookTests(StandInInput input)
     private const int WindowsVkS = 0x53;
     private const string MacS = "1", MacA = "0", MacB = "11", LeftControl = "0x3B", LeftShift = "0x38";
 
-    /// <summary>
-    /// Sends the lines, then a sentinel key, and waits until a keyboard handler sees the sentinel:
-    /// the lines before it have been through the hook by then.
-    /// </summary>
-    private void SendAndSettle(params string[] lines)
-    {
-        using var seen = new ManualResetEventSlim();
-        var id = DeviceHook.Instance.RegKeyboardClickHandler((_, button, isPress) =>
-        {
-            if (button == ButtonType.F15 && isPress) seen.Set();
-            return false;
-        }, 1000);
-        try
-        {
-            input.Send([.. lines, "key 1 0x71 down", "key 1 0x71 up"]);
-            Assert.True(seen.Wait(TimeSpan.FromSeconds(10)), "the stand-in's input did not reach the hook");
-        }
-        finally
-        {
-            DeviceHook.Instance.RemoveRegHandler(id);
-        }
-    }
 
     [Fact]
     public void HotKey_FiresOnItsKeyAndModifier_NotWithAnotherModifier()
@@ -112,13 +110,13 @@ public class DeviceHookTests(StandInInput input)
         try
         {
             var start = StandInInput.OutputLength;
-            SendAndSettle(
+            input.SendAndSettle(
                 $"key 1 {LeftControl} down", $"key 1 {MacS} down ctrl-{tag}", $"key 1 {MacS} up", $"key 1 {LeftControl} up");
             Assert.Equal(1, fired);
             // The hotkey's key is taken: no application sees it.
             Assert.Contains($"swallowed key 1 {MacS} down ctrl-{tag}", StandInInput.OutputSince(start));
 
-            SendAndSettle(
+            input.SendAndSettle(
                 $"key 1 {LeftControl} down", $"key 1 {LeftShift} down", $"key 1 {MacS} down shift-{tag}", $"key 1 {MacS} up",
                 $"key 1 {LeftShift} up", $"key 1 {LeftControl} up");
             Assert.Equal(1, fired);
@@ -162,7 +160,7 @@ public class DeviceHookTests(StandInInput input)
         {
             var tag = Guid.NewGuid().ToString("N");
             var start = StandInInput.OutputLength;
-            SendAndSettle($"key 1 {MacA} down {tag}", $"key 1 {MacA} up", "button 0 right down", "button 0 right up",
+            input.SendAndSettle($"key 1 {MacA} down {tag}", $"key 1 {MacA} up", "button 0 right down", "button 0 right up",
                 $"key 1 {MacB} down", $"key 1 {MacB} up");
 
             Assert.Equal(

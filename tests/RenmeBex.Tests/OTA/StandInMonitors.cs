@@ -41,7 +41,7 @@ public class StandInMonitors : IDisposable
         }
 
         // The stand-ins read the variable with getenv, which Environment.SetEnvironmentVariable does not reach.
-        setenv("ZALMENIA_MONITORS", Path.Combine(Dir, "monitors.txt"), 1);
+        NativeEnv.Set("ZALMENIA_MONITORS", Path.Combine(Dir, "monitors.txt"));
 
         OTAService.Instance.GetAvailableUSBDevice();
         Monitors = OTAService.Instance.EnumerateMonitorScalers();
@@ -51,8 +51,6 @@ public class StandInMonitors : IDisposable
         }
     }
 
-    [DllImport("libc")]
-    private static extern int setenv(string name, string value, int overwrite);
 
     public MonitorDeviceData Get(string model) => Monitors.Single(m => m.ModelName == model);
 

@@ -91,7 +91,7 @@ public class ButtonSlipsTests : IClassFixture<BridgeStandIn>, IDisposable
             var start = StandInInput.OutputLength;
             var tag = Guid.NewGuid().ToString("N");
 
-            SendAndSettle($"button 0 left down {tag}", "button 0 left up");
+            _input.SendAndSettle($"button 0 left down {tag}", "button 0 left up");
 
             var lines = StandInInput.OutputSince(start);
             Assert.Contains($"swallowed button 0 left down {tag}", lines);
@@ -108,28 +108,6 @@ public class ButtonSlipsTests : IClassFixture<BridgeStandIn>, IDisposable
         Assert.True(Bridge.Lib.Bridge.Button_SetFunc(BridgeStandIn.Mouse, "Default", (int)ButtonLayer.LayerBase,
             (int)ButtonType.MouseRightClick, (int)menu, (int)func, "").IsSucc);
 
-    private void ClickRight() => SendAndSettle("button 0 right down", "button 0 right up");
+    private void ClickRight() => _input.SendAndSettle("button 0 right down", "button 0 right up");
 
-    /// <summary>
-    /// Sends the lines, then a sentinel key, and waits until a keyboard handler sees it: the lines
-    /// before it have been through the hook by then.
-    /// </summary>
-    private void SendAndSettle(params string[] lines)
-    {
-        using var seen = new ManualResetEventSlim();
-        var id = DeviceHook.Instance.RegKeyboardClickHandler((_, button, isPress) =>
-        {
-            if (button == ButtonType.F15 && isPress) seen.Set();
-            return false;
-        }, 1000);
-        try
-        {
-            _input.Send([.. lines, "key 1 0x71 down", "key 1 0x71 up"]);
-            Assert.True(seen.Wait(TimeSpan.FromSeconds(10)), "the stand-in's input did not reach the hook");
-        }
-        finally
-        {
-            DeviceHook.Instance.RemoveRegHandler(id);
-        }
-    }
 }

@@ -54,11 +54,9 @@ public class DDCMonitorsFixture
             vcp 10 = 20 100
             """);
         // The stand-in reads the native environment, which Environment.SetEnvironmentVariable leaves alone.
-        setenv("ZALMENIA_DDC_MONITORS", file, 1);
+        NativeEnv.Set("ZALMENIA_DDC_MONITORS", file);
     }
 
-    [DllImport("libc")]
-    private static extern int setenv(string name, string value, int overwrite);
 }
 
 [CollectionDefinition("Zalmenia DDC")]

@@ -15,8 +15,8 @@ public class QuitTests(RunningService service) : IClassFixture<RunningService>
     [Fact]
     public async Task Quit_EndsKeyLinkCoreAndTheHook()
     {
-        var serviceId = Assert.Single(Children(service.KeyLinkId));
-        var core = Assert.Single(Children(serviceId), x => Name(x) == "KeyLinkCore");
+        var serviceId = Assert.Single(RunningService.Children(service.KeyLinkId));
+        var core = Assert.Single(RunningService.Children(serviceId), x => RunningService.Name(x) == "KeyLinkCore");
         // the hook at work: the right button types Ctrl+C
         await service.Get($"RenmeBex_Button/Button_SetKeyboard?device={RunningService.Mouse}&profileId=Default&layer=1" +
                           $"&buttonId={(int)ButtonType.MouseRightClick}&keyCode=67&ctrl=true&shift=false&alt=false&win=false");
@@ -32,19 +32,9 @@ public class QuitTests(RunningService service) : IClassFixture<RunningService>
         Assert.DoesNotContain("code=8", after);
     }
 
-    private static string Stat(int pid) => File.ReadAllText($"/proc/{pid}/stat");
-
-    // /proc/<pid>/stat: "pid (comm) state ppid ..."
-    private static IEnumerable<int> Children(int pid) =>
-        Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(x => x.All(char.IsDigit)).Select(int.Parse)
-            .Where(x => { try { return int.Parse(Stat(x)[(Stat(x).LastIndexOf(')') + 4)..].Split(' ')[0]) == pid; } catch (IOException) { return false; } })
-            .ToList();
-
-    private static string Name(int pid) => File.ReadAllText($"/proc/{pid}/comm").Trim();
-
     private static bool Alive(int pid)
     {
-        try { return Stat(pid)[(Stat(pid).LastIndexOf(')') + 2)] != 'Z'; }
+        try { return RunningService.Stat(pid)[(RunningService.Stat(pid).LastIndexOf(')') + 2)] != 'Z'; }
         catch (IOException) { return false; }
     }
 }

@@ -123,6 +123,26 @@ public sealed class RunningService : IAsyncLifetime
         return null;
     }
 
+    public static string Stat(int pid) => File.ReadAllText($"/proc/{pid}/stat");
+
+    // /proc/<pid>/stat: "pid (comm) state ppid ..."
+    public static IEnumerable<int> Children(int pid) =>
+        Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(x => x.All(char.IsDigit)).Select(int.Parse)
+            .Where(x => { try { return int.Parse(Stat(x)[(Stat(x).LastIndexOf(')') + 4)..].Split(' ')[0]) == pid; } catch (IOException) { return false; } })
+            .ToList();
+
+    public static string Name(int pid) => File.ReadAllText($"/proc/{pid}/comm").Trim();
+
+    /// <summary>KeyLinkCore, which the service started beside itself.</summary>
+    public int CoreId => Children(Children(KeyLinkId).Single()).Single(x => Name(x) == "KeyLinkCore");
+
+    /// <summary>CPU time (user and system, in clock ticks) the process has used.</summary>
+    public static long CpuTicks(int pid)
+    {
+        var fields = Stat(pid)[(Stat(pid).LastIndexOf(')') + 2)..].Split(' ');
+        return long.Parse(fields[11]) + long.Parse(fields[12]);
+    }
+
     public string ReadOutput() => File.Exists(Output) ? File.ReadAllText(Output) : "";
 
     /// <summary>

@@ -37,6 +37,11 @@ public class ServiceTests(RunningService service)
         var self = await service.Get("RenmeBex_CrossGlide/CrossGlide_GetSelfDeviceInfo");
         Assert.True((bool)self["IsSucc"]);
         Assert.False(string.IsNullOrEmpty((string)self["Tag"]!["CrossGlideDevice"]!["ID"]));
+
+        // with no network address here, KeyLinkCore waits for one rather than spinning
+        var before = RunningService.CpuTicks(service.CoreId);
+        await Task.Delay(1000);
+        Assert.True(RunningService.CpuTicks(service.CoreId) - before < 30, "KeyLinkCore busy while idle");
     }
 
     [Fact]

@@ -161,9 +161,10 @@ public class UDPService
                         {
                         }
                     }
-
-                    _queueEvent.WaitOne();
                 }
+
+                // Waits for the next queued message, also while there is no address to send from.
+                _queueEvent.WaitOne();
             }
         });
     }
@@ -210,9 +211,10 @@ public class UDPService
                         catch
                         {
                         }
-
-                        Thread.Sleep(500);
                     }
+
+                    // One beacon (or one look for an address) every 500 ms.
+                    Thread.Sleep(500);
                 }
             }
             catch (Exception e)

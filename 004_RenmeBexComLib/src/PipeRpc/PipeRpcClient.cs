@@ -102,6 +102,16 @@ public class PipeRpcClient<T1>
     }
 
     /// <summary>
+    /// 停止客户端
+    /// Ends the connect, listen and send loops and closes the pipe; the client is not used again.
+    /// </summary>
+    public void Stop()
+    {
+        Cts.Cancel();
+        Pipe?.Dispose();
+    }
+
+    /// <summary>
     /// 尝试连接管道服务器
     /// </summary>
     private void TryConnect()

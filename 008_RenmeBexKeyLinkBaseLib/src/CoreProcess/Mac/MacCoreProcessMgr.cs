@@ -42,5 +42,7 @@ public class MacCoreProcessMgr : CoreProcessMgr
             _coreProcess.Kill();
         }
         _coreProcess = null;
+        CoreRpcClient?.Stop();
+        CoreRpcClient = null;
     }
 }

@@ -9,6 +9,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <pthread.h>
+#include <stdbool.h>
 #include <unistd.h>
 
 typedef uint32_t AudioObjectID;
@@ -34,17 +35,20 @@ static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static listener *listeners;
 static int watching;
 
-static void read_state(uint32_t *device, uint32_t *mute)
+/* false while the file is there but holds no device yet (being rewritten); no file is no device */
+static bool read_state(uint32_t *device, uint32_t *mute)
 {
     const char *path = getenv("RBX_STUB_AUDIO");
     FILE *f = fopen(path && *path ? path : "/tmp/rbx-stub/audio", "r");
     unsigned d = 0, m = 0;
+    bool read = true;
     if (f) {
-        if (fscanf(f, "%u %u", &d, &m) < 1) d = 0;
+        if (fscanf(f, "%u %u", &d, &m) < 1) { d = 0; read = false; }
         fclose(f);
     }
     *device = d;
     *mute = m ? 1 : 0;
+    return read;
 }
 
 int32_t AudioObjectGetPropertyData(AudioObjectID object, const AudioObjectPropertyAddress *address,
@@ -84,7 +88,7 @@ static void *watch(void *arg)
     read_state(&last_device, &last_mute);
     for (;;) {
         usleep(50 * 1000);
-        read_state(&device, &mute);
+        if (!read_state(&device, &mute)) continue;
         if (device != last_device) notify(SEL_DEFAULT_INPUT, SYSTEM_OBJECT);
         else if (mute != last_mute && device != 0) notify(SEL_MUTE, device);
         last_device = device;

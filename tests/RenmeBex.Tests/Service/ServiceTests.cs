@@ -258,6 +258,7 @@ public class ServiceTests(RunningService service)
         var run = await service.Get($"RenmeBex_Macro/Macro_Run?macroData={Q(JsonConvert.SerializeObject(macro))}");
 
         Assert.True((bool)run["Tag"]!["IsSuccess"]);
+        for (var i = 0; i < 50 && !Output()[before..].Contains("special key=0 down"); i++) await Task.Delay(100);
         var posted = Output()[before..];
         Assert.Contains(marker, posted);
         Assert.Contains("special key=0 down", posted); // NX_KEYTYPE_SOUND_UP

@@ -268,6 +268,9 @@ namespace RenmeBex.KeyLink.Base.Lib
                 case ButtonFunc.Keyboard:
                     ButtonFuncOper.Instance.Execution(info.ButtonFunc, info.ExtKeyInfo);
                     break;
+                case ButtonFunc.AdvancedClick:
+                    ButtonFuncOper.Instance.Execution(info.ButtonFunc, info.ExtAdvancedClick);
+                    break;
                 default:
                     ButtonFuncOper.Instance.Execution(info.ButtonFunc, info.ExtStr!);
                     break;

@@ -169,6 +169,11 @@ public class ServiceTests(RunningService service)
         var advanced = await service.Get(Path("Gesture_AdvancedClick") + $"&gesture={(int)GestureType.Top}&newFun={(int)ButtonFunc.Mouse_RightClick}&ctrl=false&shift=false&alt=true&win=false");
         Assert.Equal((int)ButtonFunc.AdvancedClick, (int)Gesture(advanced, GestureType.Top)["ButtonFunc"]);
         Assert.True((bool)Gesture(advanced, GestureType.Top)["ExtAdvancedClick"]!["Alt"]);
+        // held right button, moved up past the minimum distance: the click is posted with its modifier
+        await service.Press("move 3151:4011 0 500", "button 3151:4011 right down");
+        await service.Press("move 3151:4011 0 -1");
+        var posted = await service.Press("move 3151:4011 0 -400", "button 3151:4011 right up");
+        Assert.Matches("flags=0x100000.*\\n(.*\\n)*mouse right down", posted);
 
         await service.Get(Path("Button_SetFunc") + $"&newMenu={(int)ButtonMenu.Media}&newFun={(int)ButtonFunc.Preset}&value=");
     }

@@ -127,14 +127,12 @@ public abstract class ClipboardHelper {
 				try {
 					var files = GetClipboardFiles().Where(f => f.Length > 0).ToList();
 					var text = GetClipboardText();
-					if (string.Join("\n", files) != lastFiles) {
-						lastFiles = string.Join("\n", files);
-						if (files.Count > 0) ClipboardFilesChange(files);
-					}
-					if (text != lastText) {
-						lastText = text;
-						ClipboardTextChange(text);
-					}
+					var fileList = string.Join("\n", files);
+					// a change while the pasteboard holds files is a file copy, whatever text comes with it
+					if (files.Count > 0 && (fileList != lastFiles || text != lastText)) ClipboardFilesChange(files);
+					else if (files.Count == 0 && text != lastText) ClipboardTextChange(text);
+					lastFiles = fileList;
+					lastText = text;
 				} catch (Exception e) {
 					ZLog.Debug(e);
 				}

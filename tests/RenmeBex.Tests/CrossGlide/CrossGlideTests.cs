@@ -239,6 +239,9 @@ public class CrossGlideTests : IClassFixture<TwoMachines>
         var bytes = new byte[200_000];
         Random.Shared.NextBytes(bytes);
         File.WriteAllBytes(file, bytes);
+        // a text copied before the file: the file copy is still a file copy
+        File.WriteAllText(A.ClipboardPath, "text\ncopied on A before the file");
+        Thread.Sleep(1500);
         File.WriteAllText(A.ClipboardPath, "files\n" + file);
         Thread.Sleep(1500);
 

@@ -17,6 +17,7 @@ public class Program
         try
         {
             ComUtil.CleanLogFiles(WorkspacePath.LOGS_PATH, 5 * 1024 * 1024);
+            InitNLogConfig();
             ZLog.Debug("args=" + Extension.JsonSerialize(args));
             ZLog.Debug("                                             ");
             ZLog.Debug("                                             ");
@@ -57,6 +58,20 @@ public class Program
                 logging.SetMinimumLevel(LogLevel.Trace); // 设置日志级别为Trace
             })
             .UseConsoleLifetime();
+    }
+
+    /// <summary>
+    /// One log file a day under LOGS_PATH, as KeyLinkCore keeps its own.
+    /// </summary>
+    private static void InitNLogConfig()
+    {
+        var config = new NLog.Config.LoggingConfiguration();
+        config.AddRule(NLog.LogLevel.Trace, NLog.LogLevel.Fatal, new NLog.Targets.FileTarget("file")
+        {
+            FileName = Path.Combine(WorkspacePath.LOGS_PATH, "${shortdate}.txt"),
+            Layout = "${longdate}|${level}|${message}|${exception}",
+        });
+        NLog.LogManager.Configuration = config;
     }
 
     private static void InitDllLog()

@@ -28,6 +28,8 @@ public class ServiceTests(RunningService service)
     {
         var start = await service.Get("RenmeBex/Start");
         Assert.True((bool)start["Tag"]);
+        // the service logs to its day's file
+        Assert.Contains("Start RenmeBex Serve", File.ReadAllText(Directory.GetFiles(Path.Combine(service.DataPath, "logs"), "*.txt").Single()));
 
         var list = (JArray)(await service.Get("RenmeBex/Device_GetConnectList"))["Tag"];
         Assert.Equal(["SPK6748", "SPK7858"], list.Select(x => (string)x["ModelName"]).OrderBy(x => x));

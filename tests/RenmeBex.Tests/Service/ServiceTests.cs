@@ -29,7 +29,7 @@ public class ServiceTests(RunningService service)
         var start = await service.Get("RenmeBex/Start");
         Assert.True((bool)start["Tag"]);
         // the service logs to its day's file
-        Assert.Contains("Start RenmeBex Serve", File.ReadAllText(Directory.GetFiles(Path.Combine(service.DataPath, "logs"), "*.txt").Single()));
+        Assert.Contains("Start RenmeBex Serve", string.Concat(Directory.GetFiles(Path.Combine(service.DataPath, "logs"), "*.txt").Select(File.ReadAllText)));
 
         var list = (JArray)(await service.Get("RenmeBex/Device_GetConnectList"))["Tag"];
         Assert.Equal(["SPK6748", "SPK7858"], list.Select(x => (string)x["ModelName"]).OrderBy(x => x));

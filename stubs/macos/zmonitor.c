@@ -51,8 +51,7 @@ struct zmon {
     /* RTD register file (0x94), F4/F5 index/data pair, program staging buffer */
     uint8_t rreg[256], f5[256], stage[256];
     int stage_n;
-    /* NTK: ISP state, SRAM (XDATA), window bank/pointer, data FIFO, extend address */
-    int ntk_isp;
+    /* NTK: SRAM (XDATA), window bank/pointer, data FIFO, extend address */
     uint8_t bank_hi, ptr, extend;
     uint8_t fifo[4096];
     int fifo_n;
@@ -410,19 +409,18 @@ static void t_command(zmon *m, const uint8_t *d, int len)
     uint8_t cmd = d[1];
     const uint8_t *a = d + 2;
     int na = n - 1;
+    /* the T commands need no ISP entry: the enter-ISP multi-function only answers the MCU ID (a Realtek
+     * bridge's flow never sends it), the exit one resets the scaler */
     if (cmd == 0x99 && na >= 1) {
         if (a[0] == 0x01) {
-            m->ntk_isp = 1;
             uint8_t r[2] = { m->mcuid >> 8, (uint8_t)m->mcuid };
             t_reply(m, r, 2);
         } else {
-            m->ntk_isp = 0;
             m->extend = 0;
             m->reply_len = 0;
         }
         return;
     }
-    if (!m->ntk_isp) return;
     switch (cmd) {
     case 0x78: if (na >= 3) { m->mem[a[0] << 8 | a[1]] = a[2]; t_ack(m, cmd, 1); } break;
     case 0x87: if (na >= 2) { uint8_t r[2] = { 0x78, m->mem[a[0] << 8 | a[1]] }; t_reply(m, r, 2); } break;
@@ -474,7 +472,7 @@ static void t_command(zmon *m, const uint8_t *d, int len)
 
 static void sram_write(zmon *m, const uint8_t *d, int len)
 {
-    if (!m->ntk_isp || len < 1) return;
+    if (len < 1) return;
     if (len == 1) { m->ptr = d[0]; return; }
     if (d[0] == 0xFF) {
         m->bank_hi = d[1];
@@ -644,7 +642,7 @@ int zm_i2c_read(zmon *m, uint8_t slave, uint32_t reg, int reg_len, uint8_t *buf,
         }
         break;
     case 0xB0:
-        if (m->scaler == ZM_SCALER_NTK && m->ntk_isp)
+        if (m->scaler == ZM_SCALER_NTK)
             for (int i = 0; i < len; i++) buf[i] = m->mem[m->bank_hi << 8 | ((m->ptr + i) & 0xFF)];
         break;
     }

@@ -68,8 +68,6 @@ internal interface INTKScaler : IScaler
     {
         Logger.Debug("=================== NTK ISP Flow Start ===================");
         Param = new NTKISPParam();
-        // Each dual-image bank is 64 KiB, as in the MTK flow; bank 1 starts at 0x10000.
-        FWBaseAddrInFlash = DualImageBank * 64 * 1024;
         return Constant.ErrorCode.Success;
     }
 
@@ -174,7 +172,10 @@ internal interface INTKScaler : IScaler
 
     Constant.ErrorCode IScaler.OTAFlow_ExtraAction()
     {
-        // The image is taken page by page; ProgramSize is a whole number of KB, so of pages.
+        // The image is taken page by page; ProgramSize is a whole number of KB, so of pages. Each
+        // dual-image bank is 64 KiB, as in the MTK flow; bank 1 starts at 0x10000. Set here, since a
+        // device's own ActionBeforeEnterISP (RTKNTKDevice) replaces the one above.
+        FWBaseAddrInFlash = DualImageBank * 64 * 1024;
         Param.StartAddr = (ulong)FWBaseAddrInFlash;
         Param.CodePages = (ushort)((ProgramSize + ScalerNTKConstant.PageSize - 1) / ScalerNTKConstant.PageSize);
         if (Param.StartAddr / ScalerNTKConstant.PageSize + Param.CodePages > Param.MaxPages)

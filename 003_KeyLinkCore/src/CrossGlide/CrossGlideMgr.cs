@@ -73,9 +73,9 @@ namespace KeyLinkCore.CrossGlide
         {
             Task.Run(() =>
             {
-                try
+                while (true)
                 {
-                    while (true)
+                    try
                     {
                         if (IsServer)
                         {
@@ -150,12 +150,12 @@ namespace KeyLinkCore.CrossGlide
                             }
                         }
 
-                        Thread.Sleep(500);
                     }
-                }
-                catch (Exception e)
-                {
-                    ZLog.Error(e);
+                    catch (Exception e)
+                    {
+                        ZLog.Error(e);
+                    }
+                    Thread.Sleep(500);
                 }
             });
         }
@@ -470,7 +470,7 @@ namespace KeyLinkCore.CrossGlide
                 else if (msg.StartsWith("#AddDevice"))
                 {
                     var self = msg.Split('|');
-                    if (IsServer)
+                    if (IsServer && IsPeer(ip))
                     {
                         var device = self[1].JsonDeserialize<CrossGlideDevice>();
                         AddDevice(device);
@@ -664,7 +664,7 @@ namespace KeyLinkCore.CrossGlide
                 {
                     var self = msg.Split('|');
 
-                    if (_serverDevice == null || !Enum.TryParse(self[1], true, out MOUSE_EVENT type))
+                    if (_serverDevice == null || !IsPeer(ip) || !Enum.TryParse(self[1], true, out MOUSE_EVENT type))
                     {
                         return;
                     }
@@ -774,7 +774,7 @@ namespace KeyLinkCore.CrossGlide
                 {
                     var self = msg.Split('|');
 
-                    if (_serverDevice == null || !CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !Enum.TryParse(self[1], true, out ButtonType button) || !bool.TryParse(self[2], out bool isPress))
+                    if (_serverDevice == null || !IsPeer(ip) || !CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !Enum.TryParse(self[1], true, out ButtonType button) || !bool.TryParse(self[2], out bool isPress))
                     {
                         return;
                     }
@@ -787,7 +787,7 @@ namespace KeyLinkCore.CrossGlide
                     {
                         var self = msg.Split('|');
 
-                        if (_serverDevice == null || !Enum.TryParse(self[1], true, out CLIPBOARD_EVENT type))
+                        if (_serverDevice == null || !IsPeer(ip) || !Enum.TryParse(self[1], true, out CLIPBOARD_EVENT type))
                         {
                             return;
                         }
@@ -909,6 +909,11 @@ namespace KeyLinkCore.CrossGlide
             {
                 ZLog.Error(e);
             }
+        }
+
+        private bool IsPeer(string ip)
+        {
+            return _serverDevice != null && (ip == _serverDevice.IP || _serverDevice.Connections.Values.Any(devices => devices.Any(d => d.IP == ip)));
         }
 
         private void ReleaseAllPressedKeys()
@@ -1130,7 +1135,7 @@ namespace KeyLinkCore.CrossGlide
                 if (device != null)
                 {
                     _serverDevice.Connections[origin].Remove(device);
-                    _serverDevice.Connections[direction].Insert(index, device);
+                    _serverDevice.Connections[direction].Insert(Math.Min(index, _serverDevice.Connections[direction].Count), device);
                     UpdateConnection();
                 }
                 else

@@ -147,6 +147,12 @@ public class CrossGlideTests : IClassFixture<TwoMachines>
         Assert.True(TwoMachines.Until(() => Side(A.Layout(), "LEFT").SequenceEqual([B.Id]) && Side(B.Layout(), "LEFT").SequenceEqual([B.Id])));
         Assert.Empty(Side(A.Layout(), "RIGHT"));
         Assert.Empty(Side(B.Layout(), "RIGHT"));
+
+        // TOP = 0 holds no device: index 1 there puts it first
+        Assert.True((bool)B.Hub("CrossGlide_ChangeConnectionDirection", B.Id, B.Ip, 0, 1)["IsSucc"]);
+
+        Assert.True(TwoMachines.Until(() => Side(A.Layout(), "TOP").SequenceEqual([B.Id]) && Side(B.Layout(), "TOP").SequenceEqual([B.Id])));
+        Assert.Empty(Side(A.Layout(), "LEFT"));
     }
 
     [Fact]

@@ -96,6 +96,9 @@ public class TCPService
         catch (Exception e)
         {
             ZLog.Debug(e);
+            _tcpSendClient?.Close();
+            _tcpSendClient = null;
+            OnSendError?.Invoke("文件发送异常: " + e.Message);
         }
     }
 
@@ -281,7 +284,7 @@ public class TCPService
     }
     public void StopSendClient()
     {
-        _tcpSendClient.Close();
+        _tcpSendClient?.Close();
         _tcpSendClient = null;
     }
     public void StopReciveClient()

@@ -237,9 +237,18 @@ public class UDPService
             listener.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.IpTimeToLive, true);
             var time = DateTime.Now;
             _listening = true;
+            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30));
             while ((DateTime.Now - time).TotalSeconds <= 30)
             {
-                var result = await listener.ReceiveAsync();
+                UdpReceiveResult result;
+                try
+                {
+                    result = await listener.ReceiveAsync(cts.Token);
+                }
+                catch (OperationCanceledException)
+                {
+                    break;
+                }
                 var received = result;
                 var jsonString = Encoding.UTF8.GetString(received.Buffer);
                 try

@@ -124,10 +124,13 @@ namespace RenmeBex.Com.Lib
         /// <param name="eventType">事件ID</param>
         public static void SendEvent(Enum eventType, object param=null)
         {
-            // Sending takes no lock, so it reads the group table while Register, UnRegisterEvent
-            // or ReleaseAll may be changing it on another thread.
-            var e = GetGroupDict(eventType,false);
-            e?.SendEvent(Convert.ToInt32(eventType), param);
+            // Sending takes the same lock as Register, UnRegisterEvent and ReleaseAll, so the
+            // group table is not changed on another thread while it is read.
+            lock (syncObj)
+            {
+                var e = GetGroupDict(eventType,false);
+                e?.SendEvent(Convert.ToInt32(eventType), param);
+            }
         }
     }
 }

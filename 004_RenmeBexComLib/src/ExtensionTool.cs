@@ -314,8 +314,8 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                TimeZoneInfo timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById("China Standard Time");
-                DateTime startTime = TimeZoneInfo.ConvertTime(new DateTime(1970, 1, 1), timeZoneInfo);
+                DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddHours(8);
+                startTime = DateTime.SpecifyKind(startTime, DateTimeKind.Unspecified);
                 TimeSpan toNow = new TimeSpan(lTime * 10000000);
                 return startTime.Add(toNow);
             }
@@ -332,9 +332,8 @@ namespace RenmeBex.Com.Lib
         ///<returns></returns>
         public static int ToTimestamp(this System.DateTime time)
         {
-            TimeZoneInfo timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById("China Standard Time");
-            DateTime startTime = TimeZoneInfo.ConvertTime(new DateTime(1970, 1, 1), timeZoneInfo);
-            int t = (int)(time - startTime).TotalSeconds;
+            DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            int t = (int)(time.ToUniversalTime() - startTime).TotalSeconds;
             return t;
         }
 
@@ -666,9 +665,16 @@ namespace RenmeBex.Com.Lib
             }
 
             // 递归访问子目录。
-            foreach (var subDir in directory.GetDirectories())
+            try
             {
-                GetFiles(subDir, pattern, ref fileList);
+                foreach (var subDir in directory.GetDirectories())
+                {
+                    GetFiles(subDir, pattern, ref fileList);
+                }
+            }
+            catch (Exception exp)
+            {
+                Logger.Exception(exp);
             }
         }
 

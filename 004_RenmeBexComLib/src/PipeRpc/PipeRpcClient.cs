@@ -378,7 +378,10 @@ public class PipeRpcClient<T1>
             if (returnType.IsInstanceOfType(rpcResponse.Result)) return rpcResponse.Result;
             // Non-matching results, such as a JObject or a long for an int, are converted by
             // re-parsing their JSON text into returnType.
-            return Newtonsoft.Json.JsonConvert.DeserializeObject(rpcResponse.Result.ToString(), returnType);
+            var resultJson = rpcResponse.Result is string resultText
+                ? Newtonsoft.Json.JsonConvert.SerializeObject(resultText)
+                : rpcResponse.Result.ToString();
+            return Newtonsoft.Json.JsonConvert.DeserializeObject(resultJson, returnType);
         }
         catch (Exception e)
         {

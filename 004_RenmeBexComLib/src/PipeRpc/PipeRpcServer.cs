@@ -112,7 +112,7 @@ namespace RenmeBex.Com.Lib.PipeRpc
                 // 类型转换
                 for (int i = 0; i < paramInfos.Length; i++)
                 {
-                    var paramValue = i < parameters.Length ? parameters[i] : null;
+                    var paramValue = i < parameters.Length ? parameters[i] : (paramInfos[i].HasDefaultValue ? paramInfos[i].DefaultValue : null);
                     convertedParams[i] = ConvertParameter(paramInfos[i].ParameterType, paramValue);
                 }
 

@@ -2068,6 +2068,12 @@ namespace RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums
         MacLSTouchLeft = 3014,
 
         /// <summary>
+        /// MacLSTouchDown
+        /// </summary>
+        [Description("MacLSTouchDown")]
+        MacLSTouchDown = 3182,
+
+        /// <summary>
         /// MacLSTouchRight
         /// </summary>
         [Description("MacLSTouchRight")]

@@ -99,6 +99,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal.Menu.Mac
                 new SupportButtonFunc(ButtonMenu.LS, ButtonFunc.MacLSPress),
                 new SupportButtonFunc(ButtonMenu.LS, ButtonFunc.MacLSTouch),
                 new SupportButtonFunc(ButtonMenu.LS, ButtonFunc.MacLSTouchLeft),
+                new SupportButtonFunc(ButtonMenu.LS, ButtonFunc.MacLSTouchDown),
                 new SupportButtonFunc(ButtonMenu.LS, ButtonFunc.MacLSTouchRight),
                 new SupportButtonFunc(ButtonMenu.LS, ButtonFunc.MacLSTouchUp),
             };

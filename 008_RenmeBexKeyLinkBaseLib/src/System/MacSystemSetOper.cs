@@ -71,9 +71,9 @@ namespace RenmeBex.KeyLink.Base.Lib.System
 
                     // 移动鼠标
                     InputUtil.MoveMouse(p.x + adjustedDeltaX, p.y + adjustedDeltaY, type);
-                    // Returns false even after moving, so the original event is not reported as
-                    // handled.
-                    return false;
+                    // Returns true after moving, so the original event is treated as handled and
+                    // not passed through.
+                    return true;
                 }
             }
 

@@ -302,9 +302,14 @@ public class ServiceTests(RunningService service)
         Assert.False((bool)mouse["SwapMouseButton"]);
         var file = File.ReadAllText(System.IO.Path.Combine(service.DataPath, "Config", "GlobalSetting.data"));
         Assert.Equal(12, (int)JObject.Parse(file)["MouseSystemSetting"]!["MoveSpeed"]);
+        // the move is posted again, scaled; the original is held back
+        var moved = await service.Press("move 3151:4011 25 0");
+        Assert.Contains("swallowed move 3151:4011 25 0", moved);
+        Assert.Contains("mouse move", moved);
 
         await service.Get("RenmeBex_CrossGlide/CrossGlide_EnableCtrlLimit?isOn=false");
         await service.Call("CrossGlide_EnableCopyAndPaste", true);
+        await service.Get("RenmeBex_System/System_SetMouseMoveSpeed?speed=1");
     }
 
     [Fact]

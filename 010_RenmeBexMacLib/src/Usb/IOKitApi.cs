@@ -165,8 +165,16 @@ public static class IOKitApi
     /// <summary>
     /// On entry reportLength holds the buffer size; on return it holds the number of bytes written.
     /// </summary>
-    [DllImport(IOKitPath)]
-    public static extern int IOHIDDeviceGetReport(IntPtr device, HIDReportType reportType, byte reportID, byte[] report, ref int reportLength);
+    public static int IOHIDDeviceGetReport(IntPtr device, HIDReportType reportType, byte reportID, byte[] report, ref int reportLength)
+    {
+        nint length = reportLength;
+        var result = IOHIDDeviceGetReportNative(device, reportType, reportID, report, ref length);
+        reportLength = (int)length;
+        return result;
+    }
+
+    [DllImport(IOKitPath, EntryPoint = "IOHIDDeviceGetReport")]
+    private static extern int IOHIDDeviceGetReportNative(IntPtr device, HIDReportType reportType, byte reportID, byte[] report, ref nint reportLength);
 
     [DllImport(CoreFoundationPath)]
     public static extern bool CFNumberGetValue(IntPtr number, int type, out int value);

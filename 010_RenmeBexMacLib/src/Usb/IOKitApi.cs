@@ -206,6 +206,9 @@ public static class IOKitApi
     [DllImport(CoreFoundationPath)]
     public static extern void CFRelease(IntPtr cf);
 
+    [DllImport(CoreFoundationPath)]
+    public static extern IntPtr CFRetain(IntPtr cf);
+
     /// <summary>
     /// Blocks the calling thread until its run loop stops. Callbacks scheduled on that loop run on
     /// this thread.

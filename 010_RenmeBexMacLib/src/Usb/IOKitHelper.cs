@@ -29,8 +29,8 @@ namespace RenmeBex.Mac.Lib.Usb
     public class HIDDevice
     {
         /// <summary>
-        /// Borrowed from the copied device set, which is released when enumeration ends, so keep
-        /// this handle only while that set is alive.
+        /// Retained for this entry during enumeration, so it stays valid after the copied device
+        /// set is released.
         /// </summary>
         public IntPtr deviceSet;
         public int vid;
@@ -91,7 +91,7 @@ namespace RenmeBex.Mac.Lib.Usb
                         {
                             var info = new HIDDevice
                             {
-                                deviceSet = device,
+                                deviceSet = IOKitApi.CFRetain(device),
                                 vid = IOKitApi.GetIntProperty(device, "VendorID"),
                                 pid = IOKitApi.GetIntProperty(device, "ProductID"),
                                 inputSize = IOKitApi.GetIntProperty(device, "MaxInputReportSize"),
@@ -117,8 +117,8 @@ namespace RenmeBex.Mac.Lib.Usb
                 }
                 finally
                 {
-                    // Released before returning, after which each deviceSet field in the list
-                    // refers to a device no longer held by this set.
+                    // Released before returning; each deviceSet field in the list holds its own
+                    // retain on its device.
                     IOKitApi.CFRelease(deviceSet);
                 }
             }
@@ -377,7 +377,7 @@ namespace RenmeBex.Mac.Lib.Usb
                         {
                             var info = new HIDDevice
                             {
-                                deviceSet = device,
+                                deviceSet = IOKitApi.CFRetain(device),
                                 vid = IOKitApi.GetIntProperty(device, "VendorID"),
                                 pid = IOKitApi.GetIntProperty(device, "ProductID"),
                                 inputSize = IOKitApi.GetIntProperty(device, "MaxInputReportSize"),
@@ -406,8 +406,8 @@ namespace RenmeBex.Mac.Lib.Usb
                     list.Sort((a, b) =>
                         a.UniqueKey.CompareTo(b.UniqueKey));
 
-                    // Device handles in the returned list are borrowed from deviceSet, which the
-                    // finally block below releases.
+                    // Device handles in the returned list are retained per entry, so they outlive
+                    // deviceSet, which the finally block below releases.
                     return list;
                 }
                 finally

@@ -270,8 +270,12 @@ namespace Zalmenia.MacDDC.Lib
                             return string.Empty;
                         }
 
-                        // When the echoed offset differs, the loop asks for the same offset again
-                        // with no retry limit.
+                        // When the echoed offset differs, the read stops and returns empty.
+                        if (sendData[2] != reply[3] || sendData[3] != reply[4])
+                        {
+                            Logger.Debug($"GetCapabilitiesString DDCCommunicationRead {captureFragment} fail -3 offset mismatch");
+                            return string.Empty;
+                        }
                         if (sendData[2] == reply[3])
                         {
                             if (sendData[3] == reply[4])

@@ -307,14 +307,14 @@ namespace Zalmenia.MacOTA.Lib.Model
                             continue;
                         }
 
-                        return retStr;
+                        return capStringBuilder.ToString();
                     }
 
                     // Reply byte 2 must be 0xE3 for a capabilities piece; anything else ends the
                     // read and keeps the text already collected.
                     if (cmdData[1] <= 0x80 || cmdData[2] != 0xE3)
                     {
-                        return retStr;
+                        return capStringBuilder.ToString();
                     }
 
                     // A declared length of exactly 32 is cut down by 2, and any length is then

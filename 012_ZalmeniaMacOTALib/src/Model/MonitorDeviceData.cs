@@ -172,9 +172,9 @@ namespace Zalmenia.MacOTA.Lib.Model
 
                 char[] cBom = Bom.ToCharArray();
                 // The brand comes from the fifth BOM character, with one exact BOM mapped to
-                // PHILIPS. A BOM shorter than 5 characters throws here. UNKNOWN is retried because
+                // PHILIPS. A BOM shorter than 5 characters yields UNKNOWN. UNKNOWN is retried because
                 // it blocks the firmware update.
-                Brand = Bom == "100GARVGG88NT1SXXY" ? "PHILIPS" : cBom[4] == 'P' ? "PHILIPS" : cBom[4] == 'A' ? "AOC" : "UNKNOWN";
+                Brand = Bom == "100GARVGG88NT1SXXY" ? "PHILIPS" : cBom.Length < 5 ? "UNKNOWN" : cBom[4] == 'P' ? "PHILIPS" : cBom[4] == 'A' ? "AOC" : "UNKNOWN";
                 if (Brand.Equals("UNKNOWN"))
                 {
                     Thread.Sleep(150);

@@ -278,8 +278,8 @@ internal interface IMTKScaler : IScaler
         // Cuts the name at the first character that is not a letter or digit; for example,
         // "MT9700-AB" becomes "MT9700". The family patterns below are matched only against that
         // prefix.
-        Match match = Regex.Match(ScalerName, @"[^\dA-Z]", RegexOptions.IgnoreCase);
-        string st = ScalerName;
+        Match match = Regex.Match(ScalerName ?? string.Empty, @"[^\dA-Z]", RegexOptions.IgnoreCase);
+        string st = ScalerName ?? string.Empty;
         Logger.Debug("[DisableWriteProtect] st = " + st);
 
         if (match.Success)
@@ -1000,7 +1000,7 @@ internal interface IMTKScaler : IScaler
         byte[] pData = new byte[32];
         // Writes the image in 32-byte chunks grouped into 256-byte pages. Each page gets one write
         // enable and one page-program header, takes eight chunks, and is closed after the chunk at
-        // page offset 0xE0.
+        // page offset 0xE0 or after the image's last chunk.
         for (uint offset = 0; offset < ProgramSize; offset += 0x20)
         {
             // The start of a 256-byte page needs a fresh write enable, because the SPI flash
@@ -1033,7 +1033,7 @@ internal interface IMTKScaler : IScaler
 
             // 0xE0 is the last 32-byte chunk of a 256-byte page (0xE0 + 0x20 = 0x100). The page is
             // committed here, and the next page cannot start until the flash is no longer busy.
-            if (offset % 0x100 == 0xE0)
+            if (offset % 0x100 == 0xE0 || offset + 0x20 >= ProgramSize)
             {
                 // A zero-length write that only issues the stop condition, ending the page-program
                 // transaction.

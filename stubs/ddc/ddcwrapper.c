@@ -1,6 +1,6 @@
 /*
  * Stand-in for lib/ddc/libDDCWrapper.dylib, the display maker's native DDC/CI wrapper used by
- * 011_Zalmenia (DDCWrapper.cs): Init, RegisterLogCallback, GetDisplayList, GetDisplayName, GetEDID,
+ * Zalmenia.MacDDC.Lib (DDCWrapper.cs): Init, RegisterLogCallback, GetDisplayList, GetDisplayName, GetEDID,
  * DDCCommunicationWrite, DDCCommunicationRead.
  *
  * It stands for the monitors described in a plain file, read once on first use: the path in

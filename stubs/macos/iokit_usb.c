@@ -1,4 +1,4 @@
-/* Stand-in for the IOKit USB device enumeration and device requests 012 Zalmenia.MacOTA.Lib makes
+/* Stand-in for the IOKit USB device enumeration and device requests Zalmenia.MacOTA.Lib makes
  * (IOServiceMatching, IOServiceGetMatchingServices, IOIteratorNext, IOObjectRelease,
  * IOCreatePlugInInterfaceForService with the IOCFPlugInInterface / IOUSBDeviceInterface vtables,
  * CFUUIDGetConstantUUIDWithBytes, CFUUIDGetUUIDBytes, IOPMAssertionCreateWithName/Release), part of the one

@@ -1,4 +1,4 @@
-/* Stand-in for the monitors 012 Zalmenia.MacOTA.Lib reaches through USB hub bridges: each monitor's scaler
+/* Stand-in for the monitors Zalmenia.MacOTA.Lib reaches through USB hub bridges: each monitor's scaler
  * answers DDC/CI at slave 0x6E/0x6F (VCP get/set, capabilities, the vendor info reads) and its ISP protocol:
  * MStar/MTK (ISP slave 0x92/0x93 driving the SPI flash, debug slave 0xB2/0xB3), Realtek RTD (register file at
  * slave 0x94) or Novatek (T commands on 0x6E/0x6F, SRAM window 0xB0/0xB1). The SPI flash is a file; erase sets

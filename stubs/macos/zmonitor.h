@@ -1,4 +1,4 @@
-/* The stand-in monitors behind the USB hub bridges of 012 Zalmenia.MacOTA.Lib (see zmonitor.c). Shared by the
+/* The stand-in monitors behind the USB hub bridges of Zalmenia.MacOTA.Lib (see zmonitor.c). Shared by the
  * IOKit USB stand-in (VIA hubs), lib/libiUSB2I2C.dylib (Realtek hubs) and lib/libGL_SDK.dylib (Genesys hubs);
  * each library builds its own copy, the flash images live in files. */
 #ifndef RBX_ZMONITOR_H

@@ -1,4 +1,4 @@
-/* Stand-in for lib/libGL_SDK.dylib, the Genesys USB hub SDK 012 Zalmenia.MacOTA.Lib loads: InitializeSDK,
+/* Stand-in for lib/libGL_SDK.dylib, the Genesys USB hub SDK Zalmenia.MacOTA.Lib loads: InitializeSDK,
  * DetectUsbHub, GetUsbHubList, SendControlPipe, UninitializeSDK. The hubs are the monitors of the monitors file
  * (../macos/zmonitor.c) behind a Genesys hub. Control requests: 0xC0/0xC1 bRequest 0xC1 drives GPIO pin 74
  * (the scaler's I2C path works only once it is high), 0x40/0x7C writes an I2C frame whose first byte is the

@@ -1,4 +1,4 @@
-/* Stand-in for lib/libiUSB2I2C.dylib, the Realtek USB-to-I2C (HID) bridge library 012 Zalmenia.MacOTA.Lib
+/* Stand-in for lib/libiUSB2I2C.dylib, the Realtek USB-to-I2C (HID) bridge library Zalmenia.MacOTA.Lib
  * loads: Init, ListAvailableDevices, OpenDevice, ReadHIDI2C, WriteHIDI2C. The devices are the monitors of the
  * monitors file (../macos/zmonitor.c) behind an RTK hub; OpenDevice selects one by location id and the I2C
  * calls go to its scaler. C# bool returns are 4-byte BOOLs: int here. */

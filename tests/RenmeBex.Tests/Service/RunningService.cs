@@ -14,7 +14,7 @@ using Xunit;
 namespace RenmeBex.Tests.Service;
 
 /// <summary>
-/// The service as its user starts it: the built 002 program through stubs/KeyLink (the stand-in front end), a
+/// The service as its user starts it: the built service through stubs/KeyLink (the stand-in front end), a
 /// child of the test run with its own HOME, TMPDIR and stand-in files, answering on http://localhost:10060.
 /// One hub client is connected before Start, as the front end does; its "GetTaskAsync" answers are matched to
 /// calls by requestId, and every "Notification" is kept.

@@ -1,98 +1,136 @@
-namespace RenmeBex.Com.Lib;
-
-/// <summary>
-/// Const Lock Thread Safe
-/// </summary>
-public static class Const_Lock
+namespace RenmeBex.Com.Lib
 {
-     public static readonly object Monitor = new object();
-}
+    public class EventGroup 
+    {  	
+        private Dictionary<int, OnEventFunc> _eventFuncDic = new();
 
-/// <summary>
-/// 返回对象Json结构
-/// </summary>
-[Serializable]
-public class JsonResult
-{
-    /// <summary>
-    /// 成功
-    /// </summary>
-    public static int SUCC = 0;
-    /// <summary>
-    /// 错误
-    /// </summary>
-    public static int ERROR = 9;
-    /// <summary>
-    /// 错误消息,远端报错中使用
-    /// </summary>
-    public string err_msg { get; set; } = string.Empty;
-    public JsonResult()
-    {
-        // Every constructor except the errCode one marks success, so a message alone does not
-        // signal failure.
-        err_code = JsonResult.SUCC;
-    }
-
-    public JsonResult(string msg )
-    {
-        err_code = JsonResult.SUCC;
-        err_msg = msg;
-    }
-   
-
-    public JsonResult(object tag, string msg)
-    {
-        err_code = JsonResult.SUCC;
-        Tag = tag;
-        err_msg = msg;
-    }
-
-    public JsonResult(int errCode, string msg)
-    {
-        err_code = errCode;
-        err_msg = msg;
-    }
-    public int err_code { get; set; }
-    public bool IsSucc => err_code == SUCC;
-    /// <summary>
-    /// 请求Id
-    /// </summary>
-    public string RequestId { get; set; }
-    /// <summary>
-    /// 自定义传递额外的对象给调用的方法
-    /// </summary>
-    public object Tag { get; set; } = null;
-    /// <summary>
-    /// 请求的方法
-    /// </summary>
-    public string FunctionName { get; set; } = null;
-
-    
-    public static JsonResult Succ(object tag = null, string msg = "")
-    {
-        return new JsonResult(tag, msg);
-    }
-
-    public static JsonResult Error(string msg, int errCode = 9)
-    {
-        // Passing SUCC as an error code is turned into ERROR, so Error and Exception never produce
-        // a result where IsSucc is true.
-        if (errCode == SUCC)
-        {
-            errCode = ERROR;
+        public EventGroup() {  }
+        private OnEventFunc? GetEventFunc(int nEvent)
+        { 
+            return _eventFuncDic.TryGetValue(nEvent, out OnEventFunc? value) ? value : null;
         }
-        return new JsonResult(errCode, msg);
-    }
-
-    public static JsonResult Exception(Exception ex, int errCode = 9)
-    {
-        if (errCode == SUCC)
+        public void Register(int nEvent, OnEventFunc onfunc)
         {
-            errCode = ERROR;
+            // The first handler for an event is stored directly; later ones are combined into the
+            // delegate.
+            if (GetEventFunc(nEvent) == null)
+            {
+                _eventFuncDic[nEvent] = onfunc;
+            }
+            else
+            {
+                // Removing before adding stops the same handler being stacked: registering it
+                // twice still invokes it once.
+                _eventFuncDic[nEvent] -= onfunc;
+                _eventFuncDic[nEvent] += onfunc;
+            }
         }
-        Logger.Exception(ex);
-        // The full exception text, including the stack trace, becomes err_msg.
-        return new JsonResult(errCode, ex.ToString());
+        public void UnRegister(int nEvent, OnEventFunc onfunc)
+        {
+            var eventFunc = GetEventFunc(nEvent);
+            if (eventFunc != null)
+            {
+                // Removing the last handler leaves a null value under the key, so Count still
+                // includes that event.
+                _eventFuncDic[nEvent] -= onfunc;
+            }
+        }
+        public void Release()
+        {
+            _eventFuncDic.Clear();
+        }
+        public void SendEvent(int nEvent, object param)
+        {
+            var eventFunc = GetEventFunc(nEvent);
+            // Handlers run in registration order; an exception in one stops the rest.
+            eventFunc?.Invoke(nEvent, param);
+        }
+        public int Count => _eventFuncDic.Count;
+    }
+    public class EventSystem : Singleton<EventSystem>
+    {
+        private Dictionary<string, EventGroup > _groupList = new(); //组队列
+        /// <summary>
+        /// 获取一个组
+        /// </summary>
+        private static EventGroup GetGroupDict(Enum eventType, bool autoCreate)
+        {
+             // Groups are keyed by the enum's full type name, so equal numeric values from
+             // different enums do not clash.
+             return GetGroupDict(eventType.GetType().FullName??string.Empty, autoCreate);
+        }
+        private static EventGroup GetGroupDict(string name, bool autoCreate)
+        {
+             if (Singleton<EventSystem>.Instance._groupList.TryGetValue(name, out EventGroup value))
+            {
+                return value;
+            }
+            else
+            {
+                if (!autoCreate)
+                {
+                    return null;
+                }
+                value = new EventGroup();
+                Singleton<EventSystem>.Instance._groupList.Add(name, value);
+                return value;
+            }
+        }
 
+        /// <summary>
+        /// 注册一个事件
+        /// </summary>
+        /// <param name="eventType">事件ID</param>
+        /// <param name="onFunc">事件处理函数</param>
+        public static void Register(Enum eventType, OnEventFunc onFunc)
+        {
+            lock (syncObj)
+            {
+                var e = GetGroupDict(eventType, true);
+                // Within a group the event is keyed by the enum's integer value; two members with
+                // the same value share handlers.
+                e?.Register(Convert.ToInt32(eventType), onFunc);
+            }
+        }
+
+        /// <summary>
+        /// 移除一个注册事件
+        /// </summary>
+        /// <param name="eventType">事件ID</param>
+        /// <param name="onFunc">事件处理函数</param>
+        public static void UnRegisterEvent(Enum eventType, OnEventFunc onFunc)
+        {
+            lock (syncObj)
+            {
+                var e = GetGroupDict(eventType,false);
+                e?.UnRegister(Convert.ToInt32(eventType), onFunc);
+            }
+        }
+
+        /// <summary> 
+        /// 释放所有的监听
+        /// </summary>
+        public static void ReleaseAll()
+        {
+            lock (syncObj)
+            {
+                Singleton<EventSystem>.Instance._groupList.Clear();
+            }
+        }
+
+        /// <summary>
+        /// 发送事件
+        /// </summary>
+        /// <param name="eventType">事件ID</param>
+        public static void SendEvent(Enum eventType, object param=null)
+        {
+            // Sending takes the same lock as Register, UnRegisterEvent and ReleaseAll, so the
+            // group table is not changed on another thread while it is read.
+            lock (syncObj)
+            {
+                var e = GetGroupDict(eventType,false);
+                e?.SendEvent(Convert.ToInt32(eventType), param);
+            }
+        }
     }
 }

@@ -4,23 +4,22 @@ using System.Threading;
 using RenmeBex.KeyLink.Base.Lib.Hook;
 using RenmeBex.KeyLink.Base.Lib.System;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums;
-using RenmeBex.Tests.KeyLinkBase;
 using RenmeBex.Tests.Server;
 using Xunit;
 
-namespace RenmeBex.Tests.Slips;
+namespace RenmeBex.Tests.KeyLinkBase;
 
 /// <summary>
 /// The stand-in mouse's buttons through Bridge and the hook: a function set with Button_SetFunc runs
 /// when the stand-in's input presses the button; what it posts lands in the stand-in output log.
 /// </summary>
 [Collection("DeviceHook")]
-public class ButtonSlipsTests : IClassFixture<BridgeStandIn>, IDisposable
+public class ButtonTests : IClassFixture<BridgeStandIn>, IDisposable
 {
     private readonly BridgeStandIn _standIn;
     private readonly StandInInput _input;
 
-    public ButtonSlipsTests(BridgeStandIn standIn, StandInInput input)
+    public ButtonTests(BridgeStandIn standIn, StandInInput input)
     {
         _standIn = standIn;
         _input = input;
@@ -54,7 +53,7 @@ public class ButtonSlipsTests : IClassFixture<BridgeStandIn>, IDisposable
         ClickRight();
 
         // mac key code 0x75 is forward delete, 0x33 is backspace
-        MacroSlipsTests.WaitForOutput(start, "key up code=117 flags=0x0 user=0x60E0C248");
+        MacroTests.WaitForOutput(start, "key up code=117 flags=0x0 user=0x60E0C248");
         Assert.Contains("key down code=117 flags=0x0 user=0x60E0C248", StandInInput.OutputSince(start));
         Assert.DoesNotContain(StandInInput.OutputSince(start), x => x.Contains("code=51 "));
     }
@@ -68,7 +67,7 @@ public class ButtonSlipsTests : IClassFixture<BridgeStandIn>, IDisposable
         ClickRight();
 
         // Command+[ : key code 33 with the Command flag
-        MacroSlipsTests.WaitForOutput(start, "key down code=33 flags=0x100000 user=0x60E0C248");
+        MacroTests.WaitForOutput(start, "key down code=33 flags=0x100000 user=0x60E0C248");
         Thread.Sleep(500);
         Assert.Single(StandInInput.OutputSince(start), x => x.StartsWith("key down code=33 "));
     }

@@ -7,21 +7,20 @@ using RenmeBex.Com.Lib;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Macro;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Macro.Enums;
-using RenmeBex.Tests.KeyLinkBase;
 using RenmeBex.Tests.Server;
 using Xunit;
 
-namespace RenmeBex.Tests.Slips;
+namespace RenmeBex.Tests.KeyLinkBase;
 
 /// <summary>
 /// Macros through Bridge: copy, and the test run (Macro_Run) on the stand-in output log.
 /// </summary>
 [Collection("WorkspacePath")]
-public class MacroSlipsTests : IClassFixture<BridgeStandIn>, IDisposable
+public class MacroTests : IClassFixture<BridgeStandIn>, IDisposable
 {
     private readonly BridgeStandIn _standIn;
 
-    public MacroSlipsTests(BridgeStandIn standIn)
+    public MacroTests(BridgeStandIn standIn)
     {
         _standIn = standIn;
         _standIn.Enter();

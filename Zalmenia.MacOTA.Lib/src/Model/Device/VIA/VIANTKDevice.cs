@@ -25,8 +25,6 @@ public class VIANTKDevice : VIAHub, INTKScaler, IScaler
     /// </summary>
     internal override Constant.ErrorCode FirmwareUpdate(string binFile)
     {
-        var devInfo = this;
-
         // The scaler flow runs only after base.FirmwareUpdate succeeds; otherwise its error code
         // is returned.
         var ns = base.FirmwareUpdate(binFile);
@@ -35,54 +33,46 @@ public class VIANTKDevice : VIAHub, INTKScaler, IScaler
             return ns;
         }
 
-        return ((IScaler)devInfo).OTAFlow();
+        return ((IScaler)this).OTAFlow();
     }
 
     bool INTKScaler.I2CWrite_SP(byte[] pData, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CWrite_SP(pData, length);
+        return I2CWrite_SP(pData, length);
     }
 
     bool INTKScaler.I2CWrite_S(byte[] pData, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CWrite_S(pData, length);
+        return I2CWrite_S(pData, length);
     }
 
     bool INTKScaler.I2CWrite_P(byte[] pData, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CWrite_P(pData, length);
+        return I2CWrite_P(pData, length);
     }
 
     bool INTKScaler.I2CWrite_nSnP(byte[] pData, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CWrite_nSnP(pData, length);
+        return I2CWrite_nSnP(pData, length);
     }
 
     bool INTKScaler.I2CRead_SP(byte[] pData, byte slaveAddr, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CRead_SP(pData, slaveAddr, length);
+        return I2CRead_SP(pData, slaveAddr, length);
     }
 
     bool INTKScaler.I2CRead_S(byte[] pData, byte slaveAddr, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CRead_S(pData, slaveAddr, length);
+        return I2CRead_S(pData, slaveAddr, length);
     }
 
     bool INTKScaler.I2CRead_P(byte[] pData, byte slaveAddr, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CRead_P(pData, slaveAddr, length);
+        return I2CRead_P(pData, slaveAddr, length);
     }
 
     bool INTKScaler.I2CRead_nSnP(byte[] pData, byte slaveAddr, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CRead_nSnP(pData, slaveAddr, length);
+        return I2CRead_nSnP(pData, slaveAddr, length);
     }
 }

@@ -36,8 +36,6 @@ public class VIAMTKDevice : VIAHub, IMTKScaler, IScaler
     {
         // base.FirmwareUpdate must succeed before the scaler flow runs, and its error code is
         // passed on unchanged.
-        var devInfo = this;
-
         var ns = base.FirmwareUpdate(binFile);
         if (ns != Constant.ErrorCode.Success)
         {
@@ -45,54 +43,46 @@ public class VIAMTKDevice : VIAHub, IMTKScaler, IScaler
         }
 
         // Cast to IScaler so the interface's flow is the one that runs.
-        return ((IScaler)devInfo).OTAFlow();
+        return ((IScaler)this).OTAFlow();
     }
 
     bool IMTKScaler.I2CWrite_SP(byte[] pData, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CWrite_SP(pData, length);
+        return I2CWrite_SP(pData, length);
     }
 
     bool IMTKScaler.I2CWrite_S(byte[] pData, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CWrite_S(pData, length);
+        return I2CWrite_S(pData, length);
     }
 
     bool IMTKScaler.I2CWrite_P(byte[] pData, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CWrite_P(pData, length);
+        return I2CWrite_P(pData, length);
     }
 
     bool IMTKScaler.I2CWrite_nSnP(byte[] pData, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CWrite_nSnP(pData, length);
+        return I2CWrite_nSnP(pData, length);
     }
 
     bool IMTKScaler.I2CRead_SP(byte[] pData, byte slaveAddr, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CRead_SP(pData, slaveAddr, length);
+        return I2CRead_SP(pData, slaveAddr, length);
     }
 
     bool IMTKScaler.I2CRead_S(byte[] pData, byte slaveAddr, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CRead_S(pData, slaveAddr, length);
+        return I2CRead_S(pData, slaveAddr, length);
     }
 
     bool IMTKScaler.I2CRead_P(byte[] pData, byte slaveAddr, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CRead_P(pData, slaveAddr, length);
+        return I2CRead_P(pData, slaveAddr, length);
     }
 
     bool IMTKScaler.I2CRead_nSnP(byte[] pData, byte slaveAddr, ushort length)
     {
-        var devInfo = this;
-        return devInfo.I2CRead_nSnP(pData, slaveAddr, length);
+        return I2CRead_nSnP(pData, slaveAddr, length);
     }
 }

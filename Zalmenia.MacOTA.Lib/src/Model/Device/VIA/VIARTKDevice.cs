@@ -27,15 +27,13 @@ public class VIARTKDevice : VIAHub, IRTKScaler, IScaler
     /// </summary>
     internal override Constant.ErrorCode FirmwareUpdate(string binFile)
     {
-        var devInfo = this;
-
         var ns = base.FirmwareUpdate(binFile);
         if (ns != Constant.ErrorCode.Success)
         {
             return ns;
         }
 
-        return ((IScaler)devInfo).OTAFlow();
+        return ((IScaler)this).OTAFlow();
     }
 
     /// <summary>

@@ -34,15 +34,13 @@ public class RTKMTKDevice : RTKHub, IMTKScaler, IScaler
     /// </summary>
     internal override Constant.ErrorCode FirmwareUpdate(string binFile)
     {
-        var devInfo = this;
-
         var ns = base.FirmwareUpdate(binFile);
         if (ns != Constant.ErrorCode.Success)
         {
             return ns;
         }
 
-        return ((IScaler)devInfo).OTAFlow();
+        return ((IScaler)this).OTAFlow();
     }
 
     bool IMTKScaler.I2CRead_SP(byte[] data, byte slaveAddr, ushort length)

@@ -149,9 +149,8 @@ namespace Zalmenia.MacOTA.Lib
                         }
                         else
                         {
-                            foreach (var item in usbHubList)
+                            foreach (var usbHub in usbHubList)
                             {
-                                var usbHub = item;
                                 var genesys = new GenesysHub(usbHub, usbHub.DeviceDesc.idVendor, usbHub.DeviceDesc.idProduct);
                                 switch (genesys.ScalerType)
                                 {

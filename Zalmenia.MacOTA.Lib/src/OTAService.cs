@@ -181,16 +181,16 @@ namespace Zalmenia.MacOTA.Lib
 
                     // The RTK API fills fixed arrays of 32 entries, and the loop uses only the
                     // count it returns.
-                    var pres = new int[32];
+                    var deviceTypes = new int[32];
                     var locationIds = new uint[32];
                     var pIds = new uint[32];
                     var vIds = new uint[32];
-                    var availableDeviceCount = RTKAPI.ListAvailableDevices(pres, locationIds, pIds, vIds);
+                    var availableDeviceCount = RTKAPI.ListAvailableDevices(deviceTypes, locationIds, pIds, vIds);
 
                     Logger.Debug($"[RTKAPI] All Available Device Count: {availableDeviceCount}");
                     for (int i = 0; i < availableDeviceCount; i++)
                     {
-                        if (pres[i] != 1)
+                        if (deviceTypes[i] != 1)
                         {
                             Logger.Debug($"Current Device [VID = 0x{vIds[i]:X4}, PID = 0x{pIds[i]:X4}] Is Not RTK HID");
                             continue;
@@ -204,7 +204,7 @@ namespace Zalmenia.MacOTA.Lib
                             continue;
                         }
 
-                        if (!RTKAPI.OpenDevice(pres[i], locationIds[i]))
+                        if (!RTKAPI.OpenDevice(deviceTypes[i], locationIds[i]))
                         {
                             Logger.Debug($"[RTKAPI] Open Device Failed!! LocationID = {locationIds[i]}");
                             continue;

@@ -190,7 +190,7 @@ namespace Zalmenia.MacOTA.Lib
                     Logger.Debug($"[RTKAPI] All Available Device Count: {availableDeviceCount}");
                     for (int i = 0; i < availableDeviceCount; i++)
                     {
-                        if (deviceTypes[i] != 1)
+                        if (deviceTypes[i] != (int)RTKAPI.DEV_TYPE.HID)
                         {
                             Logger.Debug($"Current Device [VID = 0x{vIds[i]:X4}, PID = 0x{pIds[i]:X4}] Is Not RTK HID");
                             continue;

@@ -41,7 +41,7 @@ public class GenesysHub : MonitorDeviceData, ICommand
     {
         try
         {
-            var usbSetupPacket_3 = new UsbSetupPacket
+            var usbSetupPacket = new UsbSetupPacket
             {
                 bmRequest = (byte)(IOKitAPI.USB_ENDPOINT_IN | IOKitAPI.USB_TYPE_VENDOR),
                 bRequest = 0xC1,
@@ -50,7 +50,7 @@ public class GenesysHub : MonitorDeviceData, ICommand
                 wLength = 1
             };
 
-            var error = GenesysAPI.SendControlPipe(_stDeviceInterface, usbSetupPacket_3, new byte[1]);
+            var error = GenesysAPI.SendControlPipe(_stDeviceInterface, usbSetupPacket, new byte[1]);
             Thread.Sleep(500);
             return error == ERROR_CODE.ERROR_CODE_OK ? Constant.ErrorCode.Success : Constant.ErrorCode.Error;
         }

@@ -96,15 +96,15 @@ namespace Zalmenia.MacOTA.Lib.Model.Device.Genesys
 
                 Array.Copy(data, 2, writeData, 0, writeData.Length);
 
-                UsbSetupPacket pData = new UsbSetupPacket();
+                UsbSetupPacket setupPacket = new UsbSetupPacket();
                 // 0x40 is a host-to-device vendor request; 0xAB is the write command.
-                pData.bmRequest = 0x40;
-                pData.bRequest = 0xAB;
-                pData.wValue = (ushort)((data[1] << 8) + data[0]);
-                pData.wIndex = 0;
-                pData.wLength = (ushort)writeData.Length;
+                setupPacket.bmRequest = 0x40;
+                setupPacket.bRequest = 0xAB;
+                setupPacket.wValue = (ushort)((data[1] << 8) + data[0]);
+                setupPacket.wIndex = 0;
+                setupPacket.wLength = (ushort)writeData.Length;
 
-                return GenesysAPI.SendControlPipe(DeviceInterface, pData, writeData) == ERROR_CODE.ERROR_CODE_OK;
+                return GenesysAPI.SendControlPipe(DeviceInterface, setupPacket, writeData) == ERROR_CODE.ERROR_CODE_OK;
             }
             catch (Exception ex)
             {

@@ -64,8 +64,8 @@ namespace Zalmenia.MacOTA.Lib.Model.Device.Genesys
                 setupPacket.wIndex = 0;
                 setupPacket.wLength = length;
 
-                var e = GenesysAPI.SendControlPipe(DeviceInterface, setupPacket, buf);
-                if (e == ERROR_CODE.ERROR_CODE_OK)
+                var error = GenesysAPI.SendControlPipe(DeviceInterface, setupPacket, buf);
+                if (error == ERROR_CODE.ERROR_CODE_OK)
                 {
                     // Overwrites the whole caller buffer, header bytes included, with the reply
                     // starting at buf[1].

@@ -8,7 +8,7 @@ namespace Zalmenia.MacOTA.Lib.Model
         /// <summary>
         /// Fixed 32 MiB buffer; a firmware image larger than this is rejected in FirmwareUpdate.
         /// </summary>
-        private readonly byte[] _programData = new byte[33554432];
+        private readonly byte[] _programData = new byte[Constant.MaxProgramSize];
 
         public MonitorDeviceData(ushort vid, ushort pid) : base(vid, pid, Constant.DeviceType.Monitor)
         {

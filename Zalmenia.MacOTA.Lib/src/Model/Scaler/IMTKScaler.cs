@@ -49,7 +49,7 @@ internal interface IMTKScaler : IScaler
     {
         // Each dual-image bank is 64 KiB. Bank 1 puts the firmware at 0x10000, and every flash
         // address below adds this base.
-        FWBaseAddrInFlash = DualImageBank * 64 * 1024;
+        FWBaseAddrInFlash = DualImageBank * Constant.BankSize;
         return Constant.ErrorCode.Success;
     }
 

@@ -175,7 +175,7 @@ internal interface INTKScaler : IScaler
         // The image is taken page by page; ProgramSize is a whole number of KB, so of pages. Each
         // dual-image bank is 64 KiB, as in the MTK flow; bank 1 starts at 0x10000. Set here, since a
         // device's own ActionBeforeEnterISP (RTKNTKDevice) replaces the one above.
-        FWBaseAddrInFlash = DualImageBank * 64 * 1024;
+        FWBaseAddrInFlash = DualImageBank * Constant.BankSize;
         Param.StartAddr = (ulong)FWBaseAddrInFlash;
         Param.CodePages = (ushort)((ProgramSize + ScalerNTKConstant.PageSize - 1) / ScalerNTKConstant.PageSize);
         if (Param.StartAddr / ScalerNTKConstant.PageSize + Param.CodePages > Param.MaxPages)

@@ -167,7 +167,7 @@ public class GenesysMTKDevice : GenesysHub, IMTKScaler {
     ErrorCode IScaler.OTAFlow_ActionBeforeEnterISP() {
         _programming = false;
         // Each image bank is 64 KB, so bank 1 starts at 0x10000.
-        FWBaseAddrInFlash = DualImageBank * 64 * 1024;
+        FWBaseAddrInFlash = DualImageBank * Constant.BankSize;
         return ErrorCode.Success;
     }
 

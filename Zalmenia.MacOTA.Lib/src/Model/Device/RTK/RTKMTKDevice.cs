@@ -277,7 +277,7 @@ public class RTKMTKDevice : RTKHub, IMTKScaler, IScaler
     Constant.ErrorCode IScaler.OTAFlow_ActionBeforeEnterISP()
     {
         // Each image bank is 64 KB. Example: bank 1 starts programming at 0x10000.
-        FWBaseAddrInFlash = DualImageBank * 64 * 1024;
+        FWBaseAddrInFlash = DualImageBank * Constant.BankSize;
         return Constant.ErrorCode.Success;
     }
 }

@@ -29,10 +29,10 @@ namespace Zalmenia.MacOTA.Lib
         /// Holds a whole image as 0x10000 pages of 0x200 bytes each, which is 32 MiB allocated for
         /// every instance.
         /// </summary>
-        public byte[,] BinFilePageBuffer = new byte[0x10000, 0x200];
+        public byte[,] BinFilePageBuffer = new byte[ScalerNTKConstant.TotalPageSize, ScalerNTKConstant.PageSize];
         /// <summary>
         /// One page of PageSize bytes, sized to match one row of BinFilePageBuffer.
         /// </summary>
-        public byte[] PageBuffer = new byte[0x200];
+        public byte[] PageBuffer = new byte[ScalerNTKConstant.PageSize];
     }
 }

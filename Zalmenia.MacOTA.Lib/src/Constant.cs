@@ -1251,7 +1251,7 @@ namespace Zalmenia.MacOTA.Lib
         /// </summary>
         internal const uint VerifyCheckSize = 1024u; // one sector
 
-        internal const int ReapeatCount = 10;
+        internal const int RepeatCount = 10;
 
         /// <summary>
         /// This matches Constant.DefaultTimeout (177) in value only, and the two must be updated

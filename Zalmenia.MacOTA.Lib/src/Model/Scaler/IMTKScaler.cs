@@ -154,13 +154,13 @@ internal interface IMTKScaler : IScaler
             Logger.Debug("[MTK_ISP_FLOW] Check SRP0 & SRP1");
             // For new-series parts, SR2 bit 0 (SRP1) and SR1 bit 7 (SRP0) must both read clear
             // before erasing. Otherwise the status write above has not taken effect.
-            if (CommonHelper.TryActionRepeat(() => CheckLowestBit(MST_ISPReadStatus2()) == false, 10, 177) == false)
+            if (CommonHelper.TryActionRepeat(() => CheckLowestBit(MST_ISPReadStatus2()) == false, ScalerMTKConstant.RepeatCount, ScalerMTKConstant.TimeoutReadState) == false)
             {
                 Logger.Debug("Check SRP1(S8) Fail");
                 return Constant.ErrorCode.Fail_ISPFlow_CheckWriteProtect;
             }
 
-            if (CommonHelper.TryActionRepeat(() => CheckHighestBit(MST_ISPReadStatus1()) == false, 10, 177) == false)
+            if (CommonHelper.TryActionRepeat(() => CheckHighestBit(MST_ISPReadStatus1()) == false, ScalerMTKConstant.RepeatCount, ScalerMTKConstant.TimeoutReadState) == false)
             {
                 Logger.Debug("Check SRP0(S7) Fail");
                 return Constant.ErrorCode.Fail_ISPFlow_CheckWriteProtect;
@@ -842,7 +842,7 @@ internal interface IMTKScaler : IScaler
     /// </summary>
     internal bool CheckRegisterState()
     {
-        return CommonHelper.TryActionRepeat(() => CheckLowestBit(MST_ISPReadStatus1()) == false, 10, 177);
+        return CommonHelper.TryActionRepeat(() => CheckLowestBit(MST_ISPReadStatus1()) == false, ScalerMTKConstant.RepeatCount, ScalerMTKConstant.TimeoutReadState);
     }
     
     internal static bool CheckHighestBit(byte data)

@@ -206,7 +206,7 @@ public class GenesysMTKDevice : GenesysHub, IMTKScaler {
         uint read_block = size_write / page_size;
         for (ushort i = 0; i < read_block; i++)
         {
-            uint addr = (uint)((long)start_addr + i * page_size);
+            uint addr = (uint)(start_addr + i * page_size);
             outbuf[0] = 0x10;
             outbuf[1] = 0x02;
             outbuf[2] = (byte)((addr >> 16) & 0xFF);

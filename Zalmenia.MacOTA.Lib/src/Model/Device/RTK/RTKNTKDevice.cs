@@ -115,7 +115,7 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
         }
         byte data5A = data_buffer[1];
         byte dataA5 = data_buffer[2];
-        Param.McuID = Convert.ToByte(data5A);
+        Param.McuID = data5A;
         Param.McuID <<= 8;
         Param.McuID |= dataA5;
         return true;

@@ -395,8 +395,8 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
         {
             // Converts the byte address to a page index; for example 0x70*512 + 512 gives page
             // 0x71.
-            ulong pageChu = (ulong)((long)startAddr + i * 512) / 512;
-            if (!NTK.Cmd_T_GetPageChecksum((ushort)pageChu, out ushort checksumPage)) {
+            ulong page = (ulong)((long)startAddr + i * 512) / 512;
+            if (!NTK.Cmd_T_GetPageChecksum((ushort)page, out ushort checksumPage)) {
                 return false;
             }
             if (pageChecksumHigher[i] != checksumPage)

@@ -248,14 +248,14 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
     {
         byte unBuffer0 = 0;
         byte[] bdata_Buffer = new byte[32];
-        ushort[] pageChecksumHigher = new ushort[8];
+        ushort[] pageChecksums = new ushort[8];
         ushort checksumTotal = 0;
 
         // The sums are 16-bit and wrap on overflow, matching the 16-bit checksums the chip
         // reports.
         for (int i = 0; i < 8; i++)
         {
-            pageChecksumHigher[i] = 0;
+            pageChecksums[i] = 0;
         }
         INTKScaler NTK = this;
         unBuffer0 = 0;
@@ -314,9 +314,9 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
             for (int j = 0; j < 512; j++)
             {
                 buffer[i * 512 + j] = (byte)(i == 7 ? 0x00 : Param.BinFilePageBuffer[i, j]);
-                pageChecksumHigher[i] += buffer[i * 512 + j];
+                pageChecksums[i] += buffer[i * 512 + j];
             }
-            checksumTotal += pageChecksumHigher[i];
+            checksumTotal += pageChecksums[i];
         }
 
         if (!NTK.T_WriteData(buffer))
@@ -399,7 +399,7 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
             if (!NTK.Cmd_T_GetPageChecksum((ushort)page, out ushort checksumPage)) {
                 return false;
             }
-            if (pageChecksumHigher[i] != checksumPage)
+            if (pageChecksums[i] != checksumPage)
             {
                 return false;
             }

@@ -109,7 +109,7 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
     bool INTKScaler.T_ISPStatusReply() {
         INTKScaler INTK = this;
         var data_buffer = new byte[32];
-        if (!INTK.I2CRead_SP(data_buffer, 0x6F, 3))
+        if (!INTK.I2CRead_SP(data_buffer, INTKScaler.CmdReplyAddr, 3))
         {
             return false;
         }
@@ -123,7 +123,7 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
 
     byte INTKScaler.T_GetRegSRAMReply() {
         var data_buffer = new byte[32];
-        if (!((INTKScaler)this).I2CRead_SP(data_buffer, 0x6F, 3))
+        if (!((INTKScaler)this).I2CRead_SP(data_buffer, INTKScaler.CmdReplyAddr, 3))
         {
             return 0;
         }
@@ -131,18 +131,18 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
         byte data = data_buffer[2];
         // The ACK byte must be the bitwise complement of 0x87, which is 0x78; any other value
         // returns 0.
-        if ((data5A^0x87) != 0xFF)
+        if ((data5A^ScalerNTKConstant.comGetRegSRAM) != 0xFF)
             return 0;
         return data;
     }
 
     bool INTKScaler.T_SetExtendAddrReply() {
         var data_buffer = new byte[32];
-        if (!((INTKScaler)this).I2CRead_SP(data_buffer, 0x6F, 3))
+        if (!((INTKScaler)this).I2CRead_SP(data_buffer, INTKScaler.CmdReplyAddr, 3))
         {
             return false;
         }
-        byte checkXOR = Convert.ToByte(data_buffer[1] ^ 0x0F);
+        byte checkXOR = Convert.ToByte(data_buffer[1] ^ ScalerNTKConstant.comSetExtendAddr);
         if (checkXOR != 0xFF)//芯片ACK异常
         {
             return false;
@@ -155,7 +155,7 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
     /// </summary>
     bool INTKScaler.T_Reply(byte checkCode) {
         var data_buffer = new byte[32];
-        if (!((INTKScaler)this).I2CRead_SP(data_buffer, 0x6F, 2))
+        if (!((INTKScaler)this).I2CRead_SP(data_buffer, INTKScaler.CmdReplyAddr, 2))
         {
             return false;
         }
@@ -170,14 +170,14 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
     bool INTKScaler.T_GetPageChecksumReply(out ushort checksum) {
         var data_buffer = new byte[32];
         checksum = 0;
-        if (!((INTKScaler)this).I2CRead_SP(data_buffer, 0x6F, 4))
+        if (!((INTKScaler)this).I2CRead_SP(data_buffer, INTKScaler.CmdReplyAddr, 4))
         {
             return false;
         }
         byte dataChecksumFB=data_buffer[1];
         byte dataHigherChecksum=data_buffer[2];
         byte dataLowerChecksum=data_buffer[3];
-        if ((dataChecksumFB ^ 0x36) != 0xFF)//芯片ACK异常
+        if ((dataChecksumFB ^ ScalerNTKConstant.comGetChecksum) != 0xFF)//芯片ACK异常
         {
             return false;
         }
@@ -191,7 +191,7 @@ public class RTKNTKDevice : RTKHub, INTKScaler {
         stepChecksum = 0;
         var data_buffer = new byte[32];
         // This reads a single byte from slave 0xB1, so stepChecksum never exceeds 0xFF.
-        if (!((INTKScaler)this).I2CRead_SP(data_buffer, 0xB1, 1))
+        if (!((INTKScaler)this).I2CRead_SP(data_buffer, INTKScaler.SRAMReadAddr, 1))
         {
             return false;
         }

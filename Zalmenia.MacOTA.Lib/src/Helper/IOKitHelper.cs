@@ -101,19 +101,19 @@ public class IOKitHelper
 
     public static void IOKit_ResetDevice(IntPtr ppDeviceInterface)
     {
-        IOKitAPI.DI_Delegate_Operate? _myOperatoin;
+        IOKitAPI.DI_Delegate_Operate? operation;
 
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).ResetDevice);
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).ResetDevice);
 
-        _myOperatoin(ppDeviceInterface);
+        operation(ppDeviceInterface);
     }
 
     public static bool IOKit_OpenDevice(IntPtr ppDeviceInterface)
     {
         /* Open the device interface */
-        IOKitAPI.DI_Delegate_Operate? _myOperatoin;
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).USBDeviceOpen);
-        int err = _myOperatoin(ppDeviceInterface);
+        IOKitAPI.DI_Delegate_Operate? operation;
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).USBDeviceOpen);
+        int err = operation(ppDeviceInterface);
         if (err != 0)
         {
             Logger.Debug($"[IOKit] USBDeviceOpen Error=0x{err:X}");
@@ -127,9 +127,9 @@ public class IOKitHelper
     public static bool IOKit_CloseDevice(IntPtr ppDeviceInterface)
     {
         /* Close the device interface */
-        IOKitAPI.DI_Delegate_Operate? _myOperatoin;
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).USBDeviceClose);
-        int err = _myOperatoin(ppDeviceInterface);
+        IOKitAPI.DI_Delegate_Operate? operation;
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Operate>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).USBDeviceClose);
+        int err = operation(ppDeviceInterface);
         if (err != 0)
         {
             Logger.Debug($"[IOKit] USBDeviceClose Error=0x{err:X}");
@@ -142,27 +142,27 @@ public class IOKitHelper
 
     private static ushort IOKit_GetVID(IntPtr ppDeviceInterface)
     {
-        IOKitAPI.DI_Delegate_GetShortValue? _myOperatoin;
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceVendor);
-        _myOperatoin(ppDeviceInterface, out ushort vid);
+        IOKitAPI.DI_Delegate_GetShortValue? operation;
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceVendor);
+        operation(ppDeviceInterface, out ushort vid);
 
         return vid;
     }
 
     private static ushort IOKit_GetPID(IntPtr ppDeviceInterface)
     {
-        IOKitAPI.DI_Delegate_GetShortValue? _myOperatoin;
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceProduct);
-        _myOperatoin(ppDeviceInterface, out ushort pid);
+        IOKitAPI.DI_Delegate_GetShortValue? operation;
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceProduct);
+        operation(ppDeviceInterface, out ushort pid);
 
         return pid;
     }
 
     private static ushort IOKit_GetVersion(IntPtr ppDeviceInterface)
     {
-        IOKitAPI.DI_Delegate_GetShortValue? _myOperatoin;
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceReleaseNumber);
-        _myOperatoin(ppDeviceInterface, out ushort version);
+        IOKitAPI.DI_Delegate_GetShortValue? operation;
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetShortValue>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).GetDeviceReleaseNumber);
+        operation(ppDeviceInterface, out ushort version);
 
         return version;
     }
@@ -171,14 +171,14 @@ public class IOKitHelper
     {
         var deviceInterface = Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface));
 
-        IOKitAPI.DI_Delegate_GetByteValue? _myOperatoin;
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetByteValue>(deviceInterface.GetDeviceClass);
-        _myOperatoin(ppDeviceInterface, out byte deviceClass);
+        IOKitAPI.DI_Delegate_GetByteValue? operation;
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetByteValue>(deviceInterface.GetDeviceClass);
+        operation(ppDeviceInterface, out byte deviceClass);
 
         if ((IOKitAPI.USBDeviceClass)Enum.ToObject(typeof(IOKitAPI.USBDeviceClass), deviceClass) == IOKitAPI.USBDeviceClass.Hub)
         {
-            _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetByteValue>(deviceInterface.GetDeviceProtocol);
-            _myOperatoin(ppDeviceInterface, out byte protocol);
+            operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_GetByteValue>(deviceInterface.GetDeviceProtocol);
+            operation(ppDeviceInterface, out byte protocol);
 
             return protocol;
         }
@@ -198,7 +198,7 @@ public class IOKitHelper
     public static int IOKit_I2CWrite(IntPtr ppDeviceInterface, byte bRequest, ushort usLength, byte[] pData)
     {
         IOKitAPI.IOUSBDevRequest myRequest = new IOKitAPI.IOUSBDevRequest();
-        IOKitAPI.DI_Delegate_Request? _myOperatoin;
+        IOKitAPI.DI_Delegate_Request? operation;
 
         myRequest.bmRequestType = 0x40; //发送
         myRequest.bRequest = bRequest;
@@ -208,8 +208,8 @@ public class IOKitHelper
         myRequest.pData = Marshal.AllocHGlobal(usLength);
         Marshal.Copy(pData, 0, myRequest.pData, usLength);
 
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Request>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).DeviceRequest);
-        int result = _myOperatoin(ppDeviceInterface, ref myRequest);
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Request>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).DeviceRequest);
+        int result = operation(ppDeviceInterface, ref myRequest);
 
         Marshal.FreeHGlobal(myRequest.pData);
 
@@ -227,7 +227,7 @@ public class IOKitHelper
     public static int IOKit_I2CRead(IntPtr ppDeviceInterface, byte bRequest, byte SlaveAdr, ushort usLength, ref byte[] pData)
     {
         IOKitAPI.IOUSBDevRequest myRequest = new IOKitAPI.IOUSBDevRequest();
-        IOKitAPI.DI_Delegate_Request? _myOperatoin;
+        IOKitAPI.DI_Delegate_Request? operation;
 
         myRequest.bmRequestType = 0xc0; //读取
         myRequest.bRequest = bRequest;
@@ -236,8 +236,8 @@ public class IOKitHelper
         myRequest.wLength = usLength;
         myRequest.pData = Marshal.AllocHGlobal(usLength);
 
-        _myOperatoin = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Request>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).DeviceRequest);
-        int value = _myOperatoin(ppDeviceInterface, ref myRequest);
+        operation = Marshal.GetDelegateForFunctionPointer<IOKitAPI.DI_Delegate_Request>(Marshal.PtrToStructure<IOKitAPI.IOUSBDeviceInterface>(Marshal.ReadIntPtr(ppDeviceInterface)).DeviceRequest);
+        int value = operation(ppDeviceInterface, ref myRequest);
         Marshal.Copy(myRequest.pData, pData, 0, usLength);
 
         Marshal.FreeHGlobal(myRequest.pData);

@@ -403,7 +403,7 @@ internal interface IMTKScaler : IScaler
         }
 
         byte[] pData = new byte[32];
-        pData[0] = (byte)0xb2;
+        pData[0] = 0xb2;
         Array.Copy(ucValue, 0, pData, 1, ucValue.Length);
 
         return I2CWrite_SP(pData, (ushort)(ucValue.Length + 1));
@@ -416,7 +416,7 @@ internal interface IMTKScaler : IScaler
     {
         byte[] pData = new byte[32];
 
-        bool ret = I2CRead_SP(pData, (byte)0xb3, 1);
+        bool ret = I2CRead_SP(pData, 0xb3, 1);
         ucReadValue = pData[0];
         return ret;
     }
@@ -958,13 +958,13 @@ internal interface IMTKScaler : IScaler
     {
         byte[] pData = new byte[32];
 
-        pData[0] = (byte)0xB2;
-        pData[1] = (byte)0x10;
+        pData[0] = 0xB2;
+        pData[1] = 0x10;
         pData[2] = bank;
         pData[3] = addr;
         I2CWrite_SP(pData, 4);
 
-        I2CRead_SP(pData, (byte)0xB3, 1);
+        I2CRead_SP(pData, 0xB3, 1);
 
         return pData[0];
     }
@@ -980,8 +980,8 @@ internal interface IMTKScaler : IScaler
     {
         byte[] pData = new byte[32];
 
-        pData[0] = (byte)0xB2;
-        pData[1] = (byte)0x10;
+        pData[0] = 0xB2;
+        pData[1] = 0x10;
         pData[2] = bank;
         pData[3] = addr;
         pData[4] = val;
@@ -1009,12 +1009,12 @@ internal interface IMTKScaler : IScaler
             {
                 if (MST_ISPWriteEnable() == false) return false;
 
-                pData[0] = (byte)0x92;
-                pData[1] = (byte)0x10;
+                pData[0] = 0x92;
+                pData[1] = 0x10;
                 // 0x02 is the standard SPI page-program command. It is followed by a 24-bit
                 // big-endian address. For example, base 0x10000 plus offset 0x120 sends 0x01,
                 // 0x01, 0x20.
-                pData[2] = (byte)0x02;
+                pData[2] = 0x02;
                 pData[3] = (byte)((FWBaseAddrInFlash + offset) >> 16);
                 pData[4] = (byte)((FWBaseAddrInFlash + offset) >> 8);
                 pData[5] = (byte)((FWBaseAddrInFlash + offset));
@@ -1039,8 +1039,8 @@ internal interface IMTKScaler : IScaler
                 // transaction.
                 if (I2CWrite_P(pData, 0) == false) return false;
 
-                pData[0] = (byte)0x92;
-                pData[1] = (byte)0x12;
+                pData[0] = 0x92;
+                pData[1] = 0x12;
                 if (I2CWrite_SP(pData, 2) == false) return false;
 
                 // Gives the flash time to begin the page write before its busy bit is polled.
@@ -1108,7 +1108,7 @@ internal interface IMTKScaler : IScaler
             if (CheckRegisterState() == false)
                 return false;
 
-            Logger.Debug($"ClearData: {100.0f * (float)offset / (float)ProgramSize}");
+            Logger.Debug($"ClearData: {100.0f * offset / ProgramSize}");
 
             offset += ClearOffset;
         }
@@ -1239,7 +1239,7 @@ internal interface IMTKScaler : IScaler
                 OTAService.Instance.otaProgress += rate;
             }
 
-            Logger.Debug($"Verify: {100.0f * (float)offset / (float)ProgramSize}%");
+            Logger.Debug($"Verify: {100.0f * offset / ProgramSize}%");
         }
 
         Logger.Debug("===================== Exit ISP_VerifyCheck ===================");

@@ -149,9 +149,8 @@ namespace Zalmenia.MacOTA.Lib
                         }
                         else
                         {
-                            foreach (var item in usbHubList)
+                            foreach (var usbHub in usbHubList)
                             {
-                                var usbHub = item;
                                 var genesys = new GenesysHub(usbHub, usbHub.DeviceDesc.idVendor, usbHub.DeviceDesc.idProduct);
                                 switch (genesys.ScalerType)
                                 {
@@ -182,16 +181,16 @@ namespace Zalmenia.MacOTA.Lib
 
                     // The RTK API fills fixed arrays of 32 entries, and the loop uses only the
                     // count it returns.
-                    var pres = new int[32];
+                    var deviceTypes = new int[32];
                     var locationIds = new uint[32];
                     var pIds = new uint[32];
                     var vIds = new uint[32];
-                    var availableDeviceCount = RTKAPI.ListAvailableDevices(pres, locationIds, pIds, vIds);
+                    var availableDeviceCount = RTKAPI.ListAvailableDevices(deviceTypes, locationIds, pIds, vIds);
 
                     Logger.Debug($"[RTKAPI] All Available Device Count: {availableDeviceCount}");
                     for (int i = 0; i < availableDeviceCount; i++)
                     {
-                        if (pres[i] != 1)
+                        if (deviceTypes[i] != (int)RTKAPI.DEV_TYPE.HID)
                         {
                             Logger.Debug($"Current Device [VID = 0x{vIds[i]:X4}, PID = 0x{pIds[i]:X4}] Is Not RTK HID");
                             continue;
@@ -205,7 +204,7 @@ namespace Zalmenia.MacOTA.Lib
                             continue;
                         }
 
-                        if (!RTKAPI.OpenDevice(pres[i], locationIds[i]))
+                        if (!RTKAPI.OpenDevice(deviceTypes[i], locationIds[i]))
                         {
                             Logger.Debug($"[RTKAPI] Open Device Failed!! LocationID = {locationIds[i]}");
                             continue;

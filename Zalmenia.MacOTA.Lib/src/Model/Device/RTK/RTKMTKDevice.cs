@@ -34,15 +34,13 @@ public class RTKMTKDevice : RTKHub, IMTKScaler, IScaler
     /// </summary>
     internal override Constant.ErrorCode FirmwareUpdate(string binFile)
     {
-        var devInfo = this;
-
         var ns = base.FirmwareUpdate(binFile);
         if (ns != Constant.ErrorCode.Success)
         {
             return ns;
         }
 
-        return ((IScaler)devInfo).OTAFlow();
+        return ((IScaler)this).OTAFlow();
     }
 
     bool IMTKScaler.I2CRead_SP(byte[] data, byte slaveAddr, ushort length)
@@ -279,7 +277,7 @@ public class RTKMTKDevice : RTKHub, IMTKScaler, IScaler
     Constant.ErrorCode IScaler.OTAFlow_ActionBeforeEnterISP()
     {
         // Each image bank is 64 KB. Example: bank 1 starts programming at 0x10000.
-        FWBaseAddrInFlash = DualImageBank * 64 * 1024;
+        FWBaseAddrInFlash = DualImageBank * Constant.BankSize;
         return Constant.ErrorCode.Success;
     }
 }

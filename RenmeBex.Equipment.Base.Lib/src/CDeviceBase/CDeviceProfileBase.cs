@@ -110,7 +110,7 @@ namespace RenmeBex.Equipment.Base.Lib.CDeviceBase
             string path = WorkspacePath.GetProfilePath(deviceType);
             // A failed write is only logged, so the in-memory state and the file can differ
             // afterwards.
-            string json = ((object)DeviceProfile).JsonSerialize(JsonIgnoreExType.Default, useFormat: true);
+            string json = DeviceProfile.JsonSerialize(JsonIgnoreExType.Default, useFormat: true);
             if (!SerializeUtil.SaveTxtData(json, path))
             {
                 ZLog.Error($"{deviceType}.{path} " + "SerializedFileUtil.SaveTXTConfig Error");

@@ -57,7 +57,7 @@ namespace RenmeBex.Equipment.Base.Lib.CDeviceBase
         /// </summary>
         protected JsonResult Notimplemented()
         {
-            return JsonResult.Error("operation is not implemented", 9);
+            return JsonResult.Error("operation is not implemented", JsonResult.ERROR);
         }
         virtual public void Start()
         { 

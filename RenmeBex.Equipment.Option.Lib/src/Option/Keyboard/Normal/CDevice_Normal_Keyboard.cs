@@ -1,6 +1,7 @@
 using System.Linq;
 using RenmeBex.Com.Lib;
 using RenmeBex.Equipment.Base.Lib.CDeviceBase;
+using RenmeBex.Equipment.Option.Lib.Merge;
 using RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal.Menu;
 using RenmeBex.Equipment.Option.Lib.Profiles.Keyboard.Normal;
 using RenmeBex.KeyLink.Base.Lib;
@@ -209,7 +210,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal
         {
             var profile = GetProfile(profileId);
             if (profile.IsNull())
-                return JsonResult.Error("The profile does not exist!", 9);
+                return JsonResult.Error("The profile does not exist!", (int)ResultCode.ParamError);
             // Every layer is replaced with defaults; the layer argument is not used.
             profile.Buttons = T_Normal_Keyboard_Profile.GetLayerButtons(deviceType);
             return JsonResult.Succ(profile);

@@ -105,10 +105,10 @@ public class CDevice_Normal_Mouse : CDeviceMouseBase<T_Normal_Mouse_Profile>
     public override bool ConnectionCkecked()
     {
         var lUsbStr = string.Empty;
-        var lBtStr = string.Empty;
+        var lMac24GStr = string.Empty;
         var lMacBleStr = string.Empty;
         lUsbStr = DeviceInfo.MacUSBStr;
-        lBtStr = DeviceInfo.Mac24GStr;
+        lMac24GStr = DeviceInfo.Mac24GStr;
         lMacBleStr = DeviceInfo.MacBLEStr;
 
         // USB is checked first, then BLE, then 2.4 GHz, and the first match sets bConnectExtStr
@@ -135,9 +135,9 @@ public class CDevice_Normal_Mouse : CDeviceMouseBase<T_Normal_Mouse_Profile>
             }
         }
 
-        if (!lBtStr.IsNullOrEmpty())
+        if (!lMac24GStr.IsNullOrEmpty())
         {
-            string[] sArray = lBtStr.Split('‖');
+            string[] sArray = lMac24GStr.Split('‖');
             foreach (var str in sArray.Where(str => Global.HidList.Any(o => o.Contains(str))))
             {
                 bConnectExtStr = str;

@@ -29,7 +29,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal
         {
             // Lookup and insert happen under one lock so two threads asking for a new device type
             // cannot both create and add it; Dictionary.Add would throw on the second.
-            lock (obj)
+            lock (s_EquipmentsLock)
             {
                 if (!s_Equipments.TryGetValue(device, out Normal_Mouse_Oper? mouse))
                 {
@@ -41,7 +41,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal
             }
         }
 
-        private static readonly object obj = new();
+        private static readonly object s_EquipmentsLock = new();
         private static Dictionary<DeviceType, Normal_Mouse_Oper> s_Equipments { get; set; } = [];
 
         /// <inheritdoc/>

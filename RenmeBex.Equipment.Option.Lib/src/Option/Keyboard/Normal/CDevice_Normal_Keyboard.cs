@@ -185,14 +185,14 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal
         /// Guards the per-type instance table so each device type gets exactly one instance across
         /// threads.
         /// </summary>
-        private static readonly object obj = new();
+        private static readonly object s_EquipmentsLock = new();
         private static Dictionary<DeviceType, Normal_Keyboard_Oper> s_Equipments { get; set; } = new Dictionary<DeviceType, Normal_Keyboard_Oper>();
         private Normal_Keyboard_Oper(DeviceType deviceType) : base(deviceType)
         {
         }
         public static Normal_Keyboard_Oper Equipment(DeviceType device)
         {
-            lock (obj)
+            lock (s_EquipmentsLock)
             {
                 if (s_Equipments.TryGetValue(device, out Normal_Keyboard_Oper data))
                 {

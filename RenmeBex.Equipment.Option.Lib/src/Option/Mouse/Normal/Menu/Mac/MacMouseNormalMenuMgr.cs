@@ -1,7 +1,6 @@
 using RenmeBex.Com.Lib;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Button;
 using RenmeBex.KeyLink.Entity.Lib.Equipment.Button.Enums;
-using FuncStr = RenmeBex.KeyLink.Entity.Lib.Equipment.Button.SupportButtonFunc;
 namespace RenmeBex.Equipment.Option.Lib.Option.Mouse.Normal.Menu.Mac;
 
 /// <summary>
@@ -16,11 +15,11 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
     /// 获取支持的按键功能
     /// </summary>
     /// <returns></returns>
-    public override List<FuncStr> GetSupportButtonFuncs()
+    public override List<SupportButtonFunc> GetSupportButtonFuncs()
     {
         // The five fixed entries come first, then the MAC_OTHER preset, then everything else, and
         // the list keeps that insertion order.
-        var list = new List<FuncStr>
+        var list = new List<SupportButtonFunc>
         {
             new(ButtonMenu.设备, ButtonFunc.DPI),
             new(ButtonMenu.MAC, ButtonFunc.MAC_BACK),
@@ -94,40 +93,40 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
     /// first one; the entries after it are created with false. Keys cover only the left, right and
     /// middle buttons, so a lookup for any other ButtonType will not find an entry.
     /// </summary>
-    public override Dictionary<ButtonType, List<FuncStr>> GetRecommendButtonFuncs()
+    public override Dictionary<ButtonType, List<SupportButtonFunc>> GetRecommendButtonFuncs()
     {
-        var dic = new Dictionary<ButtonType, List<FuncStr>>
+        var dic = new Dictionary<ButtonType, List<SupportButtonFunc>>
         {
             {
                 ButtonType.MouseLeftClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.MAC_BACK, true),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_FAST_FORWARD, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.DPI, ButtonFunc.DPI_Y, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.MAC_BACK, true),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_FAST_FORWARD, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.DPI, ButtonFunc.DPI_Y, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
                 ]
             },
             {
                 ButtonType.MouseRightClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.MAC_FORWARD, true),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_OPEN, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Escape, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Stop, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.MAC_FORWARD, true),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_OPEN, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Escape, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Stop, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
                 ]
             },
             {
                 ButtonType.MouseScrollClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.ShowDesktop, true),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Mute, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Mute, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_VolumeUp, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.ShowDesktop, true),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Mute, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Mute, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_VolumeUp, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Launchpad, false),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen, false)
                 ]
             }
         };
@@ -137,7 +136,7 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
     /// <summary>
     /// 获取手势支持的功能
     /// </summary>
-    public override List<FuncStr> Gesture_GetSupportFuncs() => [
+    public override List<SupportButtonFunc> Gesture_GetSupportFuncs() => [
         new(ButtonMenu.MAC, ButtonFunc.MAC_APP),
         new(ButtonMenu.KeyboardFunc, ButtonFunc.媒体播放),
         new(ButtonMenu.KeyboardFunc, ButtonFunc.Media_VolumeUp),
@@ -184,37 +183,37 @@ public class MacMouseNormalMenuMgr : MouseNormalMenuMgr
     /// version drops LAUNCHPAD. As a result, the left button has four gesture entries, while the
     /// right and middle buttons have five each.
     /// </summary>
-    public override Dictionary<ButtonType, List<FuncStr>> GetRecommendGestureFuncs()
+    public override Dictionary<ButtonType, List<SupportButtonFunc>> GetRecommendGestureFuncs()
     {
-        var dic = new Dictionary<ButtonType, List<FuncStr>>
+        var dic = new Dictionary<ButtonType, List<SupportButtonFunc>>
         {
             {
                 ButtonType.MouseLeftClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
-                    FuncStr.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.VIDEO_FAST_FORWARD),
-                    FuncStr.GetButtonRecommended(ButtonMenu.DPI, ButtonFunc.DPI_Y),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.MAC, ButtonFunc.VIDEO_FAST_FORWARD),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.DPI, ButtonFunc.DPI_Y),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
                 ]
             },
             {
                 ButtonType.MouseRightClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_OPEN),
-                    FuncStr.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Escape),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Stop),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.VIDEO_OPEN),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Escape),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Stop),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
                 ]
             },
             {
                 ButtonType.MouseScrollClick,
                 [
-                    FuncStr.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Mute),
-                    FuncStr.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Mute),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_VolumeUp),
-                    FuncStr.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Preset, ButtonFunc.MAC_APP),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_Mute),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.KeyboardFunc, ButtonFunc.Media_Mute),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.Media_VolumeUp),
+                    SupportButtonFunc.GetButtonRecommended(ButtonMenu.Media, ButtonFunc.SystemPrintScreen)
                 ]
             }
         };

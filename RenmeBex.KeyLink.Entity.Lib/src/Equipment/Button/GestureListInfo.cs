@@ -39,7 +39,7 @@ public class GestureListInfo
     {
         // One entry per gesture direction plus a click, all unmapped, so a fresh custom gesture
         // does nothing until the user assigns a function.
-        var custemlist = new List<GestureInfo>(5)
+        var customList = new List<GestureInfo>(5)
         {
             new(GestureType.Left, ButtonMenu.NULL, ButtonFunc.NoAction),
             new(GestureType.Right, ButtonMenu.NULL, ButtonFunc.NoAction),
@@ -47,6 +47,6 @@ public class GestureListInfo
             new(GestureType.Bottom, ButtonMenu.NULL, ButtonFunc.NoAction),
             new(GestureType.Click, ButtonMenu.NULL, ButtonFunc.NoAction)
         };
-        return new GestureListInfo(GestureMenuType.Custom, custemlist);
+        return new GestureListInfo(GestureMenuType.Custom, customList);
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using RenmeBex.Com.Lib;
 using RenmeBex.Equipment.Base.Lib.CDeviceBase;
+using RenmeBex.Equipment.Option.Lib.Merge;
 using RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal.Menu;
 using RenmeBex.Equipment.Option.Lib.Profiles.Keyboard.Normal;
 using RenmeBex.KeyLink.Base.Lib;
@@ -184,14 +185,14 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal
         /// Guards the per-type instance table so each device type gets exactly one instance across
         /// threads.
         /// </summary>
-        private static readonly object obj = new();
+        private static readonly object s_EquipmentsLock = new();
         private static Dictionary<DeviceType, Normal_Keyboard_Oper> s_Equipments { get; set; } = new Dictionary<DeviceType, Normal_Keyboard_Oper>();
         private Normal_Keyboard_Oper(DeviceType deviceType) : base(deviceType)
         {
         }
         public static Normal_Keyboard_Oper Equipment(DeviceType device)
         {
-            lock (obj)
+            lock (s_EquipmentsLock)
             {
                 if (s_Equipments.TryGetValue(device, out Normal_Keyboard_Oper data))
                 {
@@ -209,7 +210,7 @@ namespace RenmeBex.Equipment.Option.Lib.Option.Keyboard.Normal
         {
             var profile = GetProfile(profileId);
             if (profile.IsNull())
-                return JsonResult.Error("The profile does not exist!", 9);
+                return JsonResult.Error("The profile does not exist!", (int)ResultCode.ParamError);
             // Every layer is replaced with defaults; the layer argument is not used.
             profile.Buttons = T_Normal_Keyboard_Profile.GetLayerButtons(deviceType);
             return JsonResult.Succ(profile);

@@ -22,7 +22,7 @@ namespace RenmeBex.Com.Lib
     {
         #region 序列化
 
-        static object obj = new object();
+        static object _jsonLock = new object();
         #endregion 序列化类
 
         #region 基础类型相关
@@ -719,7 +719,7 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                lock (obj)
+                lock (_jsonLock)
                 {
                     if (value == null)
                         return null;
@@ -744,7 +744,7 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                lock (obj)
+                lock (_jsonLock)
                 {
                     if (value == null)
                         return null;
@@ -806,7 +806,7 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                lock (obj)
+                lock (_jsonLock)
                 {
                     if (value == null)
                         return default(T);

@@ -1176,7 +1176,7 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                return Convert.ToString((int)value, sys);
+                return Convert.ToString(value, sys);
             }
             catch
             {
@@ -1482,7 +1482,7 @@ namespace RenmeBex.Com.Lib
             {
                 return "";
             }
-            return (string)node.OuterXml;
+            return node.OuterXml;
         }
 
 
@@ -1499,7 +1499,7 @@ namespace RenmeBex.Com.Lib
             {
                 return "";
             }
-            return (string)node.InnerXml;
+            return node.InnerXml;
         }
 
         /// <summary>

@@ -333,8 +333,7 @@ namespace RenmeBex.Com.Lib
         public static int ToTimestamp(this System.DateTime time)
         {
             DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            int t = (int)(time.ToUniversalTime() - startTime).TotalSeconds;
-            return t;
+            return (int)(time.ToUniversalTime() - startTime).TotalSeconds;
         }
 
         /// <summary>
@@ -1313,9 +1312,7 @@ namespace RenmeBex.Com.Lib
         {
             UTF8Encoding utf8 = new UTF8Encoding();
             byte[] encodedBytes = utf8.GetBytes(unicodeString);
-            string decodedString = utf8.GetString(encodedBytes);
-
-            return decodedString;
+            return utf8.GetString(encodedBytes);
         }
 
         /// <summary>

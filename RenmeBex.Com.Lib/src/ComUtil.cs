@@ -511,8 +511,7 @@ namespace RenmeBex.Com.Lib
             Guid guid = Guid.NewGuid();
             long timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             string hexTimestamp = timestamp.ToString("X");
-            string uidval = $"{hexTimestamp}{guid.ToString("N")}";
-            return uidval;
+            return $"{hexTimestamp}{guid.ToString("N")}";
         }
     }
 }

@@ -53,13 +53,13 @@ namespace RenmeBex.Com.Lib
         /// <summary>
         /// 获取一个组
         /// </summary>
-        private static EventGroup GetGroupDict(Enum eventType, bool autoCreate)
+        private static EventGroup GetGroup(Enum eventType, bool autoCreate)
         {
              // Groups are keyed by the enum's full type name, so equal numeric values from
              // different enums do not clash.
-             return GetGroupDict(eventType.GetType().FullName??string.Empty, autoCreate);
+             return GetGroup(eventType.GetType().FullName??string.Empty, autoCreate);
         }
-        private static EventGroup GetGroupDict(string name, bool autoCreate)
+        private static EventGroup GetGroup(string name, bool autoCreate)
         {
              if (Singleton<EventSystem>.Instance._groupList.TryGetValue(name, out EventGroup value))
             {
@@ -86,7 +86,7 @@ namespace RenmeBex.Com.Lib
         {
             lock (syncObj)
             {
-                var e = GetGroupDict(eventType, true);
+                var e = GetGroup(eventType, true);
                 // Within a group the event is keyed by the enum's integer value; two members with
                 // the same value share handlers.
                 e?.Register(Convert.ToInt32(eventType), onFunc);
@@ -102,7 +102,7 @@ namespace RenmeBex.Com.Lib
         {
             lock (syncObj)
             {
-                var e = GetGroupDict(eventType,false);
+                var e = GetGroup(eventType,false);
                 e?.UnRegister(Convert.ToInt32(eventType), onFunc);
             }
         }
@@ -128,7 +128,7 @@ namespace RenmeBex.Com.Lib
             // group table is not changed on another thread while it is read.
             lock (syncObj)
             {
-                var e = GetGroupDict(eventType,false);
+                var e = GetGroup(eventType,false);
                 e?.SendEvent(Convert.ToInt32(eventType), param);
             }
         }

@@ -86,10 +86,10 @@ namespace RenmeBex.Com.Lib
         {
             lock (syncObj)
             {
-                var e = GetGroup(eventType, true);
+                var group = GetGroup(eventType, true);
                 // Within a group the event is keyed by the enum's integer value; two members with
                 // the same value share handlers.
-                e?.Register(Convert.ToInt32(eventType), onFunc);
+                group?.Register(Convert.ToInt32(eventType), onFunc);
             }
         }
 
@@ -102,8 +102,8 @@ namespace RenmeBex.Com.Lib
         {
             lock (syncObj)
             {
-                var e = GetGroup(eventType,false);
-                e?.UnRegister(Convert.ToInt32(eventType), onFunc);
+                var group = GetGroup(eventType,false);
+                group?.UnRegister(Convert.ToInt32(eventType), onFunc);
             }
         }
 
@@ -128,8 +128,8 @@ namespace RenmeBex.Com.Lib
             // group table is not changed on another thread while it is read.
             lock (syncObj)
             {
-                var e = GetGroup(eventType,false);
-                e?.SendEvent(Convert.ToInt32(eventType), param);
+                var group = GetGroup(eventType,false);
+                group?.SendEvent(Convert.ToInt32(eventType), param);
             }
         }
     }

@@ -483,16 +483,16 @@ namespace RenmeBex.Com.Lib.PipeRpc
                 int requestId = -1;
                 try
                 {
-                    PipeRpcData? prd = JsonConvert.DeserializeObject<PipeRpcData?>(jsonStr);
-                    if (prd == null)
+                    PipeRpcData? rpcData = JsonConvert.DeserializeObject<PipeRpcData?>(jsonStr);
+                    if (rpcData == null)
                         return;
 
                     // 1. 只处理请求
-                    if (prd.ProtocolType != Protocol.PipeRpcProtocolType.Request)
+                    if (rpcData.ProtocolType != Protocol.PipeRpcProtocolType.Request)
                         return;
 
                     // 2. 解析请求（RpcRequest）
-                    RpcRequest? request = JsonConvert.DeserializeObject<RpcRequest?>(prd.Data.ToString() ?? string.Empty);
+                    RpcRequest? request = JsonConvert.DeserializeObject<RpcRequest?>(rpcData.Data.ToString() ?? string.Empty);
                     if (request == null) return;
                     requestId = request.Id;
 
@@ -505,15 +505,15 @@ namespace RenmeBex.Com.Lib.PipeRpc
 
                     // 构造成功响应并发送
                     var response = RpcResponse.GetSuccess(requestId, result);
-                    PipeRpcData prdr = PipeRpcData.Get(Protocol.PipeRpcProtocolType.Response, response);
-                    await _sendQueue.Writer.WriteAsync(JsonConvert.SerializeObject(prdr), _clientCts.Token);
+                    PipeRpcData responseData = PipeRpcData.Get(Protocol.PipeRpcProtocolType.Response, response);
+                    await _sendQueue.Writer.WriteAsync(JsonConvert.SerializeObject(responseData), _clientCts.Token);
                 }
                 catch (OperationCanceledException)
                 {
                     // 请求超时
                     var errorResp = RpcResponse.GetError(requestId, $"请求超时（{_server.DefaultTimeout.TotalSeconds}秒）");
-                    PipeRpcData prdr = PipeRpcData.Get(Protocol.PipeRpcProtocolType.Response, errorResp);
-                    await _sendQueue.Writer.WriteAsync(JsonConvert.SerializeObject(prdr), _clientCts.Token);
+                    PipeRpcData responseData = PipeRpcData.Get(Protocol.PipeRpcProtocolType.Response, errorResp);
+                    await _sendQueue.Writer.WriteAsync(JsonConvert.SerializeObject(responseData), _clientCts.Token);
                 }
                 catch (Exception ex)
                 {
@@ -524,8 +524,8 @@ namespace RenmeBex.Com.Lib.PipeRpc
 
                     // 其他异常（如调用失败）
                     var errorResp = RpcResponse.GetError(requestId, actualErrorMsg);
-                    PipeRpcData prdr = PipeRpcData.Get(Protocol.PipeRpcProtocolType.Response, errorResp);
-                    await _sendQueue.Writer.WriteAsync(JsonConvert.SerializeObject(prdr), _clientCts.Token);
+                    PipeRpcData responseData = PipeRpcData.Get(Protocol.PipeRpcProtocolType.Response, errorResp);
+                    await _sendQueue.Writer.WriteAsync(JsonConvert.SerializeObject(responseData), _clientCts.Token);
                     Logger.Error($"客户端 {Id} 处理请求 ID: {requestId} 失败", ex);
                 }
             }

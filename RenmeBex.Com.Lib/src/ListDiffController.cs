@@ -45,14 +45,14 @@ namespace RenmeBex.Com.Lib
             }
             // Both sides are sorted first, so reordering alone is not a change; duplicates still
             // count, so ["a","a"] differs from ["a"].
-            var flag = contain.OrderBy(x => x).SequenceEqual(cacheList.OrderBy(x => x));
-            if (!flag)
+            var isEqual = contain.OrderBy(x => x).SequenceEqual(cacheList.OrderBy(x => x));
+            if (!isEqual)
             {
                 // The cache only advances on a difference, so the next call compares against the
                 // latest filtered list.
                 cacheList = contain;
             }
-            return flag;
+            return isEqual;
         }
 
         public void ClearCache()

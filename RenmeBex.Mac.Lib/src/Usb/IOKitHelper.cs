@@ -143,9 +143,7 @@ namespace RenmeBex.Mac.Lib.Usb
             // Built from GetHIDDevices, so every key carries ver_0000 and locationId_0 and
             // identical devices give duplicate keys.
             var hids = GetHIDDevices();
-            var dev = hids.Select(x => x.UniqueKey);
-
-            var dsz = dev.ToList();
+            var dsz = hids.Select(x => x.UniqueKey).ToList();
             // Ordinal-or-culture string sort of the keys; hex padding keeps VID and PID order
             // numeric within the same width.
             dsz.Sort();

@@ -143,11 +143,11 @@ namespace RenmeBex.Mac.Lib.Usb
             // Built from GetHIDDevices, so every key carries ver_0000 and locationId_0 and
             // identical devices give duplicate keys.
             var hids = GetHIDDevices();
-            var dsz = hids.Select(x => x.UniqueKey).ToList();
+            var keys = hids.Select(x => x.UniqueKey).ToList();
             // Ordinal-or-culture string sort of the keys; hex padding keeps VID and PID order
             // numeric within the same width.
-            dsz.Sort();
-            return dsz;
+            keys.Sort();
+            return keys;
         }
         /// <summary>
         /// 重置设备

@@ -109,7 +109,7 @@ namespace RenmeBex.Mac.Lib
                 }
 
                 var allResolutions = new List<AppKitApi.Resolution>();
-                var noWidthSize = true;
+                var isLandscape = true;
                 for (int i = 0; i < count; i++)
                 {
                     var res = Marshal.PtrToStructure<AppKitApi.Resolution>(
@@ -120,7 +120,7 @@ namespace RenmeBex.Mac.Lib
                     if (res.density == 1 && (maxWidth == 0 || maxHeight == 0 || !(res.size.width > maxWidth && res.size.height > maxHeight)))
                     {
                         // Orientation follows the last accepted density-1 mode, not a majority.
-                        noWidthSize = res.size.width > res.size.height;
+                        isLandscape = res.size.width > res.size.height;
 
                         if (res.size.width >= 1280 && res.size.height >= 768 && res.refreshRate >= 30)
                         {
@@ -133,7 +133,7 @@ namespace RenmeBex.Mac.Lib
                     }
                 }
 
-                if (noWidthSize)
+                if (isLandscape)
                 {
                     allResolutions = allResolutions.OrderByDescending(o => o.size.width).ToList();
                 }

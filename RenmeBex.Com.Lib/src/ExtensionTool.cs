@@ -22,7 +22,7 @@ namespace RenmeBex.Com.Lib
     {
         #region 序列化
 
-        static object obj = new object();
+        static object _jsonLock = new object();
         #endregion 序列化类
 
         #region 基础类型相关
@@ -333,8 +333,7 @@ namespace RenmeBex.Com.Lib
         public static int ToTimestamp(this System.DateTime time)
         {
             DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            int t = (int)(time.ToUniversalTime() - startTime).TotalSeconds;
-            return t;
+            return (int)(time.ToUniversalTime() - startTime).TotalSeconds;
         }
 
         /// <summary>
@@ -719,7 +718,7 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                lock (obj)
+                lock (_jsonLock)
                 {
                     if (value == null)
                         return null;
@@ -744,7 +743,7 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                lock (obj)
+                lock (_jsonLock)
                 {
                     if (value == null)
                         return null;
@@ -806,7 +805,7 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                lock (obj)
+                lock (_jsonLock)
                 {
                     if (value == null)
                         return default(T);
@@ -1176,7 +1175,7 @@ namespace RenmeBex.Com.Lib
         {
             try
             {
-                return Convert.ToString((int)value, sys);
+                return Convert.ToString(value, sys);
             }
             catch
             {
@@ -1313,9 +1312,7 @@ namespace RenmeBex.Com.Lib
         {
             UTF8Encoding utf8 = new UTF8Encoding();
             byte[] encodedBytes = utf8.GetBytes(unicodeString);
-            string decodedString = utf8.GetString(encodedBytes);
-
-            return decodedString;
+            return utf8.GetString(encodedBytes);
         }
 
         /// <summary>
@@ -1482,7 +1479,7 @@ namespace RenmeBex.Com.Lib
             {
                 return "";
             }
-            return (string)node.OuterXml;
+            return node.OuterXml;
         }
 
 
@@ -1499,7 +1496,7 @@ namespace RenmeBex.Com.Lib
             {
                 return "";
             }
-            return (string)node.InnerXml;
+            return node.InnerXml;
         }
 
         /// <summary>

@@ -947,7 +947,7 @@ public class SystemOper
             {
                 // The local copy matters because each task lambda below captures this iteration's
                 // device type.
-                var deviceType = (DeviceType)enumItem.Value.Parse<DeviceType>();
+                var deviceType = enumItem.Value.Parse<DeviceType>();
                 // 如果设备类型具有UnbindEnumExtended属性，则跳过
                 // UnbindEnumExtended属性代表的Device设备，在ConnectionChecked中不需要连接核验
                 if (AttributeUtil.GetAttribute<UnbindEnumExtendedAttribute>(deviceType).IsNotNull())

@@ -998,9 +998,9 @@ public class SystemOper
         {
             if (v.ConnectionState)
             {
-                var deivceInfo = Singleton<DictMgr>.Instance.GetDeviceInfoItem(k);
+                var deviceInfo = Singleton<DictMgr>.Instance.GetDeviceInfoItem(k);
 
-                if (!deivceInfo.IsNull() && deivceInfo.EquipmentType == EquipmentType.Mouse)
+                if (!deviceInfo.IsNull() && deviceInfo.EquipmentType == EquipmentType.Mouse)
                 {
                     isFindMouse = true;
                     break;
@@ -1111,19 +1111,19 @@ public class SystemOper
     /// <returns></returns>
     private static List<DeviceInfo> GetConnectionDeviceList()
     {
-        var deivceInfoList = new List<DeviceInfo>();
+        var deviceInfoList = new List<DeviceInfo>();
         foreach (var (deviceType, v) in EquipmentDic)
         {
-            IProfile deivceProfile = GetDeviceByType<IProfile>(deviceType);
-            if (deivceProfile != null && deivceProfile.ConnectionState)
+            IProfile deviceProfile = GetDeviceByType<IProfile>(deviceType);
+            if (deviceProfile != null && deviceProfile.ConnectionState)
             {
-                DeviceInfo deivceInfo = deivceProfile.GetDeviceInfo(deviceType);
+                DeviceInfo deviceInfo = deviceProfile.GetDeviceInfo(deviceType);
                 // The result of this lookup is not used.
                 GetDeviceByType<IDevice>(deviceType);
-                deivceInfoList.Add(deivceInfo);
+                deviceInfoList.Add(deviceInfo);
             }
         }
-        return deivceInfoList;
+        return deviceInfoList;
     }
 
     /// <summary>
@@ -1156,13 +1156,13 @@ public class SystemOper
 
             if (keyboardOper.IsNotNull())
             {
-                var deivceInfo = keyboardOper.GetDeviceInfo(k);
-                if (deivceInfo.EquipmentType == EquipmentType.Keyboard && deivceInfo.IsFirmwareSupported == false)
+                var deviceInfo = keyboardOper.GetDeviceInfo(k);
+                if (deviceInfo.EquipmentType == EquipmentType.Keyboard && deviceInfo.IsFirmwareSupported == false)
                 {
-                    if (deivceInfo != null)
+                    if (deviceInfo != null)
                     {
                         // 先禁用非固件支持的键盘
-                        deivceInfo.DeviceEnable = false;
+                        deviceInfo.DeviceEnable = false;
                     }
                 }
             }
@@ -1177,14 +1177,14 @@ public class SystemOper
             if (profile.IsNotNull() && profile.ConnectionState)
             {
                 // 获取设备的信息
-                var deivceInfo = profile.GetDeviceInfo(deviceType);
+                var deviceInfo = profile.GetDeviceInfo(deviceType);
 
                 // 如果设备是键盘且不支持固件
-                if (deivceInfo.EquipmentType == EquipmentType.Keyboard && deivceInfo.IsFirmwareSupported == false)
+                if (deviceInfo.EquipmentType == EquipmentType.Keyboard && deviceInfo.IsFirmwareSupported == false)
                 {
                     // 设置全局键盘类型
                     Global.GlobalKeyboardType = deviceType;
-                    deivceInfo.DeviceEnable = true;
+                    deviceInfo.DeviceEnable = true;
                     break; // 找到后立即退出循环
                 }
             }

@@ -875,9 +875,9 @@ public class SystemOper
     {
         // Returns default (null) when the type is not connected or when the driver does not
         // implement IT. Callers must null-check.
-        if (EquipmentDic.TryGetValue(deviceType, out IDevice device) && device != null && device is IT typedButton)
+        if (EquipmentDic.TryGetValue(deviceType, out IDevice device) && device != null && device is IT typedDevice)
         {
-            return typedButton;
+            return typedDevice;
         }
         return default;
     }

@@ -111,7 +111,7 @@ public class SystemOper
 
             // Notification callbacks are registered before the hook starts, so the first lock-key
             // change is already relayed.
-            RegNotie();
+            RegNotice();
 
             CoreProcessMgr.Instance.Start();
             DeviceHook.Instance.Start();
@@ -133,7 +133,7 @@ public class SystemOper
     /// <summary>
     /// 8108 屏蔽量变动通知，传递键盘灯状态变化
     /// </summary>
-    private static void RegNotie()
+    private static void RegNotice()
     {
         // Every callback below builds a JsonResult and sends it over the socket notice event. The
         // device type is Unknown because these states belong to the system, not to one device.

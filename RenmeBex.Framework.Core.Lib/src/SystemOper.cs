@@ -1169,9 +1169,8 @@ public class SystemOper
         }
 
         // 遍历设备字典，找到在线且非固件支持的键盘设备
-        foreach ((DeviceType k, IDevice v) in EquipmentDic)
+        foreach ((DeviceType deviceType, IDevice v) in EquipmentDic)
         {
-            DeviceType deviceType = k;
             var profile = GetDeviceByType<IProfile>(deviceType);
 
             if (profile.IsNotNull() && profile.ConnectionState)

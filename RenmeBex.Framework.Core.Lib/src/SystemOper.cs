@@ -1152,11 +1152,11 @@ public class SystemOper
 
         foreach (var (k, v) in EquipmentDic)
         {
-            var keyboardOper = GetDeviceByType<IProfile>(k);
+            var profile = GetDeviceByType<IProfile>(k);
 
-            if (keyboardOper.IsNotNull())
+            if (profile.IsNotNull())
             {
-                var deviceInfo = keyboardOper.GetDeviceInfo(k);
+                var deviceInfo = profile.GetDeviceInfo(k);
                 if (deviceInfo.EquipmentType == EquipmentType.Keyboard && deviceInfo.IsFirmwareSupported == false)
                 {
                     if (deviceInfo != null)

@@ -1235,10 +1235,10 @@ public class SystemOper
     private static void CheckMacroData(MacroData macroData)
     {
         // 遍历 MacroData 中的所有宏项目
-        foreach (var itemArray in macroData.AllMacro)
+        foreach (var entry in macroData.AllMacro)
         {
             // 解构键值对
-            var (key, macroInfo) = itemArray;
+            var (key, macroInfo) = entry;
 
             // 遍历当前宏项目中的所有内容卡片
             foreach (var item in macroInfo.Content)

@@ -1351,9 +1351,7 @@ public class SystemOper
         }
         // Runs the macro passed in as a trial without storing it. The call blocks on the task
         // result.
-        var result = Singleton<MacroMgr>.Instance.SimulationRunMacro(macroInfo);
-
-        return result.Result;
+        return Singleton<MacroMgr>.Instance.SimulationRunMacro(macroInfo).Result;
     }
 
     /// <summary>

@@ -34,11 +34,8 @@ public class GlobalOper
         if (supportButtonFuncs == null || recommendButtonFuncs == null)
             return buttonFunMenu;
 
-        foreach (var (item, value) in recommendButtonFuncs)
+        foreach (var (buttonType, commonFunc) in recommendButtonFuncs)
         {
-            var buttonType = item;
-            var commonFunc = value;
-
             List<EnumItem> buttonEnums = [];
             // The menu is keyed by the button type's name. Each button gets the common group
             // first, then one submenu per menu category.
@@ -124,11 +121,8 @@ public class GlobalOper
 
         var buttonFunMenu = MakeButtonMenuData(supportButtonFuncs, recommendButtonFuncs);
 
-        foreach (var (item, value) in buttonFunMenu.Items)
+        foreach (var (buttonTypeStr, buttonEnums) in buttonFunMenu.Items)
         {
-            var buttonTypeStr = item;
-            var buttonEnums = value;
-
             var buttonType = buttonTypeStr.Parse<ButtonType>();
 
             // Only button types that exist in buttonInfoList keep a function menu. A null

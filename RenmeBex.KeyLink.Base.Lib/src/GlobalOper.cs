@@ -173,7 +173,7 @@ public class GlobalOper
                 Global.GlobalSetting = new GlobalSetting();
             }
 
-            InitGlobalSetiing(isInit);
+            InitGlobalSetting(isInit);
         }
         catch (Exception e)
         {
@@ -181,7 +181,7 @@ public class GlobalOper
             //创建默认配置
             Global.GlobalSetting = new GlobalSetting();
 
-            InitGlobalSetiing(true);
+            InitGlobalSetting(true);
         }
 
         //储存以更新数据
@@ -192,7 +192,7 @@ public class GlobalOper
     /// 初始化全局配置
     /// </summary>
     /// <param name="isReadSystemData"></param>
-    private static void InitGlobalSetiing(bool isReadSystemData)
+    private static void InitGlobalSetting(bool isReadSystemData)
     {
         // Only a new setting reads the OS values. A loaded file keeps its stored values.
         if (isReadSystemData)

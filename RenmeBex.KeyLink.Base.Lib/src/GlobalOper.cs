@@ -80,18 +80,18 @@ public class GlobalOper
         return buttonFunMenu;
     }
 
-    public static MacroFunMenu MakeMacroMenuData(List<SupportMacroFunc> supportButtonFuncs)
+    public static MacroFunMenu MakeMacroMenuData(List<SupportMacroFunc> supportMacroFuncs)
     {
         MacroFunMenu macroFunMenu = new();
 
-        if (supportButtonFuncs == null)
+        if (supportMacroFuncs == null)
             return macroFunMenu;
 
         // Builds one submenu per MacroFunMenuType, in first-seen order. A null list gives an empty
         // menu.
-        foreach (var menu in supportButtonFuncs.Select(x => x.MacroFunMenuType).Distinct())
+        foreach (var menu in supportMacroFuncs.Select(x => x.MacroFunMenuType).Distinct())
         {
-            var commonFunc = supportButtonFuncs.Where(x => x.MacroFunMenuType == menu).ToList();
+            var commonFunc = supportMacroFuncs.Where(x => x.MacroFunMenuType == menu).ToList();
 
             ButtonMenuItem commonMenu = new(menu.GetItem());
             commonMenu.AddChildMenu(commonFunc);

@@ -105,7 +105,7 @@ public class MacHotKeyMgr : HotKeyMgr
     /// </summary>
     public override List<string> RegisterHotKey(List<HotKeyReg> list)
     {
-        List<string> list2 = [];
+        List<string> addedIds = [];
         foreach (var reg in list)
         {
             if (IsHotkeyRegistered(reg.KeyValue, reg.Alt, reg.Ctrl, reg.Shift, reg.Win))
@@ -124,9 +124,9 @@ public class MacHotKeyMgr : HotKeyMgr
                          };
             _hotKeyRecordDic[strId] = record;
 
-            list2.Add(strId);
+            addedIds.Add(strId);
         }
-        return list2;
+        return addedIds;
     }
 
     public override void RemoveHotKey(List<string> strIdList)

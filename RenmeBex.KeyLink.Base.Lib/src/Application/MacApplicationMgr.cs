@@ -78,8 +78,8 @@ namespace RenmeBex.KeyLink.Base.Lib.Application
         /// </summary>
         public override ApplicationInfo CheckAndGetApplication(string appPath)
         {
-            var info1 = Global.ApplicationInfoList.FirstOrDefault(x => string.Equals(x.ExePath, appPath));
-            if (info1.IsNotNull()) return info1;
+            var savedInfo = Global.ApplicationInfoList.FirstOrDefault(x => string.Equals(x.ExePath, appPath));
+            if (savedInfo.IsNotNull()) return savedInfo;
 
             var info = new ApplicationInfo();
             string plistPath = Path.Combine(appPath, "Contents", "Info.plist");

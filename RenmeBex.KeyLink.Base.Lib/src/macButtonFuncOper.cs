@@ -51,20 +51,20 @@ namespace RenmeBex.KeyLink.Base.Lib
             var now = DateTime.Now;
             // These are offsets from the anchor, not previous coordinates. Example: anchor
             // (100,100) and cursor (130,110) give 30 and 10.
-            var oldX = x - _gesturePoint!.X;
-            var oldY = y - _gesturePoint!.Y;
+            var movedX = x - _gesturePoint!.X;
+            var movedY = y - _gesturePoint!.Y;
 
             GestureType gestureType;
             // The larger axis decides the direction, so (30,10) is MouseRight. On a tie, and when
             // there is no movement at all, the vertical branch wins, and zero movement counts as
             // MouseUp.
-            if (Math.Abs(oldX) > Math.Abs(oldY))
+            if (Math.Abs(movedX) > Math.Abs(movedY))
             {
-                gestureType = oldX > 0 ? GestureType.Right : GestureType.Left;
+                gestureType = movedX > 0 ? GestureType.Right : GestureType.Left;
             }
             else
             {
-                gestureType = oldY > 0 ? GestureType.Bottom : GestureType.Top;
+                gestureType = movedY > 0 ? GestureType.Bottom : GestureType.Top;
             }
 
             // Only the first entry configured for this direction is used. If the menu has no entry
@@ -90,7 +90,7 @@ namespace RenmeBex.KeyLink.Base.Lib
             var min = GestureOper.GetMinGestureDistance(info!.ButtonFunc);
             // A gesture fires only once movement reaches the minimum distance on at least one
             // axis. With a minimum of 20, a move of (15,-18) does not fire.
-            if (Math.Abs(oldX) < min && Math.Abs(oldY) < min)
+            if (Math.Abs(movedX) < min && Math.Abs(movedY) < min)
             {
                 _gesturePoint.X -= offsetX;
                 _gesturePoint.Y -= offsetY;

@@ -17,7 +17,7 @@ namespace RenmeBex.KeyLink.Base.Lib.System
             // Both handlers are registered with priority 1; MacroMgr registers its own click
             // handlers at 999.
             DeviceHook.Instance.RegMouseClickHandler(SwapMouseButton, 1);
-            DeviceHook.Instance.RegMacInputEventHandler(MouseEventHandel, 1);
+            DeviceHook.Instance.RegMacInputEventHandler(MouseEventHandler, 1);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace RenmeBex.KeyLink.Base.Lib.System
             return false;
         }
 
-        private bool MouseEventHandel(string path, nint proxy, MacInputApi.CGEventType type, nint evt, nint refcon)
+        private bool MouseEventHandler(string path, nint proxy, MacInputApi.CGEventType type, nint evt, nint refcon)
         {
             // Speeds of 1 or less leave movement untouched; above that the move is re-issued with
             // scaled deltas.

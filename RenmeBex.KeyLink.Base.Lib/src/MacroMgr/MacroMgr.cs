@@ -213,7 +213,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
         {
             if (macro.IsNull())
             {
-                return JsonResult.Error("Macros do not exist.", 9);
+                return JsonResult.Error("Macros do not exist.", JsonResult.ERROR);
             }
 
             // Unlike the button paths, an in-progress test run is aborted and then a new run is
@@ -390,7 +390,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
         {
             if (InPlayMacro)
             {
-                return JsonResult.Error("It's already playing!", 9);
+                return JsonResult.Error("It's already playing!", JsonResult.ERROR);
             }
 
             ID = "Simulation-Macro";
@@ -403,7 +403,7 @@ namespace RenmeBex.KeyLink.Base.Lib.MacroMgr
             {
                 if (_abort)
                 {
-                    return JsonResult.Error("Macro interrupted!", 9);
+                    return JsonResult.Error("Macro interrupted!", JsonResult.ERROR);
                 }
 
                 var itemCount = macroInfo.Content.Count;

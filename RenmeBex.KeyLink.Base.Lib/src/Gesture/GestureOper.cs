@@ -31,7 +31,7 @@ public class GestureOper
 
         // Five menus, each with exactly one entry for Up, Down, Left, Right and LongPress, in that
         // order.
-        var resl = new List<GestureListInfo>
+        var defaults = new List<GestureListInfo>
         {
             new (GestureMenuType.MouseDecelerate,
                 [
@@ -82,7 +82,7 @@ public class GestureOper
 
         // The check and this assignment are not synchronized, so two first calls on different
         // threads can each build a list and the last one to run is kept.
-        gestureListInfos = resl;
+        gestureListInfos = defaults;
 
         return gestureListInfos;
     }

@@ -1362,15 +1362,15 @@ public class SystemOper
     /// <returns></returns>
     public static JsonResult Macro_Copy(string macroId, string copyName)
     {
-        var tempMacroInfo = Global.MacroData.AllMacro.GetValueOrDefault(macroId);
-        if (tempMacroInfo.IsNull())
+        var sourceMacroInfo = Global.MacroData.AllMacro.GetValueOrDefault(macroId);
+        if (sourceMacroInfo.IsNull())
         {
             return JsonResult.Error("Macros do not exist!");
         }
 
         // The copy gets no hotkeys and no device bindings and starts in state None, so it cannot
         // be triggered until it is bound and enabled.
-        var newMacroInfo = tempMacroInfo.ToCloning();
+        var newMacroInfo = sourceMacroInfo.ToCloning();
         newMacroInfo.HotKeyBind.Clear();
         newMacroInfo.DeviceBind.Clear();
         newMacroInfo.ID = ComUtil.CreateUUID();
@@ -1393,13 +1393,13 @@ public class SystemOper
     /// <returns></returns>
     public static JsonResult Macro_Rename(string macroId, string newName, string desc)
     {
-        var tempMacroInfo = Global.MacroData.AllMacro.GetValueOrDefault(macroId);
-        if (tempMacroInfo.IsNull())
+        var macroInfo = Global.MacroData.AllMacro.GetValueOrDefault(macroId);
+        if (macroInfo.IsNull())
         {
             return JsonResult.Error("Macros do not exist!");
         }
-        tempMacroInfo.Name = newName;
-        tempMacroInfo.Description = desc;
+        macroInfo.Name = newName;
+        macroInfo.Description = desc;
 
         GlobalOper.SaveMacro();
         return Macro_GetList();

@@ -111,7 +111,7 @@ public class SystemOper
 
             // Notification callbacks are registered before the hook starts, so the first lock-key
             // change is already relayed.
-            RegNotie();
+            RegNotice();
 
             CoreProcessMgr.Instance.Start();
             DeviceHook.Instance.Start();
@@ -133,7 +133,7 @@ public class SystemOper
     /// <summary>
     /// 8108 屏蔽量变动通知，传递键盘灯状态变化
     /// </summary>
-    private static void RegNotie()
+    private static void RegNotice()
     {
         // Every callback below builds a JsonResult and sends it over the socket notice event. The
         // device type is Unknown because these states belong to the system, not to one device.
@@ -875,9 +875,9 @@ public class SystemOper
     {
         // Returns default (null) when the type is not connected or when the driver does not
         // implement IT. Callers must null-check.
-        if (EquipmentDic.TryGetValue(deviceType, out IDevice device) && device != null && device is IT typedButton)
+        if (EquipmentDic.TryGetValue(deviceType, out IDevice device) && device != null && device is IT typedDevice)
         {
-            return typedButton;
+            return typedDevice;
         }
         return default;
     }
@@ -947,7 +947,7 @@ public class SystemOper
             {
                 // The local copy matters because each task lambda below captures this iteration's
                 // device type.
-                var deviceType = (DeviceType)enumItem.Value.Parse<DeviceType>();
+                var deviceType = enumItem.Value.Parse<DeviceType>();
                 // 如果设备类型具有UnbindEnumExtended属性，则跳过
                 // UnbindEnumExtended属性代表的Device设备，在ConnectionChecked中不需要连接核验
                 if (AttributeUtil.GetAttribute<UnbindEnumExtendedAttribute>(deviceType).IsNotNull())
@@ -998,9 +998,9 @@ public class SystemOper
         {
             if (v.ConnectionState)
             {
-                var deivceInfo = Singleton<DictMgr>.Instance.GetDeviceInfoItem(k);
+                var deviceInfo = Singleton<DictMgr>.Instance.GetDeviceInfoItem(k);
 
-                if (!deivceInfo.IsNull() && deivceInfo.EquipmentType == EquipmentType.Mouse)
+                if (!deviceInfo.IsNull() && deviceInfo.EquipmentType == EquipmentType.Mouse)
                 {
                     isFindMouse = true;
                     break;
@@ -1111,19 +1111,19 @@ public class SystemOper
     /// <returns></returns>
     private static List<DeviceInfo> GetConnectionDeviceList()
     {
-        var deivceInfoList = new List<DeviceInfo>();
+        var deviceInfoList = new List<DeviceInfo>();
         foreach (var (deviceType, v) in EquipmentDic)
         {
-            IProfile deivceProfile = GetDeviceByType<IProfile>(deviceType);
-            if (deivceProfile != null && deivceProfile.ConnectionState)
+            IProfile deviceProfile = GetDeviceByType<IProfile>(deviceType);
+            if (deviceProfile != null && deviceProfile.ConnectionState)
             {
-                DeviceInfo deivceInfo = deivceProfile.GetDeviceInfo(deviceType);
+                DeviceInfo deviceInfo = deviceProfile.GetDeviceInfo(deviceType);
                 // The result of this lookup is not used.
                 GetDeviceByType<IDevice>(deviceType);
-                deivceInfoList.Add(deivceInfo);
+                deviceInfoList.Add(deviceInfo);
             }
         }
-        return deivceInfoList;
+        return deviceInfoList;
     }
 
     /// <summary>
@@ -1152,39 +1152,38 @@ public class SystemOper
 
         foreach (var (k, v) in EquipmentDic)
         {
-            var keyboardOper = GetDeviceByType<IProfile>(k);
+            var profile = GetDeviceByType<IProfile>(k);
 
-            if (keyboardOper.IsNotNull())
+            if (profile.IsNotNull())
             {
-                var deivceInfo = keyboardOper.GetDeviceInfo(k);
-                if (deivceInfo.EquipmentType == EquipmentType.Keyboard && deivceInfo.IsFirmwareSupported == false)
+                var deviceInfo = profile.GetDeviceInfo(k);
+                if (deviceInfo.EquipmentType == EquipmentType.Keyboard && deviceInfo.IsFirmwareSupported == false)
                 {
-                    if (deivceInfo != null)
+                    if (deviceInfo != null)
                     {
                         // 先禁用非固件支持的键盘
-                        deivceInfo.DeviceEnable = false;
+                        deviceInfo.DeviceEnable = false;
                     }
                 }
             }
         }
 
         // 遍历设备字典，找到在线且非固件支持的键盘设备
-        foreach ((DeviceType k, IDevice v) in EquipmentDic)
+        foreach ((DeviceType deviceType, IDevice v) in EquipmentDic)
         {
-            DeviceType deviceType = k;
             var profile = GetDeviceByType<IProfile>(deviceType);
 
             if (profile.IsNotNull() && profile.ConnectionState)
             {
                 // 获取设备的信息
-                var deivceInfo = profile.GetDeviceInfo(deviceType);
+                var deviceInfo = profile.GetDeviceInfo(deviceType);
 
                 // 如果设备是键盘且不支持固件
-                if (deivceInfo.EquipmentType == EquipmentType.Keyboard && deivceInfo.IsFirmwareSupported == false)
+                if (deviceInfo.EquipmentType == EquipmentType.Keyboard && deviceInfo.IsFirmwareSupported == false)
                 {
                     // 设置全局键盘类型
                     Global.GlobalKeyboardType = deviceType;
-                    deivceInfo.DeviceEnable = true;
+                    deviceInfo.DeviceEnable = true;
                     break; // 找到后立即退出循环
                 }
             }
@@ -1236,10 +1235,10 @@ public class SystemOper
     private static void CheckMacroData(MacroData macroData)
     {
         // 遍历 MacroData 中的所有宏项目
-        foreach (var itemArray in macroData.AllMacro)
+        foreach (var entry in macroData.AllMacro)
         {
             // 解构键值对
-            var (key, macroInfo) = itemArray;
+            var (key, macroInfo) = entry;
 
             // 遍历当前宏项目中的所有内容卡片
             foreach (var item in macroInfo.Content)
@@ -1352,9 +1351,7 @@ public class SystemOper
         }
         // Runs the macro passed in as a trial without storing it. The call blocks on the task
         // result.
-        var result = Singleton<MacroMgr>.Instance.SimulationRunMacro(macroInfo);
-
-        return result.Result;
+        return Singleton<MacroMgr>.Instance.SimulationRunMacro(macroInfo).Result;
     }
 
     /// <summary>
@@ -1365,15 +1362,15 @@ public class SystemOper
     /// <returns></returns>
     public static JsonResult Macro_Copy(string macroId, string copyName)
     {
-        var tempMacroInfo = Global.MacroData.AllMacro.GetValueOrDefault(macroId);
-        if (tempMacroInfo.IsNull())
+        var sourceMacroInfo = Global.MacroData.AllMacro.GetValueOrDefault(macroId);
+        if (sourceMacroInfo.IsNull())
         {
             return JsonResult.Error("Macros do not exist!");
         }
 
         // The copy gets no hotkeys and no device bindings and starts in state None, so it cannot
         // be triggered until it is bound and enabled.
-        var newMacroInfo = tempMacroInfo.ToCloning();
+        var newMacroInfo = sourceMacroInfo.ToCloning();
         newMacroInfo.HotKeyBind.Clear();
         newMacroInfo.DeviceBind.Clear();
         newMacroInfo.ID = ComUtil.CreateUUID();
@@ -1396,13 +1393,13 @@ public class SystemOper
     /// <returns></returns>
     public static JsonResult Macro_Rename(string macroId, string newName, string desc)
     {
-        var tempMacroInfo = Global.MacroData.AllMacro.GetValueOrDefault(macroId);
-        if (tempMacroInfo.IsNull())
+        var macroInfo = Global.MacroData.AllMacro.GetValueOrDefault(macroId);
+        if (macroInfo.IsNull())
         {
             return JsonResult.Error("Macros do not exist!");
         }
-        tempMacroInfo.Name = newName;
-        tempMacroInfo.Description = desc;
+        macroInfo.Name = newName;
+        macroInfo.Description = desc;
 
         GlobalOper.SaveMacro();
         return Macro_GetList();

@@ -34,11 +34,8 @@ public class GlobalOper
         if (supportButtonFuncs == null || recommendButtonFuncs == null)
             return buttonFunMenu;
 
-        foreach (var (item, value) in recommendButtonFuncs)
+        foreach (var (buttonType, commonFunc) in recommendButtonFuncs)
         {
-            var buttonType = item;
-            var commonFunc = value;
-
             List<EnumItem> buttonEnums = [];
             // The menu is keyed by the button type's name. Each button gets the common group
             // first, then one submenu per menu category.
@@ -83,18 +80,18 @@ public class GlobalOper
         return buttonFunMenu;
     }
 
-    public static MacroFunMenu MakeMacroMenuData(List<SupportMacroFunc> supportButtonFuncs)
+    public static MacroFunMenu MakeMacroMenuData(List<SupportMacroFunc> supportMacroFuncs)
     {
         MacroFunMenu macroFunMenu = new();
 
-        if (supportButtonFuncs == null)
+        if (supportMacroFuncs == null)
             return macroFunMenu;
 
         // Builds one submenu per MacroFunMenuType, in first-seen order. A null list gives an empty
         // menu.
-        foreach (var menu in supportButtonFuncs.Select(x => x.MacroFunMenuType).Distinct())
+        foreach (var menu in supportMacroFuncs.Select(x => x.MacroFunMenuType).Distinct())
         {
-            var commonFunc = supportButtonFuncs.Where(x => x.MacroFunMenuType == menu).ToList();
+            var commonFunc = supportMacroFuncs.Where(x => x.MacroFunMenuType == menu).ToList();
 
             ButtonMenuItem commonMenu = new(menu.GetItem());
             commonMenu.AddChildMenu(commonFunc);
@@ -124,11 +121,8 @@ public class GlobalOper
 
         var buttonFunMenu = MakeButtonMenuData(supportButtonFuncs, recommendButtonFuncs);
 
-        foreach (var (item, value) in buttonFunMenu.Items)
+        foreach (var (buttonTypeStr, buttonEnums) in buttonFunMenu.Items)
         {
-            var buttonTypeStr = item;
-            var buttonEnums = value;
-
             var buttonType = buttonTypeStr.Parse<ButtonType>();
 
             // Only button types that exist in buttonInfoList keep a function menu. A null
@@ -179,7 +173,7 @@ public class GlobalOper
                 Global.GlobalSetting = new GlobalSetting();
             }
 
-            InitGlobalSetiing(isInit);
+            InitGlobalSetting(isInit);
         }
         catch (Exception e)
         {
@@ -187,7 +181,7 @@ public class GlobalOper
             //创建默认配置
             Global.GlobalSetting = new GlobalSetting();
 
-            InitGlobalSetiing(true);
+            InitGlobalSetting(true);
         }
 
         //储存以更新数据
@@ -198,7 +192,7 @@ public class GlobalOper
     /// 初始化全局配置
     /// </summary>
     /// <param name="isReadSystemData"></param>
-    private static void InitGlobalSetiing(bool isReadSystemData)
+    private static void InitGlobalSetting(bool isReadSystemData)
     {
         // Only a new setting reads the OS values. A loaded file keeps its stored values.
         if (isReadSystemData)

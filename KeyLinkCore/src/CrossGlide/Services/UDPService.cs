@@ -249,14 +249,13 @@ public class UDPService
                 {
                     break;
                 }
-                var received = result;
-                var jsonString = Encoding.UTF8.GetString(received.Buffer);
+                var jsonString = Encoding.UTF8.GetString(result.Buffer);
                 try
                 {
                     var someObj = JsonConvert.DeserializeObject<CrossGlideDevice>(jsonString);
                     if (someObj != null && someObj.ID != _uuid)
                     {
-                        someObj.IP = received.RemoteEndPoint.Address.ToString();
+                        someObj.IP = result.RemoteEndPoint.Address.ToString();
                         OnDeviceDiscovered?.Invoke(someObj);
                     }
                 }

@@ -155,7 +155,7 @@ public class UDPService
                         using var _ = writeLockObj.EnterScope();
                         try
                         {
-                            _udpClient.Send(item.Data, item.Data.Length, item.Ip, 15203);
+                            _udpClient.Send(item.Data, item.Data.Length, item.Ip, Constant.UDP__MESSAGE_PORT);
                         }
                         catch (Exception)
                         {
@@ -203,7 +203,7 @@ public class UDPService
                     {
                         var jsonString = JsonConvert.SerializeObject(device);
                         byte[] data = Encoding.UTF8.GetBytes(jsonString);
-                        var broadcastEndPoint = new IPEndPoint(IPAddress.Broadcast, 15202);
+                        var broadcastEndPoint = new IPEndPoint(IPAddress.Broadcast, Constant.UDP__BROADCAST_PORT);
                         try
                         {
                             _broadcastUdpClient.SendAsync(data, data.Length, broadcastEndPoint);
@@ -214,7 +214,7 @@ public class UDPService
                     }
 
                     // One beacon (or one look for an address) every 500 ms.
-                    Thread.Sleep(500);
+                    Thread.Sleep(Constant.SLEEP_TIME_MS);
                 }
             }
             catch (Exception e)
@@ -233,12 +233,12 @@ public class UDPService
                 return;
             }
 
-            using var listener = new UdpClient(15202);
+            using var listener = new UdpClient(Constant.UDP__BROADCAST_PORT);
             listener.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.IpTimeToLive, true);
             var time = DateTime.Now;
             _listening = true;
-            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30));
-            while ((DateTime.Now - time).TotalSeconds <= 30)
+            using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(Constant.SEARCH_SECONDS));
+            while ((DateTime.Now - time).TotalSeconds <= Constant.SEARCH_SECONDS)
             {
                 UdpReceiveResult result;
                 try
@@ -273,7 +273,7 @@ public class UDPService
     {
         Task.Run(async () =>
         {
-            using var listener = new UdpClient(15203);
+            using var listener = new UdpClient(Constant.UDP__MESSAGE_PORT);
             listener.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.IpTimeToLive, true);
             while (true)
             {

@@ -252,11 +252,11 @@ public class UDPService
                 var jsonString = Encoding.UTF8.GetString(result.Buffer);
                 try
                 {
-                    var someObj = JsonConvert.DeserializeObject<CrossGlideDevice>(jsonString);
-                    if (someObj != null && someObj.ID != _uuid)
+                    var foundDevice = JsonConvert.DeserializeObject<CrossGlideDevice>(jsonString);
+                    if (foundDevice != null && foundDevice.ID != _uuid)
                     {
-                        someObj.IP = result.RemoteEndPoint.Address.ToString();
-                        OnDeviceDiscovered?.Invoke(someObj);
+                        foundDevice.IP = result.RemoteEndPoint.Address.ToString();
+                        OnDeviceDiscovered?.Invoke(foundDevice);
                     }
                 }
                 catch

@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using KeyLinkCore.CrossGlide.Models;
 using KeyLinkCore.Define;
 using Newtonsoft.Json;
 using RenmeBex.Log.Lib;
@@ -41,7 +42,7 @@ public class TCPService
                 return;
             }
             _tcpSendClient = new TcpClient();
-            await _tcpSendClient.ConnectAsync(ip, 13487);
+            await _tcpSendClient.ConnectAsync(ip, Constant.TCP__FILE_SEND_PORT);
             using var stream = _tcpSendClient.GetStream();
             using var writer = new BinaryWriter(stream, Encoding.UTF8, leaveOpen: true);
 
@@ -57,7 +58,7 @@ public class TCPService
                 {
                     var relPath = Path.GetRelativePath(relativeToPath, path);
                     var relBytes = Encoding.UTF8.GetBytes(relPath);
-                    writer.Write(-2);
+                    writer.Write(Constant.SIGNAL_TRANSFER_EMPTY_DIR);
                     writer.Write(relBytes.Length);
                     writer.Write(relBytes);
                     ZLog.Debug("发送空文件夹: " + path);
@@ -72,7 +73,7 @@ public class TCPService
                         {
                             var relPath = Path.GetRelativePath(relativeToPath, dir);
                             var relBytes = Encoding.UTF8.GetBytes(relPath);
-                            writer.Write(-2);
+                            writer.Write(Constant.SIGNAL_TRANSFER_EMPTY_DIR);
                             writer.Write(relBytes.Length);
                             writer.Write(relBytes);   
                             ZLog.Debug("发送空文件夹: " + path);
@@ -89,7 +90,7 @@ public class TCPService
             {
                 ZLog.Debug("路径不存在: " + path);
             }
-            writer.Write(-1);
+            writer.Write(Constant.SIGNAL_TRANSFER_END);
             StopSendClient();
             ZLog.Debug("文件发送完成！！");
         }
@@ -108,13 +109,13 @@ public class TCPService
         var fileInfo = new FileInfo(fullPath);
         if (fileInfo.Length <= 0)
         {
-            writer.Write(-3);
+            writer.Write(Constant.SIGNAL_TRANSFER_EMPTY_FILE);
             writer.Write(relBytes.Length);
             writer.Write(relBytes);
             ZLog.Debug("发送: " + relativePath);
             return;
         }
-        writer.Write(-4);
+        writer.Write(Constant.SIGNAL_TRANSFER_FILE);
         writer.Write(relBytes.Length);
         writer.Write(relBytes);
         writer.Write(fileInfo.Length); // 文件大小
@@ -147,9 +148,9 @@ public class TCPService
     {
         Task.Run(async () =>
         {
-            var listener = new TcpListener(IPAddress.Any, 13487);
+            var listener = new TcpListener(IPAddress.Any, Constant.TCP__FILE_SEND_PORT);
             listener.Start();
-            ZLog.Debug($"文件接收服务已启动，监听端口 {13487}");
+            ZLog.Debug($"文件接收服务已启动，监听端口 {Constant.TCP__FILE_SEND_PORT}");
             while (true)
             {
                 while (fileCount <= 0)
@@ -172,14 +173,14 @@ public class TCPService
                         try
                         {
                             var type = reader.ReadInt32();
-                            if (type == -1)
+                            if (type == Constant.SIGNAL_TRANSFER_END)
                             {
                                 fileCount--;
                                 ZLog.Debug($"剩余文件数量: {fileCount}");
                                 break;
                             }
 
-                            if (type == -2)
+                            if (type == Constant.SIGNAL_TRANSFER_EMPTY_DIR)
                             {
                                 var dirLen = reader.ReadInt32();
                                 var dirBytes = reader.ReadBytes(dirLen);
@@ -193,7 +194,7 @@ public class TCPService
                                 continue;
                             }
 
-                            if (type == -3)
+                            if (type == Constant.SIGNAL_TRANSFER_EMPTY_FILE)
                             {
                                 var fileLen = reader.ReadInt32();
                                 var fileBytes = reader.ReadBytes(fileLen);
@@ -212,7 +213,7 @@ public class TCPService
                                 continue;
                             }
 
-                            if (type == -4)
+                            if (type == Constant.SIGNAL_TRANSFER_FILE)
                             {
                                 var relLen = reader.ReadInt32();
                                 var relBytes = reader.ReadBytes(relLen);

@@ -95,7 +95,7 @@ namespace KeyLinkCore.CrossGlide
                                         double pass = (now - device.LastUpdateTime).TotalSeconds;
                                         if (device.IsOnline)
                                         {
-                                            if (pass > 2)
+                                            if (pass > OFFLINE_SECONDS)
                                             {
                                                 if (!update)
                                                 {
@@ -106,7 +106,7 @@ namespace KeyLinkCore.CrossGlide
                                         }
                                         else
                                         {
-                                            if (pass < 2)
+                                            if (pass < OFFLINE_SECONDS)
                                             {
                                                 if (!update)
                                                 {
@@ -129,7 +129,7 @@ namespace KeyLinkCore.CrossGlide
                                 double pass = (DateTime.Now - _serverDevice.LastUpdateTime).TotalSeconds;
                                 if (_serverDevice.IsOnline)
                                 {
-                                    if (pass > 2)
+                                    if (pass > OFFLINE_SECONDS)
                                     {
                                         _serverDevice.IsOnline = false;
                                         SendMSGToUIAfterConnect(CrossGlideEventType.Refresh, null);
@@ -137,7 +137,7 @@ namespace KeyLinkCore.CrossGlide
                                 }
                                 else
                                 {
-                                    if (pass < 2)
+                                    if (pass < OFFLINE_SECONDS)
                                     {
                                         _serverDevice.IsOnline = true;
                                         SendMSGToUIAfterConnect(CrossGlideEventType.Refresh, null);
@@ -155,7 +155,7 @@ namespace KeyLinkCore.CrossGlide
                     {
                         ZLog.Error(e);
                     }
-                    Thread.Sleep(500);
+                    Thread.Sleep(SLEEP_TIME_MS);
                 }
             });
         }
@@ -1109,7 +1109,7 @@ namespace KeyLinkCore.CrossGlide
 
             if (direction == DIRECTION.LEFT || direction == DIRECTION.RIGHT)
             {
-                if (index >= 2)
+                if (index >= HORIZONTAL_MAX_COUNT)
                 {
                     ZLog.Debug($"超出{direction}方向的最大连接数");
                     return;

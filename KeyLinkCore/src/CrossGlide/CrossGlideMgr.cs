@@ -408,7 +408,7 @@ namespace KeyLinkCore.CrossGlide
         {
             try
             {
-                bool TestAt(string ip)
+                bool IsFromServer(string ip)
                 {
                     if (_serverDevice == null)
                     {
@@ -433,7 +433,7 @@ namespace KeyLinkCore.CrossGlide
                         switch (type)
                         {
                             case EVENT_TYPE.REQUEST:
-                                if (TestAt(ip) && self[2] == _serverDevice.ID)
+                                if (IsFromServer(ip) && self[2] == _serverDevice.ID)
                                 {
                                     _serverDevice.LastUpdateTime = DateTime.Now;
                                     SendMessage(ip,$"#Beat|{EVENT_TYPE.RESPONSE}|{CurrentDevice.ID}");
@@ -489,7 +489,7 @@ namespace KeyLinkCore.CrossGlide
                     }
                     else
                     {
-                        if(TestAt(ip))
+                        if(IsFromServer(ip))
                         {
                             if (CurrentDevice.Check(self[1], self[2]))
                             {
@@ -614,7 +614,7 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#UpdateConnection"))
                 {
-                    if (TestAt(ip))
+                    if (IsFromServer(ip))
                     {
                         var self = msg.Split('|');
 

@@ -51,8 +51,8 @@ namespace KeyLinkCore.CrossGlide
             StartNetService();
             StartCheckOnline();
 
-            DeviceHook.Instance.RegMouseMoveHandler(MouseMovePredicateAsync, 100);
-            DeviceHook.Instance.RegMouseClickHandler(MousePredicateAsync, 100);
+            DeviceHook.Instance.RegMouseMoveHandler(MouseMovePredicate, 100);
+            DeviceHook.Instance.RegMouseClickHandler(MousePredicate, 100);
             DeviceHook.Instance.RegMouseScrollHandler(MouseScrollPredicate, 100);
             DeviceHook.Instance.RegKeyboardClickHandler(KeyboardPredicate, 100);
         }
@@ -922,7 +922,7 @@ namespace KeyLinkCore.CrossGlide
             InputUtil.ReleaseAllKeys();
         }
 
-        private bool MouseMovePredicateAsync(string path, int x, int y, int moveX, int moveY, bool isRawData)
+        private bool MouseMovePredicate(string path, int x, int y, int moveX, int moveY, bool isRawData)
         {
             if (!Global.DeviceConnectStrList.Any(path.Contains))
             {
@@ -995,7 +995,7 @@ namespace KeyLinkCore.CrossGlide
             return false;
         }
 
-        private bool MousePredicateAsync(string path, ButtonType type, bool isPress)
+        private bool MousePredicate(string path, ButtonType type, bool isPress)
         {
             if (!Global.DeviceConnectStrList.Any(path.Contains))
             {

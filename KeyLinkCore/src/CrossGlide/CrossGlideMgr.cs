@@ -427,13 +427,13 @@ namespace KeyLinkCore.CrossGlide
 
                 if (msg.StartsWith("#Beat"))
                 {
-                    var self = msg.Split('|');
-                    if (Enum.TryParse(self[1],true, out EVENT_TYPE type))
+                    var parts = msg.Split('|');
+                    if (Enum.TryParse(parts[1],true, out EVENT_TYPE type))
                     {
                         switch (type)
                         {
                             case EVENT_TYPE.REQUEST:
-                                if (IsFromServer(ip) && self[2] == _serverDevice.ID)
+                                if (IsFromServer(ip) && parts[2] == _serverDevice.ID)
                                 {
                                     _serverDevice.LastUpdateTime = DateTime.Now;
                                     SendMessage(ip,$"#Beat|{EVENT_TYPE.RESPONSE}|{CurrentDevice.ID}");
@@ -442,21 +442,21 @@ namespace KeyLinkCore.CrossGlide
                                 {
                                     ZLog.Debug("Error: Beat Is Not Send By Current Server!!");
                                     ZLog.Debug("Current Server ID: " + _serverDevice?.ID + ", IP: " + _serverDevice?.IP);
-                                    ZLog.Debug("Received From ID: " + self[2] + ", IP: " + ip);
+                                    ZLog.Debug("Received From ID: " + parts[2] + ", IP: " + ip);
                                     SendMessage(ip,$"#DeleteDevice|{CurrentDevice.ID}|{CurrentDevice.IP}");
                                 }
                                 break;
                             case EVENT_TYPE.RESPONSE:
                                 if (IsServer)
                                 {
-                                    if (_serverDevice.GetDevice(self[2], ip, out CrossGlideDevice origin) != DIRECTION.NONE)
+                                    if (_serverDevice.GetDevice(parts[2], ip, out CrossGlideDevice origin) != DIRECTION.NONE)
                                     {
                                         origin.LastUpdateTime = DateTime.Now;
                                     }
                                     else
                                     {
                                         ZLog.Debug("Error: Not Found Beat Response Sender In Current Connection!!");
-                                        ZLog.Debug("IP: " + ip + " ID: " + self[2]);
+                                        ZLog.Debug("IP: " + ip + " ID: " + parts[2]);
                                     }
                                 }
                                 else
@@ -469,10 +469,10 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#AddDevice"))
                 {
-                    var self = msg.Split('|');
+                    var parts = msg.Split('|');
                     if (IsServer && IsPeer(ip))
                     {
-                        var device = self[1].JsonDeserialize<CrossGlideDevice>();
+                        var device = parts[1].JsonDeserialize<CrossGlideDevice>();
                         AddDevice(device);
                     }
                     else
@@ -482,16 +482,16 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#DeleteDevice"))
                 {
-                    var self = msg.Split('|');
+                    var parts = msg.Split('|');
                     if (IsServer)
                     {
-                        DeleteDevice(self[1], self[2]);
+                        DeleteDevice(parts[1], parts[2]);
                     }
                     else
                     {
                         if(IsFromServer(ip))
                         {
-                            if (CurrentDevice.Check(self[1], self[2]))
+                            if (CurrentDevice.Check(parts[1], parts[2]))
                             {
                                 DeleteConnection();
                             }
@@ -506,10 +506,10 @@ namespace KeyLinkCore.CrossGlide
                 {
                     if (IsServer)
                     {
-                        var self = msg.Split('|');
-                        if(bool.TryParse(self[3], out bool isActive))
+                        var parts = msg.Split('|');
+                        if(bool.TryParse(parts[3], out bool isActive))
                         {
-                            ChangeConnectionState(self[1], self[2], isActive);
+                            ChangeConnectionState(parts[1], parts[2], isActive);
                         }
                     }
                     else
@@ -521,10 +521,10 @@ namespace KeyLinkCore.CrossGlide
                 {
                     if (IsServer)
                     {
-                        var self = msg.Split('|');
-                        if (Enum.TryParse(self[3], true, out DIRECTION direction) && int.TryParse(self[4], out int index))
+                        var parts = msg.Split('|');
+                        if (Enum.TryParse(parts[3], true, out DIRECTION direction) && int.TryParse(parts[4], out int index))
                         {
-                            ChangeConnectionDirection(self[1], self[2], direction, index);
+                            ChangeConnectionDirection(parts[1], parts[2], direction, index);
                         }
                     }
                 }
@@ -532,8 +532,8 @@ namespace KeyLinkCore.CrossGlide
                 {
                     if (IsServer)
                     {
-                        var self = msg.Split('|');
-                        _serverDevice.MouseLocatedDeviceID = self[1];
+                        var parts = msg.Split('|');
+                        _serverDevice.MouseLocatedDeviceID = parts[1];
                         UpdateConnection();
                     }
                     else
@@ -543,14 +543,14 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#CreateConnection"))
                 {
-                    var self = msg.Split('|');
-                    if (Enum.TryParse(self[1], true, out EVENT_TYPE type))
+                    var parts = msg.Split('|');
+                    if (Enum.TryParse(parts[1], true, out EVENT_TYPE type))
                     {
                         switch (type)
                         {
                             case EVENT_TYPE.REQUEST:
                                 {
-                                    CrossGlideServerDevice server = self[2].JsonDeserialize<CrossGlideServerDevice>();
+                                    CrossGlideServerDevice server = parts[2].JsonDeserialize<CrossGlideServerDevice>();
                                     if (!_connectRequestList.Any(d => d.Equals(server)))
                                     {
                                         _connectRequestList.Add(server);
@@ -560,13 +560,13 @@ namespace KeyLinkCore.CrossGlide
                                 }
                             case EVENT_TYPE.RESPONSE:
                                 {
-                                    if (self.Length < 3)
+                                    if (parts.Length < 3)
                                     {
                                         ZLog.Debug($"设备 {ip} 拒绝连接");
                                         SendMSGToUIBeforeConnect(CrossGlideEventType.Response_ConnectionRejected, "设备拒绝连接");
                                         break;
                                     }
-                                    var device = self[2].JsonDeserialize<CrossGlideDevice>();
+                                    var device = parts[2].JsonDeserialize<CrossGlideDevice>();
 
                                     if (device == null || device.IP != ip || _foundDeviceList == null || _foundDeviceList.Count <= 0 || !_foundDeviceList.Any(d => d.Equals(device)))
                                     {
@@ -604,7 +604,7 @@ namespace KeyLinkCore.CrossGlide
                                 }
                             case EVENT_TYPE.CANCEL:
                                 {
-                                    var server = self[2].JsonDeserialize<CrossGlideServerDevice>();
+                                    var server = parts[2].JsonDeserialize<CrossGlideServerDevice>();
                                     _connectRequestList.RemoveAll(d => d.Equals(server));
                                     SendMSGToUIBeforeConnect(CrossGlideEventType.CancelRequest, "取消连接");
                                     break;
@@ -616,9 +616,9 @@ namespace KeyLinkCore.CrossGlide
                 {
                     if (IsFromServer(ip))
                     {
-                        var self = msg.Split('|');
+                        var parts = msg.Split('|');
 
-                        CrossGlideServerDevice server = self[1].JsonDeserialize<CrossGlideServerDevice>();
+                        CrossGlideServerDevice server = parts[1].JsonDeserialize<CrossGlideServerDevice>();
                         if (server != null)
                         {
                             if(_serverDevice.Equals(server))
@@ -654,17 +654,17 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#CheckConnection"))
                 {
-                    var self = msg.Split('|');
-                    if(!IsServer || _serverDevice.GetDevice(self[1], ip, out _) == DIRECTION.NONE)
+                    var parts = msg.Split('|');
+                    if(!IsServer || _serverDevice.GetDevice(parts[1], ip, out _) == DIRECTION.NONE)
                     {
                         SendMessage(ip,"#DeleteConnection");
                     }
                 }
                 else if (msg.StartsWith("#MouseEvent"))
                 {
-                    var self = msg.Split('|');
+                    var parts = msg.Split('|');
 
-                    if (_serverDevice == null || !IsPeer(ip) || !Enum.TryParse(self[1], true, out MOUSE_EVENT type))
+                    if (_serverDevice == null || !IsPeer(ip) || !Enum.TryParse(parts[1], true, out MOUSE_EVENT type))
                     {
                         return;
                     }
@@ -673,7 +673,7 @@ namespace KeyLinkCore.CrossGlide
                     {
                         case MOUSE_EVENT.MOVE:
                             {
-                                if(!CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !int.TryParse(self[2], out int deltaX) || !int.TryParse(self[3], out int deltaY))
+                                if(!CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !int.TryParse(parts[2], out int deltaX) || !int.TryParse(parts[3], out int deltaY))
                                 {
                                     return;
                                 }
@@ -717,7 +717,7 @@ namespace KeyLinkCore.CrossGlide
                             }
                         case MOUSE_EVENT.DOWN:
                             {
-                                if(!CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !Enum.TryParse(self[2], true, out ButtonType button) || !bool.TryParse(self[3], out bool isPress))
+                                if(!CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !Enum.TryParse(parts[2], true, out ButtonType button) || !bool.TryParse(parts[3], out bool isPress))
                                 {
                                     return;
                                 }
@@ -727,7 +727,7 @@ namespace KeyLinkCore.CrossGlide
                             }
                         case MOUSE_EVENT.SCROLL:
                             {
-                                if(!CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !int.TryParse(self[2], out int scrollX) || !int.TryParse(self[3], out int scrollY))
+                                if(!CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !int.TryParse(parts[2], out int scrollX) || !int.TryParse(parts[3], out int scrollY))
                                 {
                                     return;
                                 }
@@ -737,7 +737,7 @@ namespace KeyLinkCore.CrossGlide
                             }
                         case MOUSE_EVENT.REPOSITION:
                             {
-                                if(CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !Enum.TryParse(self[2], true, out DIRECTION direction) || !int.TryParse(self[3], out int offset))
+                                if(CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !Enum.TryParse(parts[2], true, out DIRECTION direction) || !int.TryParse(parts[3], out int offset))
                                 {
                                     return;
                                 }
@@ -772,9 +772,9 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#KeyboardEvent"))
                 {
-                    var self = msg.Split('|');
+                    var parts = msg.Split('|');
 
-                    if (_serverDevice == null || !IsPeer(ip) || !CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !Enum.TryParse(self[1], true, out ButtonType button) || !bool.TryParse(self[2], out bool isPress))
+                    if (_serverDevice == null || !IsPeer(ip) || !CurrentDevice.Equals(_serverDevice.GetMouseLocatedDevice()) || !Enum.TryParse(parts[1], true, out ButtonType button) || !bool.TryParse(parts[2], out bool isPress))
                     {
                         return;
                     }
@@ -785,9 +785,9 @@ namespace KeyLinkCore.CrossGlide
                 {
                     if (Global.GlobalSetting.CrossCopyAndPaste)
                     {
-                        var self = msg.Split('|');
+                        var parts = msg.Split('|');
 
-                        if (_serverDevice == null || !IsPeer(ip) || !Enum.TryParse(self[1], true, out CLIPBOARD_EVENT type))
+                        if (_serverDevice == null || !IsPeer(ip) || !Enum.TryParse(parts[1], true, out CLIPBOARD_EVENT type))
                         {
                             return;
                         }
@@ -798,7 +798,7 @@ namespace KeyLinkCore.CrossGlide
                                 ClipboardHelper.Instance.SetTextToClipboard(msg[offset..]);
                                 break;
                             case CLIPBOARD_EVENT.FILE_TRANSFER_START:
-                                if (!Enum.TryParse(self[2], true, out EVENT_TYPE clipboardEventType))
+                                if (!Enum.TryParse(parts[2], true, out EVENT_TYPE clipboardEventType))
                                 {
                                     return;
                                 }
@@ -806,11 +806,11 @@ namespace KeyLinkCore.CrossGlide
                                 {
                                     case EVENT_TYPE.REQUEST:
                                         ZLog.Debug("Receive EVENT_CLIPBOARD_TRANSFER_START REQUEST");
-                                        if (int.TryParse(self[3], out int count))
+                                        if (int.TryParse(parts[3], out int count))
                                         {
                                             ZLog.Info($"Local File Hash: {ClipboardHelper.Instance.cache.HashValue}");
-                                            ZLog.Info($"Sender File Hash: {self[4]}");
-                                            if (self[4] == ClipboardHelper.Instance.cache.HashValue)
+                                            ZLog.Info($"Sender File Hash: {parts[4]}");
+                                            if (parts[4] == ClipboardHelper.Instance.cache.HashValue)
                                             {
                                                 ZLog.Debug("Send EVENT_CLIPBOARD_TRANSFER_START RESPONSE: Unnessary");
                                                 SendMessage(ip,$"#ClipboardEvent|{CLIPBOARD_EVENT.FILE_TRANSFER_START}|{EVENT_TYPE.RESPONSE}|{false}");
@@ -862,7 +862,7 @@ namespace KeyLinkCore.CrossGlide
                                 }
                                 break;
                             case CLIPBOARD_EVENT.FILE_TRANSFER_END:
-                                if (!Enum.TryParse(self[2], true, out EVENT_TYPE endEventType))
+                                if (!Enum.TryParse(parts[2], true, out EVENT_TYPE endEventType))
                                 {
                                     return;
                                 }

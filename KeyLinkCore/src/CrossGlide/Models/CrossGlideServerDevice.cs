@@ -34,7 +34,7 @@ public class CrossGlideServerDevice : CrossGlideDevice {
 	[JsonIgnore]
 	public Constant.DIRECTION IdleDirection {
 		get {
-			if(this.ConnectionCount >= 4) return DIRECTION.NONE;
+			if(this.ConnectionCount >= Constant.MAX_COUNT) return DIRECTION.NONE;
 			if(this.Connections[DIRECTION.RIGHT].Count < Constant.HORIZONTAL_MAX_COUNT) return DIRECTION.RIGHT;
 			if(this.Connections[DIRECTION.LEFT].Count < Constant.HORIZONTAL_MAX_COUNT) return DIRECTION.LEFT;
 			if(this.Connections[DIRECTION.TOP].Count < Constant.VERTICAL_MAX_COUNT) return DIRECTION.TOP;

@@ -54,11 +54,11 @@ public class CrossGlideServerDevice : CrossGlideDevice {
 	/// null.
 	/// </summary>
 	public DIRECTION GetDevice(string id, string ip, out CrossGlideDevice dev) {
-		foreach (var y in this.Connections) {
-			foreach (var device in y.Value) {
+		foreach (var side in this.Connections) {
+			foreach (var device in side.Value) {
 				if (device.Check(id, ip)) {
 					dev = device;
-					return y.Key;
+					return side.Key;
 				}
 			}
 		}
@@ -119,8 +119,8 @@ public class CrossGlideServerDevice : CrossGlideDevice {
 			return this;
 		}
 		
-		foreach (var y in this.Connections) {
-			foreach (var device in y.Value) {
+		foreach (var side in this.Connections) {
+			foreach (var device in side.Value) {
 				if (device.ID == MouseLocatedDeviceID) {
 					return device;
 				}

@@ -193,25 +193,25 @@ public static class Constant {
 		bool flag = false;
 		switch (direction) {
 			case Constant.DIRECTION.TOP:
-				if (y - 1 <= top) {
+				if (y - SCREEN_EDGE_OFFSET <= top) {
 					value = x;
 					flag = true;
 				}
 				break;
 			case Constant.DIRECTION.BOTTOM:
-				if (y + 1 >= bottom) {
+				if (y + SCREEN_EDGE_OFFSET >= bottom) {
 					value = x;
 					flag = true;
 				}
 				break;
 			case Constant.DIRECTION.LEFT:
-				if (x - 1 <= left) {
+				if (x - SCREEN_EDGE_OFFSET <= left) {
 					value = y;
 					flag = true;
 				}
 				break;
 			case Constant.DIRECTION.RIGHT:
-				if (x + 1 >= right) {
+				if (x + SCREEN_EDGE_OFFSET >= right) {
 					value = y;
 					flag = true;
 				}

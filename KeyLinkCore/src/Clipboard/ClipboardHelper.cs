@@ -123,7 +123,7 @@ public abstract class ClipboardHelper {
 			string lastText = GetClipboardText();
 			string lastFiles = string.Join("\n", GetClipboardFiles());
 			while (true) {
-				Thread.Sleep(500);
+				Thread.Sleep(SLEEP_TIME_MS);
 				try {
 					var files = GetClipboardFiles().Where(f => f.Length > 0).ToList();
 					var text = GetClipboardText();

@@ -31,7 +31,6 @@ public class HandleEvent
         else
             ZLog.Debug($"OnNotification connection={bConnect} eventType={eventType} param={paramStr}");
 
-        var startClient = StartClient;
-        startClient?.All.SendAsync("Notification", paramStr);
+        StartClient?.All.SendAsync("Notification", paramStr);
     }
 }

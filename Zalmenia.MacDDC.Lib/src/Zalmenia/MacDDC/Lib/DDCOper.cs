@@ -363,22 +363,22 @@ namespace Zalmenia.MacDDC.Lib
                 lWork.Add(reply[i]);
             }
 
-            string precode = System.Text.Encoding.ASCII.GetString(lWork.ToArray());
-            if (precode.Length >= 13)
+            string serialNumber = System.Text.Encoding.ASCII.GetString(lWork.ToArray());
+            if (serialNumber.Length >= 13)
             {
-                Logger.Info($@"GetMonitorFactorySN Factory SN = {precode}");
-                if (precode.Length >= 14)
+                Logger.Info($@"GetMonitorFactorySN Factory SN = {serialNumber}");
+                if (serialNumber.Length >= 14)
                 {
-                    precode = precode[..14];
+                    serialNumber = serialNumber[..14];
                 }
             }
             else
             {
-                Logger.Info($@"GetMonitorFactorySN Factory SN = {precode} lenght < 13");
-                precode = string.Empty;
+                Logger.Info($@"GetMonitorFactorySN Factory SN = {serialNumber} lenght < 13");
+                serialNumber = string.Empty;
             }
 
-            return precode;
+            return serialNumber;
         }
 
         /// <summary>

@@ -316,8 +316,7 @@ namespace Zalmenia.MacDDC.Lib
                 }
             }
             sw.Stop();
-            double time = sw.Elapsed.TotalSeconds;
-            Logger.Debug($"【GetCapabilitiesString Span Time : {time}】");
+            Logger.Debug($"【GetCapabilitiesString Span Time : {sw.Elapsed.TotalSeconds}】");
             return strCap.ToString();
         }
         /// <summary>

@@ -353,16 +353,16 @@ namespace Zalmenia.MacDDC.Lib
                 return string.Empty;
             }
 
-            List<byte> lWork = new();
+            List<byte> serialBytes = new();
 
             // DDCRead has already moved the payload to the start of reply, so the first dataLength
             // bytes are the text.
             for (int i = 0; i < dataLength; i++)
             {
-                lWork.Add(reply[i]);
+                serialBytes.Add(reply[i]);
             }
 
-            string serialNumber = System.Text.Encoding.ASCII.GetString(lWork.ToArray());
+            string serialNumber = System.Text.Encoding.ASCII.GetString(serialBytes.ToArray());
             if (serialNumber.Length >= 13)
             {
                 Logger.Info($@"GetMonitorFactorySN Factory SN = {serialNumber}");

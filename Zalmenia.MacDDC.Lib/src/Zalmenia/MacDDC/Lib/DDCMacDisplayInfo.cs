@@ -6,21 +6,21 @@ public class DDCMacDisplayInfo
     /// Copy of the native handle, passed by ref to every call so the native side sees the same
     /// struct each time.
     /// </summary>
-    private DDCWrapper.DisplayService displayPtr;
+    private DDCWrapper.DisplayService displayService;
     public string Name { get; set; }
     public EDID256Block EDID { get; set; }
     public string Capabilities { get; set; }
-    public UInt32 DisplayId => displayPtr.displayID;
+    public UInt32 DisplayId => displayService.displayID;
 
     public DDCMacDisplayInfo(DDCWrapper.DisplayService service)
     {
-        this.displayPtr = service;
+        this.displayService = service;
     }
 
     public bool IsSupportDDCCI { get; set; }
     public bool CheckIsSupportDDCCI()
     {
-        this.IsSupportDDCCI = DDCOper.IsSupDDC(ref this.displayPtr);
+        this.IsSupportDDCCI = DDCOper.IsSupDDC(ref this.displayService);
 
         return this.IsSupportDDCCI;
     }
@@ -30,32 +30,32 @@ public class DDCMacDisplayInfo
     /// </summary>
     public bool GetCapabilities()
     {
-        this.Capabilities = DDCOper.GetCapabilitiesString(ref this.displayPtr);
+        this.Capabilities = DDCOper.GetCapabilitiesString(ref this.displayService);
         Logger.Debug("Capabilities:" + this.Capabilities);
         return true;
     }
 
     public string GetDisplayFWVersion()
     {
-        return DDCOper.GetDisplayFWVersion(ref this.displayPtr);
+        return DDCOper.GetDisplayFWVersion(ref this.displayService);
     }
 
     public bool SetStandardDDC(byte eVcpCode, UInt16 uValue)
     {
-        return DDCOper.SetStandardDDC(ref this.displayPtr, eVcpCode, uValue);
+        return DDCOper.SetStandardDDC(ref this.displayService, eVcpCode, uValue);
     }
     public bool GetStandardDDC(byte eVcpCode, out UInt16 uValue, out UInt16 uMaxValue)
     {
-        return DDCOper.GetStandardDDC(ref this.displayPtr, eVcpCode, out uValue, out uMaxValue);
+        return DDCOper.GetStandardDDC(ref this.displayService, eVcpCode, out uValue, out uMaxValue);
     }
 
     public bool SetTPVExtendDDC(byte pre2, byte acode1, byte eVcpCode, UInt16 uValue)
     {
-        return DDCOper.SetTPVExtendDDC(ref this.displayPtr, pre2, acode1, eVcpCode, uValue);
+        return DDCOper.SetTPVExtendDDC(ref this.displayService, pre2, acode1, eVcpCode, uValue);
     }
     public bool GetTPVExtendDDC(byte pre2, byte acode1, byte eVcpCode, out UInt16 uValue, out UInt16 uMaxValue)
     {
-        return DDCOper.GetTPVExtendDDC(ref this.displayPtr, pre2, acode1, eVcpCode, out uValue, out uMaxValue);
+        return DDCOper.GetTPVExtendDDC(ref this.displayService, pre2, acode1, eVcpCode, out uValue, out uMaxValue);
     }
 
     /// <summary>
@@ -66,7 +66,7 @@ public class DDCMacDisplayInfo
     {
         UInt16 value = (UInt16)((eVcpCode << 8) | uValue);
 
-        return DDCOper.SetStandardDDC(ref this.displayPtr, preCode, value);
+        return DDCOper.SetStandardDDC(ref this.displayService, preCode, value);
     }
     /// <summary>
     /// Two steps: write the sub-code with low byte 0xFF to select it, then read the same preCode.
@@ -79,12 +79,12 @@ public class DDCMacDisplayInfo
         uMaxValue = 0;
 
         UInt16 value = (UInt16)((eVcpCode << 8) | 0xFF);
-        if (!DDCOper.SetStandardDDC(ref this.displayPtr, preCode, value))
+        if (!DDCOper.SetStandardDDC(ref this.displayService, preCode, value))
         {
             Logger.Error($"GetExtendDDC step 1: SetStandardDDC({preCode:x2}{eVcpCode:x2}, {uValue}) failed");
             return false;
         }
 
-        return DDCOper.GetStandardDDC(ref this.displayPtr, preCode, out uValue, out uMaxValue);
+        return DDCOper.GetStandardDDC(ref this.displayService, preCode, out uValue, out uMaxValue);
     }
 }

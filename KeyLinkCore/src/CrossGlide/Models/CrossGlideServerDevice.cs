@@ -34,7 +34,7 @@ public class CrossGlideServerDevice : CrossGlideDevice {
 	[JsonIgnore]
 	public Constant.DIRECTION IdleDirection {
 		get {
-			if(this.ConnectionCount >= 4) return DIRECTION.NONE;
+			if(this.ConnectionCount >= Constant.MAX_COUNT) return DIRECTION.NONE;
 			if(this.Connections[DIRECTION.RIGHT].Count < Constant.HORIZONTAL_MAX_COUNT) return DIRECTION.RIGHT;
 			if(this.Connections[DIRECTION.LEFT].Count < Constant.HORIZONTAL_MAX_COUNT) return DIRECTION.LEFT;
 			if(this.Connections[DIRECTION.TOP].Count < Constant.VERTICAL_MAX_COUNT) return DIRECTION.TOP;
@@ -54,11 +54,11 @@ public class CrossGlideServerDevice : CrossGlideDevice {
 	/// null.
 	/// </summary>
 	public DIRECTION GetDevice(string id, string ip, out CrossGlideDevice dev) {
-		foreach (var y in this.Connections) {
-			foreach (var device in y.Value) {
+		foreach (var side in this.Connections) {
+			foreach (var device in side.Value) {
 				if (device.Check(id, ip)) {
 					dev = device;
-					return y.Key;
+					return side.Key;
 				}
 			}
 		}
@@ -119,8 +119,8 @@ public class CrossGlideServerDevice : CrossGlideDevice {
 			return this;
 		}
 		
-		foreach (var y in this.Connections) {
-			foreach (var device in y.Value) {
+		foreach (var side in this.Connections) {
+			foreach (var device in side.Value) {
 				if (device.ID == MouseLocatedDeviceID) {
 					return device;
 				}

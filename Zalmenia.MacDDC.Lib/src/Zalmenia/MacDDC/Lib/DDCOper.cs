@@ -316,8 +316,7 @@ namespace Zalmenia.MacDDC.Lib
                 }
             }
             sw.Stop();
-            double time = sw.Elapsed.TotalSeconds;
-            Logger.Debug($"【GetCapabilitiesString Span Time : {time}】");
+            Logger.Debug($"【GetCapabilitiesString Span Time : {sw.Elapsed.TotalSeconds}】");
             return strCap.ToString();
         }
         /// <summary>
@@ -354,31 +353,31 @@ namespace Zalmenia.MacDDC.Lib
                 return string.Empty;
             }
 
-            List<byte> lWork = new();
+            List<byte> serialBytes = new();
 
             // DDCRead has already moved the payload to the start of reply, so the first dataLength
             // bytes are the text.
             for (int i = 0; i < dataLength; i++)
             {
-                lWork.Add(reply[i]);
+                serialBytes.Add(reply[i]);
             }
 
-            string precode = System.Text.Encoding.ASCII.GetString(lWork.ToArray());
-            if (precode.Length >= 13)
+            string serialNumber = System.Text.Encoding.ASCII.GetString(serialBytes.ToArray());
+            if (serialNumber.Length >= 13)
             {
-                Logger.Info($@"GetMonitorFactorySN Factory SN = {precode}");
-                if (precode.Length >= 14)
+                Logger.Info($@"GetMonitorFactorySN Factory SN = {serialNumber}");
+                if (serialNumber.Length >= 14)
                 {
-                    precode = precode[..14];
+                    serialNumber = serialNumber[..14];
                 }
             }
             else
             {
-                Logger.Info($@"GetMonitorFactorySN Factory SN = {precode} lenght < 13");
-                precode = string.Empty;
+                Logger.Info($@"GetMonitorFactorySN Factory SN = {serialNumber} lenght < 13");
+                serialNumber = string.Empty;
             }
 
-            return precode;
+            return serialNumber;
         }
 
         /// <summary>

@@ -97,8 +97,7 @@ public class TCPService
         catch (Exception e)
         {
             ZLog.Debug(e);
-            _tcpSendClient?.Close();
-            _tcpSendClient = null;
+            StopSendClient();
             OnSendError?.Invoke("文件发送异常: " + e.Message);
         }
     }

@@ -483,7 +483,7 @@ namespace KeyLinkCore.CrossGlide
                 else if (msg.StartsWith("#DeleteDevice"))
                 {
                     var parts = msg.Split('|');
-                    if (IsServer)
+                    if (IsServer && IsPeer(ip))
                     {
                         DeleteDevice(parts[1], parts[2]);
                     }
@@ -504,7 +504,7 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#ChangeDeviceState"))
                 {
-                    if (IsServer)
+                    if (IsServer && IsPeer(ip))
                     {
                         var parts = msg.Split('|');
                         if(bool.TryParse(parts[3], out bool isActive))
@@ -519,7 +519,7 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#ChangeDeviceDirection"))
                 {
-                    if (IsServer)
+                    if (IsServer && IsPeer(ip))
                     {
                         var parts = msg.Split('|');
                         if (Enum.TryParse(parts[3], true, out DIRECTION direction) && int.TryParse(parts[4], out int index))
@@ -530,7 +530,7 @@ namespace KeyLinkCore.CrossGlide
                 }
                 else if (msg.StartsWith("#ChangeMouseLocatedDevice"))
                 {
-                    if (IsServer)
+                    if (IsServer && IsPeer(ip))
                     {
                         var parts = msg.Split('|');
                         _serverDevice.MouseLocatedDeviceID = parts[1];

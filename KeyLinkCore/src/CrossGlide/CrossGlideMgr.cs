@@ -820,6 +820,7 @@ namespace KeyLinkCore.CrossGlide
                                             ClipboardHelper.Instance.ClearReceiveFiles();
                                             ZLog.Debug($"Send EVENT_CLIPBOARD_TRANSFER_START RESPONSE: FileCount = {count}");
                                             _tcpService.fileCount = count;
+                                            _tcpService.senderIP = ip;
                                             SendMessage(ip, $"#ClipboardEvent|{CLIPBOARD_EVENT.FILE_TRANSFER_START}|{EVENT_TYPE.RESPONSE}|{true}");
                                             SendMSGToUIAfterConnect(CrossGlideEventType.FileTransform, true);
                                         }

@@ -15,6 +15,8 @@ public class TCPService
     private TcpClient? _tcpSendClient;
 
     public int fileCount;
+    // The peer whose transfer request set fileCount; only its connections are accepted.
+    public string senderIP;
 
     public event Action<string> OnSendError = null!;
     public event Action<string> OnReceiveError = null!;
@@ -157,6 +159,11 @@ public class TCPService
                     Thread.Sleep(1);
                 }
                 var tcpReceiveClient = await listener.AcceptTcpClientAsync();
+                if (((IPEndPoint)tcpReceiveClient.Client.RemoteEndPoint).Address.ToString() != senderIP)
+                {
+                    tcpReceiveClient.Close();
+                    continue;
+                }
                 _tcpReceiveClients.Add(tcpReceiveClient);
                 _ = Task.Run(async () =>
                 {

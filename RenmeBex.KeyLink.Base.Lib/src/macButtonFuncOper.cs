@@ -31,28 +31,32 @@ namespace RenmeBex.KeyLink.Base.Lib
         public override bool MouseGestureHandle(int x, int y, int offsetX, int offsetY)
         {
             // Gestures are only tracked between a GestureMenu key down (GestureDown) and its key
-            // up (GestureUp). Outside that window every move is passed on as unhandled.
-            if (_gestureListInfo.IsNull() || _gestureLongPressTime.IsNull() || _gestureListInfo.List.IsNull())
+            // up (GestureUp). Outside that window every move is passed on as unhandled. The fields
+            // are read once, since GestureUp may clear them on another thread meanwhile.
+            var gestureListInfo = _gestureListInfo;
+            var gestureLongPressTime = _gestureLongPressTime;
+            var gesturePoint = _gesturePoint;
+            if (gestureListInfo.IsNull() || gestureLongPressTime.IsNull() || gestureListInfo.List.IsNull())
             {
                 return false;
             }
 
-            var lastLongPressTime = _gestureLongPressTime!.Value;
+            var lastLongPressTime = gestureLongPressTime!.Value;
             // The first move after GestureDown only records the anchor point. Direction is
             // measured from this anchor on later moves.
-            if (_gesturePoint.IsNull())
+            if (gesturePoint.IsNull())
             {
-                _gesturePoint = new GesturePoint();
-                _gesturePoint.X = x;
-                _gesturePoint.Y = y;
+                _gesturePoint = gesturePoint = new GesturePoint();
+                gesturePoint.X = x;
+                gesturePoint.Y = y;
                 return true;
             }
 
             var now = DateTime.Now;
             // These are offsets from the anchor, not previous coordinates. Example: anchor
             // (100,100) and cursor (130,110) give 30 and 10.
-            var movedX = x - _gesturePoint!.X;
-            var movedY = y - _gesturePoint!.Y;
+            var movedX = x - gesturePoint!.X;
+            var movedY = y - gesturePoint!.Y;
 
             GestureType gestureType;
             // The larger axis decides the direction, so (30,10) is MouseRight. On a tie, and when
@@ -69,7 +73,7 @@ namespace RenmeBex.KeyLink.Base.Lib
 
             // Only the first entry configured for this direction is used. If the menu has no entry
             // for it, the move is reported as unhandled.
-            var info = _gestureListInfo.List.FirstOrDefault(a => a.GestureType == gestureType);
+            var info = gestureListInfo.List.FirstOrDefault(a => a.GestureType == gestureType);
             if (info.IsNull())
             {
                 return false;
@@ -82,8 +86,8 @@ namespace RenmeBex.KeyLink.Base.Lib
             // still reported as handled.
             if (diffTime < waitTime)
             {
-                _gesturePoint.X -= offsetX;
-                _gesturePoint.Y -= offsetY;
+                gesturePoint.X -= offsetX;
+                gesturePoint.Y -= offsetY;
                 return true;
             }
 
@@ -92,8 +96,8 @@ namespace RenmeBex.KeyLink.Base.Lib
             // axis. With a minimum of 20, a move of (15,-18) does not fire.
             if (Math.Abs(movedX) < min && Math.Abs(movedY) < min)
             {
-                _gesturePoint.X -= offsetX;
-                _gesturePoint.Y -= offsetY;
+                gesturePoint.X -= offsetX;
+                gesturePoint.Y -= offsetY;
                 return true;
             }
 
@@ -108,9 +112,9 @@ namespace RenmeBex.KeyLink.Base.Lib
             // After firing, the anchor moves to the current point and the timer restarts.
             // Continued movement in the same direction fires again only after another response
             // time and minimum distance.
-            _gesturePoint = new GesturePoint();
-            _gesturePoint.X = x;
-            _gesturePoint.Y = y;
+            _gesturePoint = gesturePoint = new GesturePoint();
+            gesturePoint.X = x;
+            gesturePoint.Y = y;
             // Marks that a directional gesture fired, so the release in GestureUp does not also
             // run the Click entry.
             _isMoveEvent = true;
